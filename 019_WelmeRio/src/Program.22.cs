@@ -1,0 +1,6 @@
+namespace WelmeRio
+{
+    partial class Program
+	{
+	}
+}
