@@ -1,4 +1,4 @@
-using Pelvatra.AAM.Common;
+using AAMCommon;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -10,6 +10,7 @@ using System.Xml.Serialization;
 namespace AAMWO
 {
     [XmlRoot("AAM_WORKORDERS")]
+    [XmlInclude(typeof(WOResponse))]
     public class AAMWorkOrder
     {
         /// <summary>
@@ -25,7 +26,8 @@ namespace AAMWO
             FIRE_EVENT_REQ = 1,
             RESOLVE_EVENT_REQ = 2,
             RESET_EVENT_OCCUR_REQ = 3,
-            ANSWER_EVENT_REQ = 4
+            ANSWER_EVENT_REQ = 4,
+            AAM_UNKNOWN = 5
         }
 
         [XmlElement("REQ_SERVER")]
@@ -121,6 +123,7 @@ namespace AAMWO
                 switch(eType)
                 {
                     case AAMWorkOrderType.MIXED_REQ:
+                    case AAMWorkOrderType.AAM_UNKNOWN:
                         {
                             using (FileStream fs = new FileStream(wo, FileMode.Open))
                             {

@@ -1,0 +1,28 @@
+#!/bin/sh
+# Builds every project of Program.sln (Release) and runs every test assembly under Mono with the
+# xunit console runner. Ends with one line "N passed, N failed"; exits non-zero on any failure.
+set -u
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+
+dotnet build Program.sln -c Release -nologo -v minimal || exit 1
+
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: *//')
+runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+log=$(mktemp)
+status=0
+for dll in tests/*/bin/Release/net48/*.Tests.dll; do
+    [ -f "$dll" ] || continue
+    out=$(mktemp)
+    mono "$runner" "$dll" -noshadow -parallel none >"$out" 2>&1 || status=1
+    cat "$out"; cat "$out" >>"$log"; rm -f "$out"
+done
+awk '/Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+/ && !/GRAND/ {
+        for (i = 1; i <= NF; i++) {
+            if ($i == "Total:") t += $(i+1); if ($i == "Errors:") e += $(i+1); if ($i == "Failed:") f += $(i+1)
+        }
+     }
+     END { printf "%d passed, %d failed\n", t - f - e, f + e }' "$log"
+grep -qE "Total: [0-9]+" "$log" || status=1
+rm -f "$log"
+exit $status
