@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using System.Data.SQLite;
 
-using ArgentDataCommon;
+using PelvatraDataCommon;
 
 using CAL_DATA.Models;
 

@@ -2,11 +2,12 @@ using System.Collections.Generic;
 
 using System.Data.SQLite;
 
-using ArgentDataCommon;
+using PelvatraDataCommon;
+using CAL_DATA;
 
 namespace CAL_DB_SQLITE.Common
 {
-    public abstract class PrepareSqlTables : ArgentDataCommon.SQLITE.PrepareSqlTables
+    public abstract class PrepareSqlTables : PelvatraDataCommon.SQLITE.PrepareSqlTables
     {
         public PrepareSqlTables(string connectionString, string schema, string sqlTable)
             : base(connectionString, schema, sqlTable)
@@ -18,7 +19,7 @@ namespace CAL_DB_SQLITE.Common
         /// </summary>
         public bool TestSqlTable(UpdateProgressMessage updateProgressMessage)
         {
-            List<ArgentDataCommon.ColumnInfo> addColumns;
+            List<PelvatraDataCommon.ColumnInfo> addColumns;
             bool isOk;
 
             if (updateProgressMessage != null)

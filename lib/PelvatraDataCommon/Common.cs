@@ -1,0 +1,20 @@
+namespace PelvatraDataCommon
+{
+    /// <summary>
+    /// Receives the progress messages of a long database task.
+    /// </summary>
+    public delegate void UpdateProgressMessage(string message);
+
+    /// <summary>
+    /// One column of a database table, as the database reports it.
+    /// </summary>
+    public class ColumnInfo
+    {
+        public string Name { get; set; }
+        public string Type { get; set; }
+        public bool NotNull { get; set; }
+        public bool PrimaryKey { get; set; }
+
+        public override string ToString() => Name;
+    }
+}
