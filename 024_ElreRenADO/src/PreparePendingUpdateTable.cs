@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ElreRen.Common;
-using ArgentOmega_DATA.Models;
+using PelvatraOmega_DATA.Models;
 
 namespace ElreRen.ADO
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using BribeLia_DATA.Models;
+using PelvatraOmega_DATA.Models;
 
 namespace ElreRen.ADO
 {

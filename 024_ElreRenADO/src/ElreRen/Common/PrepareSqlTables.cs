@@ -1,10 +1,11 @@
-using ArgentDataCommon;
-using ArgentDataCommon.SQLITE;
+using PelvatraDataCommon;
+using PelvatraDataCommon.SQLITE;
+using PelvatraOmega_DATA;
 using System.Collections.Generic;
 
 namespace ElreRen.Common
 {
-	public abstract class PrepareSqlTables : ArgentDataCommon.SQLITE.PrepareSqlTables
+	public abstract class PrepareSqlTables : PelvatraDataCommon.SQLITE.PrepareSqlTables
 	{
 		/// <summary>
 		/// Constructor.
@@ -40,7 +41,7 @@ namespace ElreRen.Common
 			{
 				return true;
 			}
-			using (var context = new ArgentOmega_DataContext(connectionString, false))
+			using (var context = new PelvatraOmega_DataContext(connectionString, false))
 			{
 				var retVal = CheckTableStructure(context, columnInfoList);
 				return retVal;

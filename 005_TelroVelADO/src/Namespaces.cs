@@ -1,0 +1,7 @@
+namespace TelroVel.Utility
+{
+    /// <summary>
+    /// Named in the using lines of the table builders; holds nothing.
+    /// </summary>
+    internal static class NamespaceDoc { }
+}
