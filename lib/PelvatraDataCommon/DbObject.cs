@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -18,11 +19,11 @@ namespace PelvatraDataCommon
         /// <summary>
         /// The MD5 of the row's own values (not of its header, nor of its child rows), as 32 hex
         /// digits. Rows of different kinds give different checksums for the same values, since
-        /// the kind is part of what is hashed.
+        /// the kind is part of what is hashed (the model's kind, also for a lazy-loading proxy).
         /// </summary>
         public virtual string calculateCheckSum()
         {
-            var text = new StringBuilder(GetType().Name);
+            var text = new StringBuilder(ObjectContext.GetObjectType(GetType()).Name);
             foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).OrderBy(p => p.Name, StringComparer.Ordinal))
             {
                 Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;

@@ -45,11 +45,12 @@ namespace Tables.Tests
                     OmegaRelatorTable read = context.omegarelators.Where(m => m.testmode == false).ToList().Single();
                     Assert.Equal("DISK", read.omegarelatorrules.Single().rule);
                     Assert.Equal("G", read.omegarelatormgroups.Single().mgroup);
+                    Assert.Equal(relator.record_header.md5_checksum, read.calculateCheckSum());
 
                     context.omegarelators.Remove(read);
                     context.SaveChanges();
                 }
-                Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM VALNEVO_OMEGA_RELATOR_RULE") );
+                Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM VALNEVO_OMEGA_RELATOR_RULE"));
             }
         }
 
