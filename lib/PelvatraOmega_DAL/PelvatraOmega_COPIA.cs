@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using ElreRen.ADO;
+using PelvatraOmega_DAL.ADO;
 using PelvatraDataCommon;
 using PelvatraOmega_DATA;
 
@@ -10,7 +11,7 @@ namespace PelvatraOmega_DAL
 {
     /// <summary>
     /// The data access of the Omega database. Its contexts load child rows on first use
-    /// (a relator's rules, groups and alerts).
+    /// (a relator's rules, groups and alerts, a baseline rule's counters, services, ...).
     /// </summary>
     public static class PelvatraOmega_COPIA
     {
@@ -81,6 +82,13 @@ namespace PelvatraOmega_DAL
                 new PrepareWorkflowStepMachineAuditTable(connectionString),
                 new PrepareWorkflowStepMachineUpdateAuditTable(connectionString),
                 new PrepareDeviceConfigurationExecJobTable(connectionString),
+                new PrepareOmegaBaselineRuleTable(connectionString),
+                new PrepareOmegaRuleOneCounterTable(connectionString),
+                new PrepareOmegaRuleOneProcTable(connectionString),
+                new PrepareOmegaRuleOneServiceTable(connectionString),
+                new PrepareOmegaRulePSParamTable(connectionString),
+                new PrepareOmegaRuleDownCascadeLogicTable(connectionString),
+                new PrepareOmegaRuleDownScriptTable(connectionString),
             };
             return tables.All(table => table.TestSqlTable(progress));
         }

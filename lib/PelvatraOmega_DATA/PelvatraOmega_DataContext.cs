@@ -7,7 +7,8 @@ namespace PelvatraOmega_DATA
 {
     /// <summary>
     /// The Omega database: relators and workflows with their rules, groups, alerts, escalations,
-    /// notifications and schedules; daughters, agents, jobs, licenses, audits and reports.
+    /// notifications and schedules; baseline rules; daughters, agents, jobs, licenses, audits and
+    /// reports.
     /// </summary>
     public class PelvatraOmega_DataContext : PelvatraDataContext
     {
@@ -64,9 +65,11 @@ namespace PelvatraOmega_DATA
         public DbSet<OmegaReportParamTable> omegareportparams { get; set; }
         public DbSet<OmegaReportPerfTable> omegareportperfs { get; set; }
         public DbSet<OmegaReportTable> omegareports { get; set; }
+        public DbSet<OmegaBaselineRuleTable> omegabaselinerules { get; set; }
 
         /// <summary>
         /// Child rows hang on their mother row through MOTHER_UUID and go with it (ON DELETE CASCADE).
+        /// The baseline rule kinds share one table, told apart by DISCRIMINATOR.
         /// </summary>
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
@@ -94,6 +97,30 @@ namespace PelvatraOmega_DATA
             modelBuilder.Entity<OmegaReportTable>().HasMany(p => p.omegareportnodes).WithRequired().HasForeignKey(c => c.mother_uuid).WillCascadeOnDelete(true);
             modelBuilder.Entity<OmegaReportTable>().HasMany(p => p.omegareportparams).WithRequired().HasForeignKey(c => c.mother_uuid).WillCascadeOnDelete(true);
             modelBuilder.Entity<OmegaReportTable>().HasMany(p => p.omegareportperfs).WithRequired().HasForeignKey(c => c.mother_uuid).WillCascadeOnDelete(true);
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRulePerfTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRulePerfTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleServiceTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleServiceTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleWMITable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleWMITable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRulePSTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRulePSTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleSLATable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleSLATable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleDownTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleDownTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleCommandTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleCommandTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleFileTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleFileTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleProcTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleProcTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleConnectTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleConnectTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleRegTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleRegTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRulePrinterTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRulePrinterTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleWUSTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleWUSTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleUnixTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleUnixTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleAS400StatusTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleAS400StatusTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleAS400PerfTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleAS400PerfTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleAS400TextTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleAS400TextTable"));
+            modelBuilder.Entity<OmegaBaselineRuleTable>().Map<OmegaRuleAS400MsgQTable>(m => m.Requires("DISCRIMINATOR").HasValue("OmegaRuleAS400MsgQTable"));
+            modelBuilder.Entity<OmegaRulePerfTable>().HasMany(p => p.omegaruleonecounters).WithRequired().HasForeignKey(c => c.mother_uuid).WillCascadeOnDelete(true);
+            modelBuilder.Entity<OmegaRuleProcTable>().HasMany(p => p.omegaruleoneprocs).WithRequired().HasForeignKey(c => c.mother_uuid).WillCascadeOnDelete(true);
+            modelBuilder.Entity<OmegaRuleServiceTable>().HasMany(p => p.omegaruleoneservices).WithRequired().HasForeignKey(c => c.mother_uuid).WillCascadeOnDelete(true);
+            modelBuilder.Entity<OmegaRulePSTable>().HasMany(p => p.omegarulepsparams).WithRequired().HasForeignKey(c => c.mother_uuid).WillCascadeOnDelete(true);
+            modelBuilder.Entity<OmegaRuleDownTable>().HasMany(p => p.omegaruledowncascadelogics).WithRequired().HasForeignKey(c => c.mother_uuid).WillCascadeOnDelete(true);
+            modelBuilder.Entity<OmegaRuleDownTable>().HasMany(p => p.omegaruledownscripts).WithRequired().HasForeignKey(c => c.mother_uuid).WillCascadeOnDelete(true);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Tables.Tests
             using (var db = new SqliteFile())
             {
                 Assert.True(PelvatraOmega_COPIA.Initialize(CopiaDbType.SQLite, PelvatraOmega_COPIA.GetSqliteJson(db.Path)));
-                Assert.Equal(35L, db.TableCount());
+                Assert.Equal(42L, db.TableCount());
                 // Every mother table that the file holds was created before its children.
                 Assert.Equal(0L, db.Scalar(@"SELECT COUNT(*) FROM sqlite_master c, pragma_foreign_key_list(c.name) f
                     JOIN sqlite_master p ON p.name = f.""table"" WHERE c.type = 'table' AND p.rowid > c.rowid"));
@@ -37,7 +37,7 @@ namespace Tables.Tests
                 }
 
                 Assert.True(PelvatraOmega_COPIA.Initialize(CopiaDbType.SQLite, PelvatraOmega_COPIA.GetSqliteJson(db.Path)));
-                Assert.Equal(35L, db.TableCount());
+                Assert.Equal(42L, db.TableCount());
                 Assert.Equal("HOST1", PelvatraOmega_COPIA.Query<OmegaDaughterTable>(d => d.name == "D1").Single().NETBIOS);
                 using (var context = PelvatraOmega_COPIA.GetDbContext())
                 {
