@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using SolvaTia.Common;
-using CalreTra_DATA.Models;
+using PelvatraSIEM_DATA.Models;
 
 namespace SolvaTia.ADO
 {

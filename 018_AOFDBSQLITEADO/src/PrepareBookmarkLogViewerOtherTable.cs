@@ -10,7 +10,7 @@ namespace AOF_DB_SQLITE.ADO
     public class PrepareBookmarkLogViewerOtherTable : PrepareSqlTables
     {
         public PrepareBookmarkLogViewerOtherTable(string connectionString)
-            : base(connectionString, null, "ARGENT_FORECASTER_LOG_VIEWER_BOOKMARK_OTHER")
+            : base(connectionString, null, "PELVATRA_FORECASTER_LOG_VIEWER_BOOKMARK_OTHER")
         {
         }
 
@@ -25,7 +25,7 @@ namespace AOF_DB_SQLITE.ADO
             // how to match it. The rows go with their bookmark on delete through the cascade,
             // provided SQLite foreign keys are on.
             return new List<string>() { @"
-CREATE TABLE [ARGENT_FORECASTER_LOG_VIEWER_BOOKMARK_OTHER](
+CREATE TABLE [PELVATRA_FORECASTER_LOG_VIEWER_BOOKMARK_OTHER](
     [UUID] [uniqueidentifier] PRIMARY KEY NOT NULL,
 	[MOTHER_UUID] [uniqueidentifier] NOT NULL,
 	[NAME] [nvarchar](256) NOT NULL,
@@ -35,11 +35,11 @@ CREATE TABLE [ARGENT_FORECASTER_LOG_VIEWER_BOOKMARK_OTHER](
 	[MATCH_WHOLE_WORDS] [bit] NOT NULL,
 
 	CONSTRAINT [FK_AOF_BOOKMARKLOGVIEWEROTHER_BOOKMARK_MOTHER_UUID] FOREIGN KEY([MOTHER_UUID])
-	REFERENCES [ARGENT_FORECASTER_CONSOLE_BOOKMARK] ([UUID])
+	REFERENCES [PELVATRA_FORECASTER_CONSOLE_BOOKMARK] ([UUID])
 	ON DELETE CASCADE
 )
 ", @"
-CREATE INDEX [MOTHER_UUID_704EAA93-D8DE-4993-927F-F7F5F9741D3D] ON [ARGENT_FORECASTER_LOG_VIEWER_BOOKMARK_OTHER] ([MOTHER_UUID] ASC)
+CREATE INDEX [MOTHER_UUID_704EAA93-D8DE-4993-927F-F7F5F9741D3D] ON [PELVATRA_FORECASTER_LOG_VIEWER_BOOKMARK_OTHER] ([MOTHER_UUID] ASC)
 "}.ToArray();
         }
     }

@@ -18,7 +18,7 @@ namespace AOF_DB_SQLITE.ADO
         /// REFERENCES clauses.
         /// </summary>
         public PrepareBookmarkTable(string connectionString)
-            : base(connectionString, null, "ARGENT_FORECASTER_CONSOLE_BOOKMARK")
+            : base(connectionString, null, "PELVATRA_FORECASTER_CONSOLE_BOOKMARK")
         {
         }
         
@@ -37,7 +37,7 @@ namespace AOF_DB_SQLITE.ADO
             // declared NOT NULL explicitly because SQLite otherwise accepts NULL in a non-integer
             // primary key. NAME must be unique across all bookmarks.
             return new List<string>() { @"
-CREATE TABLE [ARGENT_FORECASTER_CONSOLE_BOOKMARK](
+CREATE TABLE [PELVATRA_FORECASTER_CONSOLE_BOOKMARK](
     [UUID] [uniqueidentifier] PRIMARY KEY NOT NULL,
 	[CREATE_TIME_UTC] [datetime] NOT NULL,
 	[CREATE_USER] [nvarchar](256) NULL,
@@ -154,7 +154,7 @@ CREATE TABLE [ARGENT_FORECASTER_CONSOLE_BOOKMARK](
 	[REPOSITORY] [ntext] NULL
 )
 ", @"
-CREATE UNIQUE INDEX [IX_NAME_3E829BC1-CBF2-44A9-B7F7-CD0EB0F6B517] ON [ARGENT_FORECASTER_CONSOLE_BOOKMARK] ([NAME] ASC)
+CREATE UNIQUE INDEX [IX_NAME_3E829BC1-CBF2-44A9-B7F7-CD0EB0F6B517] ON [PELVATRA_FORECASTER_CONSOLE_BOOKMARK] ([NAME] ASC)
 "}.ToArray();
         }
     }

@@ -17,7 +17,7 @@ namespace AOF_DB_SQLITE.ADO
         /// Keep this name identical to the table named in the creation script below.
         /// </summary>
         public PrepareBookmarkWidgetTable(string connectionString)
-            : base(connectionString, null, "ARGENT_FORECASTER_DASHBOARD_BOOKMARK_WIDGET")
+            : base(connectionString, null, "PELVATRA_FORECASTER_DASHBOARD_BOOKMARK_WIDGET")
         {
         }
 
@@ -36,7 +36,7 @@ namespace AOF_DB_SQLITE.ADO
             // stay NULL. The MOTHER_UUID index lets the cascade and per-bookmark lookups find
             // widgets without scanning the whole table.
             return new List<string>() { @"
-CREATE TABLE [ARGENT_FORECASTER_DASHBOARD_BOOKMARK_WIDGET](
+CREATE TABLE [PELVATRA_FORECASTER_DASHBOARD_BOOKMARK_WIDGET](
     [UUID] [uniqueidentifier] PRIMARY KEY NOT NULL,
 	[MOTHER_UUID] [uniqueidentifier] NOT NULL,
 	[WIDTH] [int] NOT NULL,
@@ -145,11 +145,11 @@ CREATE TABLE [ARGENT_FORECASTER_DASHBOARD_BOOKMARK_WIDGET](
 	[LAST_X] [int] NULL,
 
 	CONSTRAINT [FK_AOF_BOOKMARKWIDGET_BOOKMARK_MOTHER_UUID] FOREIGN KEY([MOTHER_UUID])
-	REFERENCES [ARGENT_FORECASTER_CONSOLE_BOOKMARK] ([UUID])
+	REFERENCES [PELVATRA_FORECASTER_CONSOLE_BOOKMARK] ([UUID])
 	ON DELETE CASCADE
 )
 ", @"
-CREATE INDEX [MOTHER_UUID_8EE6A80A-B5A6-43C6-AE98-2D8ABA43EECA] ON [ARGENT_FORECASTER_DASHBOARD_BOOKMARK_WIDGET] ([MOTHER_UUID] ASC)
+CREATE INDEX [MOTHER_UUID_8EE6A80A-B5A6-43C6-AE98-2D8ABA43EECA] ON [PELVATRA_FORECASTER_DASHBOARD_BOOKMARK_WIDGET] ([MOTHER_UUID] ASC)
 "}.ToArray();
         }
     }

@@ -10,7 +10,7 @@ namespace AOF_DB_SQLITE.ADO
     public class PrepareConfigTable : PrepareSqlTables
     {
         public PrepareConfigTable(string connectionString)
-            : base(connectionString, null, "ARGENT_FORECASTER_CONFIGURATION")
+            : base(connectionString, null, "PELVATRA_FORECASTER_CONFIGURATION")
         {
         }
 
@@ -25,7 +25,7 @@ namespace AOF_DB_SQLITE.ADO
             // 32 to hold an MD5 hash as hex: 16 bytes at two digits each. SQLite itself does not
             // enforce these lengths.
             return new List<string>() { @"
-CREATE TABLE [ARGENT_FORECASTER_CONFIGURATION](
+CREATE TABLE [PELVATRA_FORECASTER_CONFIGURATION](
     [UUID] [uniqueidentifier] PRIMARY KEY NOT NULL,
 	[CREATE_TIME_UTC] [datetime] NOT NULL,
 	[CREATE_USER] [nvarchar](256) NULL,
@@ -42,7 +42,7 @@ CREATE TABLE [ARGENT_FORECASTER_CONFIGURATION](
 	[KEY_TYPE] [int] NULL
 )
 ", @"
-CREATE UNIQUE INDEX [IX_NAME_AE8924C3-6EE4-4A42-8E80-9995E7BC4CFC] ON [ARGENT_FORECASTER_CONFIGURATION] ([KEY_NAME] ASC)
+CREATE UNIQUE INDEX [IX_NAME_AE8924C3-6EE4-4A42-8E80-9995E7BC4CFC] ON [PELVATRA_FORECASTER_CONFIGURATION] ([KEY_NAME] ASC)
 "}.ToArray();
         }
     }

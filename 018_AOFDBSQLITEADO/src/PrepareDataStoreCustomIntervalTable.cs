@@ -10,7 +10,7 @@ namespace AOF_DB_SQLITE.ADO
     public class PrepareDataStoreCustomIntervalTable : PrepareSqlTables
     {
         public PrepareDataStoreCustomIntervalTable(string connectionString)
-            : base(connectionString, null, "ARGENT_FORECASTER_DATASTORE_CUSTOM_INTERVAL")
+            : base(connectionString, null, "PELVATRA_FORECASTER_DATASTORE_CUSTOM_INTERVAL")
         {
         }
 
@@ -25,7 +25,7 @@ namespace AOF_DB_SQLITE.ADO
             // applies this only when foreign keys are switched on for the connection. The
             // MOTHER_UUID index serves those per-store lookups.
             return new List<string>() { @"
-CREATE TABLE [ARGENT_FORECASTER_DATASTORE_CUSTOM_INTERVAL](
+CREATE TABLE [PELVATRA_FORECASTER_DATASTORE_CUSTOM_INTERVAL](
     [UUID] [uniqueidentifier] PRIMARY KEY NOT NULL,
 	[MOTHER_UUID] [uniqueidentifier] NOT NULL,
 	[INTERVAL] [int] NOT NULL,
@@ -33,11 +33,11 @@ CREATE TABLE [ARGENT_FORECASTER_DATASTORE_CUSTOM_INTERVAL](
 	[KEEP_SHARDING] [int] NOT NULL,
 
 	CONSTRAINT [FK_AOF_DATASTORECUSTOMINTERVAL_DATASTORE_MOTHER_UUID] FOREIGN KEY([MOTHER_UUID])
-	REFERENCES [ARGENT_FORECASTER_DATASTORE] ([UUID])
+	REFERENCES [PELVATRA_FORECASTER_DATASTORE] ([UUID])
 	ON DELETE CASCADE
 )
 ", @"
-CREATE INDEX [MOTHER_UUID_13C12602-60E3-4C19-B720-2F425E7A31F0] ON [ARGENT_FORECASTER_DATASTORE_CUSTOM_INTERVAL] ([MOTHER_UUID] ASC)
+CREATE INDEX [MOTHER_UUID_13C12602-60E3-4C19-B720-2F425E7A31F0] ON [PELVATRA_FORECASTER_DATASTORE_CUSTOM_INTERVAL] ([MOTHER_UUID] ASC)
 "}.ToArray();
         }
     }

@@ -14,7 +14,7 @@ namespace AOF_DB_SQLITE.ADO
     public class PrepareDataStoreTable : PrepareSqlTables
     {
         public PrepareDataStoreTable(string connectionString)
-            : base(connectionString, null, "ARGENT_FORECASTER_DATASTORE")
+            : base(connectionString, null, "PELVATRA_FORECASTER_DATASTORE")
         {
         }
 
@@ -30,7 +30,7 @@ namespace AOF_DB_SQLITE.ADO
             // The table must be created before the index that follows it. The unique index on NAME
             // makes inserting a second data store with an existing name fail.
             return new List<string>() { @"
-CREATE TABLE [ARGENT_FORECASTER_DATASTORE](
+CREATE TABLE [PELVATRA_FORECASTER_DATASTORE](
     [UUID] [uniqueidentifier] PRIMARY KEY NOT NULL,
 	[CREATE_TIME_UTC] [datetime] NOT NULL,
 	[CREATE_USER] [nvarchar](256) NULL,
@@ -73,7 +73,7 @@ CREATE TABLE [ARGENT_FORECASTER_DATASTORE](
 	[LAST_USED_UTC] [datetime] NULL
 )
 ", @"
-CREATE UNIQUE INDEX [IX_NAME_602CBD1D-F1F8-42CE-B9CF-C3A58BAF969A] ON [ARGENT_FORECASTER_DATASTORE] ([NAME] ASC)
+CREATE UNIQUE INDEX [IX_NAME_602CBD1D-F1F8-42CE-B9CF-C3A58BAF969A] ON [PELVATRA_FORECASTER_DATASTORE] ([NAME] ASC)
 "}.ToArray();
         }
     }

@@ -10,7 +10,7 @@ namespace AOF_DB_SQLITE.ADO
     public class PreparePerfDataMotherTable : PrepareSqlTables
     {
         public PreparePerfDataMotherTable(string connectionString)
-            : base(connectionString, null, "ARGENT_FORECASTER_PRD_MOTHER")
+            : base(connectionString, null, "PELVATRA_FORECASTER_PRD_MOTHER")
         {
         }
 
@@ -25,7 +25,7 @@ namespace AOF_DB_SQLITE.ADO
             // rejects a repeated machine, object, counter and instance combination. TOTAL and all
             // value columns may be NULL.
             return new List<string>() { @"
-CREATE TABLE [ARGENT_FORECASTER_PRD_MOTHER](
+CREATE TABLE [PELVATRA_FORECASTER_PRD_MOTHER](
     [UUID] [uniqueidentifier] PRIMARY KEY NOT NULL,
 	[MACHINE] [nvarchar](256) NOT NULL,
 	[PORT] [nvarchar](256) NULL,
@@ -43,7 +43,7 @@ CREATE TABLE [ARGENT_FORECASTER_PRD_MOTHER](
 	[LASTVAL] [float] NULL
 )
 ", @"
-CREATE INDEX [IX_NAME_9DC31F02-E63F-4668-8F5C-A52645ABF0DF] ON [ARGENT_FORECASTER_PRD_MOTHER] ([MACHINE] ASC)
+CREATE INDEX [IX_NAME_9DC31F02-E63F-4668-8F5C-A52645ABF0DF] ON [PELVATRA_FORECASTER_PRD_MOTHER] ([MACHINE] ASC)
 "}.ToArray();
         }
     }

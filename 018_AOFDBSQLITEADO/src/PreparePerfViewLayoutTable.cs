@@ -10,7 +10,7 @@ namespace AOF_DB_SQLITE.ADO
     public class PreparePerfViewLayoutTable : PrepareSqlTables
     {
         public PreparePerfViewLayoutTable(string connectionString)
-            : base(connectionString, null, "ARGENT_FORECASTER_PERFVIEW_LAYOUT")
+            : base(connectionString, null, "PELVATRA_FORECASTER_PERFVIEW_LAYOUT")
         {
         }
 
@@ -25,7 +25,7 @@ namespace AOF_DB_SQLITE.ADO
             // per KEY_NAME. Index names share one namespace, so each index carries its own suffix.
             // Reusing a name would make the CREATE INDEX fail.
             return new List<string>() { @"
-CREATE TABLE [ARGENT_FORECASTER_PERFVIEW_LAYOUT](
+CREATE TABLE [PELVATRA_FORECASTER_PERFVIEW_LAYOUT](
     [UUID] [uniqueidentifier] PRIMARY KEY NOT NULL,
 	[CREATE_TIME_UTC] [datetime] NOT NULL,
 	[CREATE_USER] [nvarchar](256) NULL,
@@ -41,7 +41,7 @@ CREATE TABLE [ARGENT_FORECASTER_PERFVIEW_LAYOUT](
 	[KEY_VALUE] [ntext] NULL
 )
 ", @"
-CREATE UNIQUE INDEX [IX_NAME_8D3E16F8-5FD1-434C-8633-6A0C39A07384] ON [ARGENT_FORECASTER_PERFVIEW_LAYOUT] ([KEY_NAME] ASC)
+CREATE UNIQUE INDEX [IX_NAME_8D3E16F8-5FD1-434C-8633-6A0C39A07384] ON [PELVATRA_FORECASTER_PERFVIEW_LAYOUT] ([KEY_NAME] ASC)
 "}.ToArray();
         }
     }

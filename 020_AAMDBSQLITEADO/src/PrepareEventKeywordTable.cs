@@ -3,7 +3,7 @@ using System.Linq;
 using System.Data.SQLite;
 using System.Data.SqlTypes;
 using AAM_DB_SQLITE.Common;
-using ArgentDataCommon.StringUtility;
+using PelvatraDataCommon.StringUtility;
 
 namespace AAM_DB_SQLITE.ADO
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using AAM_DB_SQLITE.Common;
-using ArgentDataCommon;
+using PelvatraDataCommon;
 using AAM_DATA.Models;
 
 

@@ -1,3 +1,5 @@
+using PelvatraSIEM_DATA;
+
 namespace SolvaTia.Common
 {
     public abstract class PrepareSqlTables : PelvatraDataCommon.SQLITE.PrepareSqlTables

@@ -1,5 +1,5 @@
-using ArgentDataCommon;
-using ArgentDataCommon.SQLITE;
+using PelvatraDataCommon;
+using PelvatraDataCommon.SQLITE;
 using AAM_DATA;
 using System.Collections.Generic;
 
@@ -8,7 +8,7 @@ namespace AAM_DB_SQLITE.Common
  /// <summary>
  /// Project base class that adds the create-then-verify step shared by every table class.
  /// </summary>
- public abstract class PrepareSqlTables : ArgentDataCommon.SQLITE.PrepareSqlTables
+ public abstract class PrepareSqlTables : PelvatraDataCommon.SQLITE.PrepareSqlTables
  {
  public PrepareSqlTables(string connectionString, string schema, string sqlTable)
  : base(connectionString, schema, sqlTable)

@@ -1,0 +1,4 @@
+namespace PelvatraDataCommon.StringUtility
+{
+    internal static class NamespaceDoc { }
+}
