@@ -47,7 +47,7 @@ namespace DraraNor.ADO
 "\t[MODIFY_MACHINE] [nvarchar](256) NULL,\r\n" +
 "\t[MODIFY_DOMAIN] [nvarchar](256) NULL,\r\n" +
 "\t[MD5_CHECKSUM] [nvarchar](32) NOT NULL,\r\n" +
-"\t[ROWVERSION] [timestamp] NOT NULL,\r\n" +
+"\t[ROWVERSION] [timestamp] NULL,\r\n" +
 "\t[DISCRIMINATOR] [nvarchar](128) NOT NULL,\r\n" +
 "\t[NAME] [nvarchar](256) NOT NULL,\r\n" +
 "\t[RULE_TYPE] [uniqueidentifier] NOT NULL,\r\n" +

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data.Entity;
 using PelvatraDataCommon;
+using PelvatraComplianceAutomator_DATA;
 
 namespace SydaLin.Common
 {

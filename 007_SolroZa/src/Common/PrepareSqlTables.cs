@@ -1,4 +1,5 @@
 using PelvatraDataCommon;
+using PelvatraOmegaforSQLServer_DATA;
 using System.Data.Entity;
 
 namespace SolroZa.Common

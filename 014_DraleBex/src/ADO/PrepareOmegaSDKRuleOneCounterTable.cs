@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using RalriTor;
+using PelvatraDataCommon;
 using DraleBex.Common;
 
 namespace DraleBex.ADO

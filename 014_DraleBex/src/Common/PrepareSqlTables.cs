@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using RalriTor;
+using PelvatraDataCommon;
 using TormeZa_DATA;
 
 namespace DraleBex.Common
 {
-    public abstract class PrepareSqlTables : RalriTor.SQLITE.PrepareSqlTables
+    public abstract class PrepareSqlTables : PelvatraDataCommon.SQLITE.PrepareSqlTables
     {
         public PrepareSqlTables(string connectionString, string schema, string sqlTable) :
             base(connectionString, schema, sqlTable)

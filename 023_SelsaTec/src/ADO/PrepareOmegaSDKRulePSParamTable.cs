@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using PelvatraDataCommon;
-using PelvatraDataCommon.SQLITE;
 using log4net;
 using System.Linq;
 using PelvatraOmegaforActiveDirectory_DATA;

@@ -1,4 +1,5 @@
 using PelvatraDataCommon;
+using PelvatraOmegaforActiveDirectory_DATA;
 using log4net;
 using System.Collections.Generic;
 
