@@ -6,11 +6,13 @@ using PelvatraGSO_DAL;
 using PelvatraGSO_DATA.Models;
 using PelvatraOmega_DAL;
 using PelvatraOmega_DATA.Models;
+using PelvatraOmegaWebDefender_DAL;
+using PelvatraOmegaWebDefender_DATA.Models;
 using Xunit;
 
 namespace Tables.Tests
 {
-    public class GsoAndBaselineRuleTablesTests
+    public class DataLayerTablesTests
     {
         [Fact]
         public void GsoDatabaseIsPreparedAndKeepsRowsAndSettingsOnRerun()
@@ -37,6 +39,34 @@ namespace Tables.Tests
                 Assert.Equal("A,B", PelvatraGSOHelper.Helper.GetCommonMobarStringValue("SECURITY_USE_WINDOWS_GROUPS"));
                 Assert.Null(PelvatraGSOHelper.Helper.GetCommonMobarStringValue("NOT_SET"));
                 Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM VALNEVO_OMEGA_COMMON_SETTING"));
+            }
+        }
+
+        [Fact]
+        public void WebDefenderDatabaseIsPreparedAndKeepsWebSessionRulesOnRerun()
+        {
+            using (var db = new SqliteFile())
+            {
+                string json = PelvatraOmegaWebDefender_COPIA.GetSqliteJson(db.Path, false);
+                Assert.False(PelvatraOmegaWebDefender_COPIA.Initialize(PelvatraOmegaWebDefender_DBType.SqlServer, json));
+                Assert.True(PelvatraOmegaWebDefender_COPIA.Initialize(PelvatraOmegaWebDefender_DBType.SQLite, json));
+                var rule = new OmegaSDKRuleWebSessionTable { uuid = Guid.NewGuid(), name = "RTP_1", rtp = "<rtp/>", timeout = 60, slow_mo = 250, incognito = true };
+                rule.record_header.Initialize(true);
+                rule.record_header.md5_checksum = rule.calculateCheckSum();
+                using (var context = PelvatraOmegaWebDefender_COPIA.GetDbContext(null))
+                {
+                    context.omegasdkrules.Add(rule);
+                    context.SaveChanges();
+                }
+
+                Assert.True(PelvatraOmegaWebDefender_COPIA.Initialize(PelvatraOmegaWebDefender_DBType.SQLite, json));
+                Assert.Equal(1L, db.TableCount());
+                using (var context = PelvatraOmegaWebDefender_COPIA.GetDbContext(null))
+                {
+                    OmegaSDKRuleWebSessionTable read = context.omegasdkrules.OfType<OmegaSDKRuleWebSessionTable>().Single(m => m.name == "RTP_1");
+                    Assert.Equal(250, read.slow_mo);
+                    Assert.Equal(rule.record_header.md5_checksum, read.calculateCheckSum());
+                }
             }
         }
 
