@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using ArgentAtlas_DATA.Models;
+using PelvatraAtlas_DATA.Models;
 using FenleRo.Common;
 
 namespace FenleRo.ADO

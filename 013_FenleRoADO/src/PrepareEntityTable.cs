@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using WelvoTo_DATA.Models;
+using PelvatraAtlas_DATA.Models;
 using FenleRo.Common;
 
 namespace FenleRo.ADO

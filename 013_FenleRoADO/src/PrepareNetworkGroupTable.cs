@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using FenleRo.Common;
-using WelvoTo_DATA.Models;
+using PelvatraAtlas_DATA.Models;
 
 namespace FenleRo.ADO
 {

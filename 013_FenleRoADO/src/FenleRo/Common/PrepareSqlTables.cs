@@ -4,12 +4,13 @@ using System.Collections.Generic;
 
 using log4net;
 
-using ArgentDataCommon;
-using ArgentDataCommon.SQLITE;
+using PelvatraDataCommon;
+using PelvatraDataCommon.SQLITE;
+using PelvatraAtlas_DATA;
 
 namespace FenleRo.Common
 {
-    public abstract class PrepareSqlTables : ArgentDataCommon.SQLITE.PrepareSqlTables
+    public abstract class PrepareSqlTables : PelvatraDataCommon.SQLITE.PrepareSqlTables
     {
         public PrepareSqlTables(string connectionString, string schema, string sqlTable)
             : base(connectionString, schema, sqlTable)
@@ -32,7 +33,7 @@ namespace FenleRo.Common
             if (columnInfos != null)
             {
                 // This context exists only for the structure check and is disposed right after.
-                using (ArgentAtlas_DataContext dataContext = new ArgentAtlas_DataContext(connectionString, false))
+                using (PelvatraAtlas_DataContext dataContext = new PelvatraAtlas_DataContext(connectionString, false))
                 {
                     retVal = CheckTableStructure(dataContext, columnInfos);
                 }

@@ -1,0 +1,14 @@
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using PelvatraDataCommon;
+
+namespace PelvatraAtlas_DATA.Models
+{
+    [Table("VALNEVO_CMDBX_ENTITY_DEPENDENCY")]
+    public class EntityDependencyTable : DbRow
+    {
+        public Guid mother_uuid { get; set; }
+        public string name { get; set; }
+        public int rank { get; set; }
+    }
+}
