@@ -4,18 +4,18 @@ using System.Linq;
 using System.Reflection;
 using System.IO;
 using log4net;
-using ArgentDataCommon;
-using ArgentCommon;
-using ArgentCommon.Encryption;
+using PelvatraDataCommon;
+using PelvatraCommon;
+using PelvatraCommon.Encryption;
 using OMEGA_SDK_CLI_COMMON;
 using System.Security.Principal;
-using ArgentAtlasHelper;
-using ArgentAtlas_DATA;
-using ArgentAtlas_DATA.Models;
-using ArgentAtlasWebApiData;
-using ArgentCommonWebApiData;
+using PelvatraAtlasHelper;
+using PelvatraAtlas_DATA;
+using PelvatraAtlas_DATA.Models;
+using PelvatraAtlasWebApiData;
+using PelvatraCommonWebApiData;
 using Newtonsoft.Json;
-using ArgentAtlas_DAL;
+using PelvatraAtlas_DAL;
 
 namespace ARGENT_OMEGA_CMDBX_EXPORT
 {
@@ -94,7 +94,7 @@ namespace ARGENT_OMEGA_CMDBX_EXPORT
 
          string argentHomeDir = String.Empty;
          // g_EngineAlias stays null when no /engine_alias= argument was given.
-         if (!Utilities.GetHomePathByReg(AAM_REGISTRY_KEY, g_EngineAlias, ref argentHomeDir))
+         if (!Utilities.GetHomePathByReg(AAM_REGISTRY_KEY, g_EngineAlias, out argentHomeDir))
          {
             throw new MyUserException("Could not find Argent Omega Alert Mechanism home directory");
          }
@@ -160,8 +160,8 @@ namespace ARGENT_OMEGA_CMDBX_EXPORT
               ref sqlServerName,
               ref databaseName,
               ref mi,
-              ref password,
               ref userName,
+              ref password,
               ref useEncryptedPassword,
               ref trustedConnection,
               ref slamEncrHash,
@@ -172,7 +172,7 @@ namespace ARGENT_OMEGA_CMDBX_EXPORT
          {
             throw new MyUserException("Could not find Argent Omega Alert Mechanism home directory");
          }
-         ArgentDataCommon.DbConfigurationUsingModelStore.bDisabled = true;
+         PelvatraDataCommon.DbConfigurationUsingModelStore.bDisabled = true;
 
 
          switch(sqlSettings) {
@@ -181,22 +181,22 @@ namespace ARGENT_OMEGA_CMDBX_EXPORT
             // connection.
             default:
                {
-                  string json = ArgentAtlas_COPIA.GetSqlServerJson(sqlServerName, databaseName,
+                  string json = PelvatraAtlas_COPIA.GetSqlServerJson(sqlServerName, databaseName,
                            mi != null ? Utilities.GetEnumDescription(mi.Value) : null,
-                           password, userName, useEncryptedPassword, trustedConnection);
-                  bSuccess = ArgentAtlas_COPIA.Initialize(ArgentAtlas_DBType.MSSQLSERVER, json, slamEncrHash);
+                           userName, password, useEncryptedPassword, trustedConnection);
+                  bSuccess = PelvatraAtlas_COPIA.Initialize(PelvatraAtlas_DBType.MSSQLSERVER, json, slamEncrHash);
                   break;
                }
             case SQLType.SQLTYPE_COMPACT:
                {
-                  string json = ArgentAtlas_COPIA.GetSqlServerCompactJson(databaseName);
-                  bSuccess = ArgentAtlas_COPIA.Initialize(ArgentAtlas_DBType.MSSQLSERVER_COMPACT, json, slamEncrHash);
+                  string json = PelvatraAtlas_COPIA.GetSqlServerCompactJson(databaseName);
+                  bSuccess = PelvatraAtlas_COPIA.Initialize(PelvatraAtlas_DBType.MSSQLSERVER_COMPACT, json, slamEncrHash);
                   break;
                }
             case SQLType.SQLTYPE_SQLITE:
                {
-                  string json = ArgentAtlas_COPIA.GetSqliteJson(databaseName);
-                  bSuccess = ArgentAtlas_COPIA.Initialize(ArgentAtlas_DBType.SQLITE, json, slamEncrHash);
+                  string json = PelvatraAtlas_COPIA.GetSqliteJson(databaseName);
+                  bSuccess = PelvatraAtlas_COPIA.Initialize(PelvatraAtlas_DBType.SQLITE, json, slamEncrHash);
                   break;
                }
          }
@@ -207,7 +207,7 @@ namespace ARGENT_OMEGA_CMDBX_EXPORT
          }
 
          // The context is disposed only after the file has been written.
-         using (var myArgentContext = ArgentAtlas_COPIA.GetDbContext())
+         using (var myArgentContext = PelvatraAtlas_COPIA.GetDbContext())
          {
             List<OmegaCMDBXEntity> cmdbxList = new List<OmegaCMDBXEntity>();
             // ToList() loads every row first, so the queries GetEntity runs on the same context do

@@ -631,7 +631,7 @@ namespace PririTra
                         GlobalVariables.g_cmdbx = new Dictionary<string, OmegaCMDBXEntity>();
                         foreach (EntityTable aat in conn.entitys.ToList())
                         {
-                            GlobalVariables.g_cmdbx[aat.name.ToUpper()] = aat.GetEntity(conn);
+                            GlobalVariables.g_cmdbx[aat.name.ToUpper()] = aat.GetEntity(conn, true);
                         }
                     }
                 }

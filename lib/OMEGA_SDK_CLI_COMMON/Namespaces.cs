@@ -1,0 +1,4 @@
+namespace OMEGA_SDK_CLI_COMMON
+{
+    internal static class NamespaceDoc { }
+}

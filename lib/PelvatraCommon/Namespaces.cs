@@ -1,0 +1,4 @@
+namespace PelvatraCommon.Encryption
+{
+    internal static class NamespaceDoc { }
+}

@@ -1,0 +1,4 @@
+namespace PelvatraCommonWebApiData
+{
+    internal static class NamespaceDoc { }
+}
