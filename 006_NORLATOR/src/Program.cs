@@ -1,6 +1,6 @@
 using AAMCommon;
 using AAMWO;
-using ArgentCommon;
+using PelvatraCommon;
 using ArgentMail;
 using log4net;
 using System;
@@ -1885,6 +1885,13 @@ namespace NORLATOR
                     GlobalVariables.g_iLoopInterval = 60;
                 }
                 log.Info(Utilities.PairValues("Loop Interval", string.Format("{0:n0} seconds", GlobalVariables.g_iLoopInterval)));
+
+                temp = ConfigurationManager.AppSettings["poll_interval"];
+                // poll_interval is in seconds. Without a positive value the inbox is not polled.
+                if (Int32.TryParse(temp, out int iPollInterval) && iPollInterval > 0)
+                {
+                    GlobalVariables.g_iPollInterval = iPollInterval;
+                }
 
                 temp = ConfigurationManager.AppSettings["max_resend_hours"];
                 // max_resend_hours defaults to 24 and is kept between 1 and 24.

@@ -12,6 +12,9 @@ namespace AAMCommon
     [XmlInclude(typeof(ResolveEventReq))]
     [XmlInclude(typeof(ResetEventOccurReq))]
     [XmlInclude(typeof(AnswerEventReq))]
+    [XmlInclude(typeof(MailWOReq))]
+    [XmlInclude(typeof(MailWORes))]
+    [XmlInclude(typeof(MailWOMessage))]
     public class WOBase
     {
         [XmlElement("UUID")]
