@@ -111,6 +111,32 @@ namespace Mail.Tests
             }
         }
 
+        [Fact]
+        public void ExchangeOutOfReachFallsBackToSmtpAndAnUnreadableRequestTurnsBad()
+        {
+            using (var smtp = new MailServer(MailServer.Protocol.SMTP).Start())
+            {
+                MailConfig config = Norlator.Smtp(smtp.Port);
+                config.AlternativeProtocols = "ews, smtp";
+                config.ews_configuration = new EWSMailConfig { ExchangeLogon = "norlator@localhost", ExchangeUrl = "https://127.0.0.1/EWS/Exchange.asmx" };
+                using (var norlator = new Norlator(config))
+                {
+                    string wo = Request(norlator, "fallback", new MailWOReq { Uuid = Guid.NewGuid(), Recipients = "ops@localhost", Subject = "Fallback", Message = "body" });
+                    string bad = Path.Combine(norlator.Queue, "garbage.WO");
+                    File.WriteAllText(bad, "not a work order");
+                    norlator.Start();
+
+                    Assert.True(Norlator.WaitFor(() => File.Exists(Path.ChangeExtension(wo, ".WR")) && File.Exists(bad + ".BAD"), 30), norlator.Log);
+                    MailWORes reply = Reply(Path.ChangeExtension(wo, ".WR"));
+                    Assert.True(reply.bSuccess, reply.Comment);
+                    Assert.StartsWith("Sent email message (SMTP)", reply.Comment);
+                    Assert.Contains("*** EWS Failed. SMTP will be used for next attempt", norlator.Log);
+                    Assert.Equal("Fallback", Assert.Single(smtp.Delivered).Subject);
+                    Assert.False(File.Exists(Path.ChangeExtension(bad, ".WR")));
+                }
+            }
+        }
+
         [Theory]
         [InlineData(MailServer.Protocol.POP3)]
         [InlineData(MailServer.Protocol.IMAP4)]
