@@ -1088,7 +1088,8 @@ namespace WelmeRio {
                             r.save_prd_only = true;
                         } else {
                             ATStringTokens token = new ATStringTokens(cols.GetStringValue(3));
-                            if(!token.GetNextToken(out string comp))
+                            string comp = null;
+                            if(!token.GetNextToken(ref comp))
                                 throw new MyUserException();
                             // A single-counter rule does not accept an "AS" alias and fails on it;
                             // subrules take it as the variable name instead.
@@ -1107,7 +1108,7 @@ namespace WelmeRio {
                                 r.compare = 1;
                                 break;
                             }
-                            if(!token.GetNextToken(out comp))
+                            if(!token.GetNextToken(ref comp))
                                 throw new MyUserException();
                             // The threshold is stored as an int plus a scale. A value beyond int
                             // range is divided by 10 until it fits. The scale starts at 7 and
@@ -1228,10 +1229,11 @@ namespace WelmeRio {
                                     continue;
                                 }
                                 ATStringTokens token = new ATStringTokens(s);
-                                if(!token.GetNextToken(out string comp))
+                                string comp = null;
+                                if(!token.GetNextToken(ref comp))
                                     continue;
                                 if(comp.ToUpper() == "AS") {
-                                    if(!token.GetNextToken(out comp))
+                                    if(!token.GetNextToken(ref comp))
                                         continue;
                                     sr.var_name = comp;
                                 } else {
@@ -1246,7 +1248,7 @@ namespace WelmeRio {
                                         sr.compare = 1;
                                         break;
                                     }
-                                    if(!token.GetNextToken(out comp))
+                                    if(!token.GetNextToken(ref comp))
                                         continue;
                                     // This uses the same int-plus-scale encoding as the
                                     // single-counter path, but only whole numbers are accepted. A
@@ -1320,10 +1322,11 @@ namespace WelmeRio {
                                     r.save_prd_only = true;
                                 } else {
                                     ATStringTokens token = new ATStringTokens(cols.GetStringValue(3));
-                                    if(!token.GetNextToken(out string comp))
+                                    string comp = null;
+                                    if(!token.GetNextToken(ref comp))
                                         continue;
                                     if(comp.ToUpper() == "AS") {
-                                        if(!token.GetNextToken(out comp))
+                                        if(!token.GetNextToken(ref comp))
                                             continue;
                                         sr.var_name = comp;
                                     } else {
@@ -1338,7 +1341,7 @@ namespace WelmeRio {
                                             sr.compare = 1;
                                             break;
                                         }
-                                        if(!token.GetNextToken(out comp))
+                                        if(!token.GetNextToken(ref comp))
                                             continue;
                                         try {
                                             sr.value_1 = int.Parse(comp.Replace(",", ""));

@@ -90,7 +90,7 @@ namespace GardeRex
                         List<string> arrayEvtIDs = new List<string>();
                         if (string.IsNullOrEmpty(definition) == false)
                         {
-                            List<string> lines = definition.ParseStringByNewLine();
+                            List<string> lines = definition.ParseStringByNewLine().ToList();
                             foreach (string str in lines)
                             {
                                 string[] ids = Array.ConvertAll(str.Split(new char[] { ',', ';' }), p => p.Trim()).ToArray();
@@ -456,10 +456,10 @@ namespace GardeRex
                             // 2018.3.7: GET AT-FOLDER INFO BEFORE WE OVERWRITE EXISTING RULE NAME 
                             string topFolderName = GetATFolderName(ruleType, ref dictRuleType);
 
+                            bool isAdvancedLogic = false;
                             {
                                 rCache.FillRuleBaseInfo(sdkRule, omegaOidFolder);
 
-                                bool isAdvancedLogic = false;
 
                                 try
                                 {

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using PelvatraCommon;
+using PelvatraDataCommon;
+using PelvatraOmegaCommon;
+
+namespace PelvatraOmegaDataCommon
+{
+    /// <summary>
+    /// A product's rule-store plug-in, loaded into an application domain of its own. The plug-in
+    /// is the assembly named after the product's prefix (PelvatraComplianceAutomator.dll) in the
+    /// folder given, beside the libraries it uses; its one class that implements
+    /// OmegaWebApiInterface is created there and called through api. The plug-in opens the
+    /// database that the site's settings name: it finds those settings (CopiaSettings, JSON) in
+    /// DataSettings. Unloading the domain (Dispose) unloads the plug-in.
+    /// </summary>
+    public class OmegaDomain : IDisposable
+    {
+        private const string SettingsKey = "PelvatraOmegaDataCommon.DataSettings";
+        private static readonly Dictionary<string, OmegaDomain> loaded = new Dictionary<string, OmegaDomain>(StringComparer.OrdinalIgnoreCase);
+
+        private readonly string name;
+        private AppDomain domain;
+
+        public OmegaWebApiInterface api { get; }
+
+        /// <summary>
+        /// In a plug-in's domain, the settings of the database it works on; null elsewhere.
+        /// </summary>
+        public static string DataSettings => AppDomain.CurrentDomain.GetData(SettingsKey) as string;
+
+        private OmegaDomain(string assemblyPrefix, string dataSettings, string dir, string engine)
+        {
+            name = assemblyPrefix;
+            string path = Path.Combine(dir, assemblyPrefix + ".dll");
+            if (!File.Exists(path))
+                throw new MyUserException("The plug-in {0} is not in {1}", assemblyPrefix, dir);
+
+            domain = AppDomain.CreateDomain(assemblyPrefix + "@" + engine, null, new AppDomainSetup { ApplicationBase = dir });
+            try
+            {
+                domain.SetData(SettingsKey, dataSettings);
+                var loader = (PlugInLoader)domain.CreateInstanceAndUnwrap(typeof(PlugInLoader).Assembly.FullName, typeof(PlugInLoader).FullName);
+                api = loader.Load(path);
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// The plug-in of the product, logging into logPath (see OmegaWebApiInterface.ConfigureLogger).
+        /// With reuse, the plug-in that an earlier call loaded for the product is handed out again.
+        /// </summary>
+        /// <param name="sqlLog">the plug-in logs the SQL it runs</param>
+        public static OmegaDomain Get(string assemblyPrefix, SQLDbCfgInfo cfg, string logPath, string dir, string engine,
+            bool sqlLog = false, bool reuse = true, bool bImportant = true)
+        {
+            lock (loaded)
+            {
+                if (reuse && loaded.TryGetValue(assemblyPrefix, out OmegaDomain domain))
+                    return domain;
+
+                domain = new OmegaDomain(assemblyPrefix, GetDataSettings(cfg, sqlLog), dir, engine);
+                domain.api.ConfigureLogger(logPath, engine, bImportant);
+                if (reuse)
+                    loaded[assemblyPrefix] = domain;
+                return domain;
+            }
+        }
+
+        private static string GetDataSettings(SQLDbCfgInfo cfg, bool sqlLog)
+        {
+            switch (cfg.SqlType)
+            {
+                case SQLType.SQLite:
+                    return CopiaSettings.SqliteJson(cfg.SqlDatabase, sqlLog);
+                case SQLType.SqlServerCompact:
+                    return CopiaSettings.SqlServerCompactJson(cfg.SqlDatabase, sqlLog);
+                default:
+                    return CopiaSettings.SqlServerJson(cfg.SqlServer, cfg.SqlDatabase, cfg.LogonOption.HasValue ? Utilities.GetEnumDescription(cfg.LogonOption.Value) : null,
+                        cfg.SqlLogon, cfg.SqlPassword, cfg.TrustServerCertificate, cfg.Encrypt, sqlLog);
+            }
+        }
+
+        public void Dispose()
+        {
+            lock (loaded)
+            {
+                if (loaded.TryGetValue(name, out OmegaDomain cached) && cached == this)
+                    loaded.Remove(name);
+            }
+            if (domain != null)
+                AppDomain.Unload(domain);
+            domain = null;
+        }
+
+        /// <summary>
+        /// Runs in the plug-in's domain: loads the plug-in and creates its api there.
+        /// </summary>
+        private class PlugInLoader : MarshalByRefObject
+        {
+            public OmegaWebApiInterface Load(string path)
+            {
+                Type type = Assembly.LoadFrom(path).GetTypes().FirstOrDefault(t => t.IsClass && !t.IsAbstract && typeof(OmegaWebApiInterface).IsAssignableFrom(t))
+                    ?? throw new MyUserException("{0} holds no rule-store plug-in", path);
+                return (OmegaWebApiInterface)Activator.CreateInstance(type);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A product's plug-in, loaded for as long as the shell is not disposed, over the database
+    /// that the site's Omega settings name (HKLM\Software\Pelvatra\PELVATRA_OMEGA, see
+    /// SQLConfigInfo); it logs into the LOGS folder beside the program.
+    /// </summary>
+    public class OmegaDomainShell : IDisposable
+    {
+        public const string OmegaRegKey = "Software\\Pelvatra\\PELVATRA_OMEGA";
+
+        private readonly OmegaDomain domain;
+
+        public OmegaWebApiInterface api => domain.api;
+
+        public OmegaDomainShell(string assemblyPrefix)
+        {
+            string dir = Utilities.GetCurrentAssemblyDirectory();
+            SQLType type = SQLType.SQLTYPE_UNKNOWN;
+            string server = null, database = null, logon = null, password = null, extra = null;
+            SQLMILogonOption? logonOption = null;
+            bool trust = false, encrypt = false;
+            if (!SQLConfigInfo.GetSqlSettings(ref type, ref server, ref database, ref logonOption, ref logon, ref password, ref trust, ref encrypt, ref extra, OmegaRegKey, dir, null))
+                throw new MyUserException("The SQL settings of the site cannot be read (HKLM\\{0})", OmegaRegKey);
+
+            var cfg = new SQLDbCfgInfo { SqlType = type, SqlServer = server, SqlDatabase = database, LogonOption = logonOption, SqlLogon = logon, SqlPassword = password, TrustServerCertificate = trust, Encrypt = encrypt };
+            domain = OmegaDomain.Get(assemblyPrefix, cfg, Path.Combine(dir, "LOGS"), dir, Environment.MachineName, reuse: false);
+        }
+
+        public void Dispose()
+        {
+            domain.Dispose();
+        }
+    }
+}
