@@ -6,16 +6,16 @@ using System.Linq;
 using System.Security.Principal;
 
 
-using ArgentOmegaCommon;
-using ArgentCommon;
-using ArgentDbAudit;
+using PelvatraOmegaCommon;
+using PelvatraCommon;
+using PelvatraDbAudit;
 
-using ArgentComplianceAutomator_DATA;
-using ArgentComplianceAutomator_DATA.Models;
-using ArgentDataCommon;
-using ArgentDataCommon.Helper;
-using ArgentComplianceAutomator_DAL;
-using ArgentComplianceAutomatorMarshal;
+using PelvatraComplianceAutomator_DATA;
+using PelvatraComplianceAutomator_DATA.Models;
+using PelvatraDataCommon;
+using PelvatraDataCommon.Helper;
+using PelvatraComplianceAutomator_DAL;
+using PelvatraComplianceAutomatorMarshal;
 
 #endregion
 
@@ -104,7 +104,7 @@ namespace GardeRex
                 } 
 
                 int countImported = 0;
-                using (var db = ArgentComplianceAutomator_COPIA.GetDbContext(null))
+                using (var db = PelvatraComplianceAutomator_COPIA.GetDbContext(null))
                 {    
                     db.omegasdkrules.Select(m => m.name).ToList().ForEach(m => {
                         bku.definedRules[m.ToUpper()] = m;
@@ -698,7 +698,7 @@ namespace GardeRex
                                                 // LINE Sample: WINDOWS EVENT ALERT ON EVENT-22, SERVER <EVENTFROMSERVER>, RULE <RULENAME> Event Text Greater Than "AND" From Event Text Fields: Category Source
                                                 if (lexer.IsNextToken(STR_Event) == true)
                                                 {
-                                                    ArgentOmegaCommon.ATTokenCompare type = default(ArgentOmegaCommon.ATTokenCompare);
+                                                    PelvatraOmegaCommon.ATTokenCompare type = default(PelvatraOmegaCommon.ATTokenCompare);
                                                     if (lexer.GetNextToken(ref type) == false)
                                                         continue;
                                                     if ((int)type == -1)
@@ -1711,7 +1711,7 @@ namespace GardeRex
 
                                                 if (lexer.IsNextToken(STR_Event) == true)
                                                 {
-                                                    ArgentOmegaCommon.ATTokenCompare type = default(ArgentOmegaCommon.ATTokenCompare);
+                                                    PelvatraOmegaCommon.ATTokenCompare type = default(PelvatraOmegaCommon.ATTokenCompare);
                                                     if (lexer.GetNextToken(ref type) == false)
                                                         continue;
                                                     if ((int)type == -1)

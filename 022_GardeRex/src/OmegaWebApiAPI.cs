@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using log4net;
-using DrareVel;
-using RalriTor;
-using DrareVelWebApiData;
-using PriviRia_DATA.Models;
+using PelvatraCommon;
+using PelvatraDataCommon;
+using PelvatraCommonWebApiData;
+using PelvatraComplianceAutomator_DATA.Models;
 using GardeRexData;
-using PriviRia_DAL;
-using TellaVo;
+using PelvatraComplianceAutomator_DAL;
+using PelvatraOmegaCommon;
 using System.Linq;
 
 namespace GardeRex
@@ -42,7 +42,7 @@ namespace GardeRex
                     {
                         // The whole table is enumerated and copied into oList before any sorting,
                         // so the work grows with the total rule count.
-                        foreach (OmegaSDKRuleTable m in PriviRia_COPIA.Query<OmegaSDKRuleTable>())
+                        foreach (OmegaSDKRuleTable m in PelvatraComplianceAutomator_COPIA.Query<OmegaSDKRuleTable>())
                         {
                             // Every row must carry a record_header. A null one throws
                             // NullReferenceException here and aborts the whole call, not just that
@@ -76,7 +76,7 @@ namespace GardeRex
                         // expression tree, so it binds to Enumerable.Select. Rows are fetched
                         // first, and the projection and the sort run in memory, just as in the
                         // all-kinds branch.
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRulePSTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {
@@ -106,7 +106,7 @@ namespace GardeRex
                 // differ, and that holds for each case down to default.
                 case "WINDOWSCOMPLIANCE":
                     {
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRuleWindowsComplianceTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {
@@ -131,7 +131,7 @@ namespace GardeRex
                     }
                 case "WINDOWSEVENTLOG":
                     {
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRuleWindowsEventLogTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {
@@ -156,7 +156,7 @@ namespace GardeRex
                     }
                 case "WINDOWSFILELOG":
                     {
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRuleWindowsFileLogTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {
@@ -181,7 +181,7 @@ namespace GardeRex
                     }
                 case "LINUXUNIXFILELOG":
                     {
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRuleLINUXUnixFileLogTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {
@@ -206,7 +206,7 @@ namespace GardeRex
                     }
                 case "SYSLOG":
                     {
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRuleSYSLOGTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {
@@ -231,7 +231,7 @@ namespace GardeRex
                     }
                 case "SQLSERVERLOG":
                     {
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRuleSQLServerLogTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {
@@ -256,7 +256,7 @@ namespace GardeRex
                     }
                 case "MICROSOFT365AUDITLOG":
                     {
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRuleMicrosoft365AuditLogTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {
@@ -281,7 +281,7 @@ namespace GardeRex
                     }
                 case "WINDOWSNETWORKSHARE":
                     {
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRuleWindowsNetworkShareTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {
@@ -306,7 +306,7 @@ namespace GardeRex
                     }
                 case "VMWARELOG":
                     {
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRuleVMwareLogTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {
@@ -331,7 +331,7 @@ namespace GardeRex
                     }
                 case "VMWAREEVENT":
                     {
-                        return PriviRia_COPIA
+                        return PelvatraComplianceAutomator_COPIA
                             .Query<OmegaSDKRuleVMwareEventTable, OmegaSDKRuleTable>()
                             .Select(m =>
                             {

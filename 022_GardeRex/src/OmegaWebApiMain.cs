@@ -1,6 +1,6 @@
-using ArgentCommon;
-using ArgentComplianceAutomatorMarshal;
-using ArgentOmegaCommon;
+using PelvatraCommon;
+using PelvatraComplianceAutomatorMarshal;
+using PelvatraOmegaCommon;
 using System;
 using System.Net.Http;
 using System.Xml.Serialization;
@@ -11,8 +11,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using Newtonsoft.Json.Linq;
 using System.Data.Entity;
-using ArgentComplianceAutomator_DAL;
-using ArgentComplianceAutomator_DATA;
+using PelvatraComplianceAutomator_DAL;
+using PelvatraComplianceAutomator_DATA;
 using Newtonsoft.Json;
 
 namespace GardeRex
@@ -22,7 +22,7 @@ namespace GardeRex
         public OmegaRuleBase GetByName(string name)
         {
             // No audit user is passed because this method only reads.
-            using (ArgentComplianceAutomator_DataContext context = ArgentComplianceAutomator_DAL.ArgentComplianceAutomator_COPIA.GetDbContext(null))
+            using (PelvatraComplianceAutomator_DataContext context = PelvatraComplianceAutomator_DAL.PelvatraComplianceAutomator_COPIA.GetDbContext(null))
             {
                 var rule = context.GetRuleByName(name);
                 if(rule == null)
@@ -37,7 +37,7 @@ namespace GardeRex
 
         public bool Delete(string name, OmegaDbAuditUser auditUser)
         {
-            using (ArgentComplianceAutomator_DataContext context = ArgentComplianceAutomator_DAL.ArgentComplianceAutomator_COPIA.GetDbContext(GetDbAuditUser(auditUser)))
+            using (PelvatraComplianceAutomator_DataContext context = PelvatraComplianceAutomator_DAL.PelvatraComplianceAutomator_COPIA.GetDbContext(GetDbAuditUser(auditUser)))
             {
                 var rule = context.GetRuleByName(name);
                 context.Entry(rule).State = System.Data.Entity.EntityState.Deleted;
@@ -50,7 +50,7 @@ namespace GardeRex
         public bool Delete(string[] names, OmegaDbAuditUser auditUser)
         {
 
-            using (ArgentComplianceAutomator_DataContext context = ArgentComplianceAutomator_DAL.ArgentComplianceAutomator_COPIA.GetDbContext(GetDbAuditUser(auditUser)))
+            using (PelvatraComplianceAutomator_DataContext context = PelvatraComplianceAutomator_DAL.PelvatraComplianceAutomator_COPIA.GetDbContext(GetDbAuditUser(auditUser)))
             {
                 foreach (var name in names)
                 {
@@ -67,7 +67,7 @@ namespace GardeRex
 
         public Guid Rename(string old_name, string new_name, OmegaDbAuditUser auditUser)
         {
-            using (ArgentComplianceAutomator_DataContext context = ArgentComplianceAutomator_DAL.ArgentComplianceAutomator_COPIA.GetDbContext(GetDbAuditUser(auditUser)))
+            using (PelvatraComplianceAutomator_DataContext context = PelvatraComplianceAutomator_DAL.PelvatraComplianceAutomator_COPIA.GetDbContext(GetDbAuditUser(auditUser)))
             {
                 var rule = context.GetRuleByName(old_name);
                 rule.name = new_name;

@@ -1,0 +1,4 @@
+namespace GardeRexData
+{
+    internal static class NamespaceDoc { }
+}

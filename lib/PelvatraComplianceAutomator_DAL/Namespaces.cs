@@ -1,0 +1,4 @@
+namespace PelvatraComplianceAutomator_DAL.Locator
+{
+    internal static class NamespaceDoc { }
+}
