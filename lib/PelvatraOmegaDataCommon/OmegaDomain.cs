@@ -117,7 +117,7 @@ namespace PelvatraOmegaDataCommon
     /// <summary>
     /// A product's plug-in, loaded for as long as the shell is not disposed, over the database
     /// that the site's Omega settings name (HKLM\Software\Pelvatra\PELVATRA_OMEGA, see
-    /// SQLConfigInfo); it logs into the LOGS folder beside the program.
+    /// SQLConfigInfo). The plug-in is the one beside this library; it logs into the LOGS folder there.
     /// </summary>
     public class OmegaDomainShell : IDisposable
     {
@@ -129,7 +129,7 @@ namespace PelvatraOmegaDataCommon
 
         public OmegaDomainShell(string assemblyPrefix)
         {
-            string dir = Utilities.GetCurrentAssemblyDirectory();
+            string dir = Path.GetDirectoryName(typeof(OmegaDomain).Assembly.Location);
             SQLType type = SQLType.SQLTYPE_UNKNOWN;
             string server = null, database = null, logon = null, password = null, extra = null;
             SQLMILogonOption? logonOption = null;
