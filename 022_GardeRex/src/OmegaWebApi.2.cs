@@ -66,7 +66,7 @@ namespace GardeRex
                             }
 
                             // update group in defined rules
-                            sum.definedRules[rulename.ToUpper()] = string.Join(",", names);
+                            sum.definedRules[rulename.ToUpper()] = string.Join(",", added_rulenames);
                         }
 
                         foreach (var added_rulename in added_rulenames)
@@ -118,12 +118,11 @@ namespace GardeRex
                             rc.FillRuleBaseInfo(rule, templateid);
                             bool bAdvanced = false;
 
-                            // Passes logName null and bMonitor true. The log name is therefore
-                            // read from the RULE_DEF_1 columns, the repository is cleared,
-                            // archive-only is turned off, and the filter comes from RULE_DEF_2.
+                            // Passes the rule's log and bMonitor true. The repository is
+                            // cleared, archive-only is turned off, and the filter comes from RULE_DEF_2.
                             ImportWindowsEventLogRule(rule,
                                 rc,
-                                null,
+                                added_eventlogs[added_rulenames.IndexOf(added_rulename)],
                                 true,
                                 null,
                                 sum,

@@ -68,7 +68,8 @@ namespace GardeRex
         /// </summary>
         private DbAuditUser GetDbAuditUser(OmegaDbAuditUser auditUser)
         {
-            auditUser = auditUser ?? _host?.auditUser;
+            if (auditUser == null && _host != null)
+                auditUser = _host.auditUser;
             return auditUser == null ? null : new DbAuditUser { user = auditUser.user };
         }
 
