@@ -31,6 +31,7 @@ namespace Plugin.Tests
             using (var site = new PluginSite())
             {
                 site.Api.ImportATRules(site.WriteComplianceRules(), false, false, null, null, null, null, null);
+                bool existed = Registry.LocalMachine.OpenSubKey(OmegaDomainShell.OmegaRegKey) != null;
                 using (RegistryKey key = Registry.LocalMachine.CreateSubKey(OmegaDomainShell.OmegaRegKey))
                 {
                     object type = key.GetValue("SQL_TYPE"), database = key.GetValue("SQL_DATABASE");
@@ -51,6 +52,8 @@ namespace Plugin.Tests
                         Restore(key, "SQL_DATABASE", database);
                     }
                 }
+                if (!existed)
+                    Registry.LocalMachine.DeleteSubKeyTree(OmegaDomainShell.OmegaRegKey);
             }
         }
 
