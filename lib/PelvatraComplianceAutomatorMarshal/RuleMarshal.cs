@@ -12,8 +12,6 @@ namespace PelvatraComplianceAutomatorMarshal
         {
             return new OmegaRuleBase
             {
-                uuid = rule.uuid,
-                name = rule.name,
                 application = rule.application,
                 console_comment = rule.console_comment,
                 check_occurrence = rule.check_occurrence,

@@ -12,7 +12,6 @@ namespace PelvatraOmegaCommon
         public class Id
         {
             public bool bExclude { get; set; }
-            public string range { get; set; }
         }
 
         public List<Id> Ids { get; }
@@ -20,7 +19,7 @@ namespace PelvatraOmegaCommon
         public IdFilter(string ids)
         {
             Ids = ids.Split(',').Select(t => t.Trim()).Where(t => t.Length > 0)
-                .Select(t => new Id { bExclude = t.StartsWith("-"), range = t.TrimStart('-') }).ToList();
+                .Select(t => new Id { bExclude = t.StartsWith("-") }).ToList();
         }
     }
 }

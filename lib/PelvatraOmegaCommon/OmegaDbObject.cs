@@ -28,8 +28,6 @@ namespace PelvatraOmegaCommon
     [Serializable]
     public class OmegaRuleBase
     {
-        public Guid uuid { get; set; }
-        public string name { get; set; }
         public string application { get; set; }
         public string console_comment { get; set; }
         public bool check_occurrence { get; set; }
