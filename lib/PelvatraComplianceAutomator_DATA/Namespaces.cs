@@ -1,0 +1,4 @@
+namespace PelvatraComplianceAutomator_DATA.EntityBase
+{
+    internal static class NamespaceDoc { }
+}
