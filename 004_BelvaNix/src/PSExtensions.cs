@@ -40,7 +40,8 @@ namespace BelvaNix
 
             // Resource names follow "{module}.PS.{file}", for example
             // "BelvaNix.PS.ConnectExchange.ps".
-            return new StreamReader(assembly.GetManifestResourceStream(String.Format("{1}.PS.{0}", ps, module)));            
+            Stream stream = assembly.GetManifestResourceStream(String.Format("{1}.PS.{0}", ps, module));
+            return stream == null ? null : new StreamReader(stream);
 		}
 
         public static string GetPSResource(string ps, out bool bEmbeded)
