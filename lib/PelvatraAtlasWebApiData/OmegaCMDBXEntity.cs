@@ -63,6 +63,25 @@ namespace PelvatraAtlasWebApiData
         public OmegaCMDBXEntityPropOracle oracle { get; set; }
         public OmegaCMDBXEntityPropExchange exchange { get; set; }
         public OmegaCMDBXEntityPropAzure azure { get; set; }
+        public OmegaCMDBXEntityPropOffice365 office365 { get; set; }
+
+        public List<OmegaCredential> credentials { get; set; }
+
+        /// <summary>
+        /// The entity's credential of that kind ("azure", ...), or null.
+        /// </summary>
+        public OmegaCredential GetCredential(string kind)
+        {
+            return credentials?.Find(c => c.kind == kind);
+        }
+
+        /// <summary>
+        /// What the entity is, for messages: its entity type, else its kind.
+        /// </summary>
+        public string GetTypeString()
+        {
+            return string.IsNullOrEmpty(entity_type) ? kind : entity_type;
+        }
     }
 
     public class OmegaCMDBXEntityPropExtendedProperty
