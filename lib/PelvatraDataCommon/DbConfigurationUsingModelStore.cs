@@ -11,7 +11,7 @@ namespace PelvatraDataCommon
 {
     /// <summary>
     /// The Entity Framework configuration of every data context: the SQLite provider, and a store
-    /// of compiled models in the temporary folder (turned off with bDisabled before the first context
+    /// of compiled models in the ModelStore folder beside the program (turned off with bDisabled before the first context
     /// opens).
     /// </summary>
     public class DbConfigurationUsingModelStore : DbConfiguration
@@ -27,7 +27,7 @@ namespace PelvatraDataCommon
 
             if (!bDisabled)
             {
-                string store = Path.Combine(Path.GetTempPath(), "PelvatraModelStore");
+                string store = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ModelStore");
                 Directory.CreateDirectory(store);
                 SetModelStore(new DefaultDbModelStore(store));
             }
