@@ -58,8 +58,10 @@ namespace PelvatraDataCommon
         public LockRecordHeader record_header { get; set; } = new LockRecordHeader();
     }
 
-    [ComplexType]
-    public class RecordHeader
+    /// <summary>
+    /// Who created and last changed a row, when, and its checksum.
+    /// </summary>
+    public abstract class RecordHeaderBase
     {
         public DateTime create_time_utc { get; set; }
         public string create_user { get; set; }
@@ -96,16 +98,16 @@ namespace PelvatraDataCommon
     }
 
     [ComplexType]
-    public class LockRecordHeader
+    public class RecordHeader : RecordHeaderBase
     {
-        public DateTime create_time_utc { get; set; }
-        public string create_user { get; set; }
-        public string create_machine { get; set; }
-        public string create_domain { get; set; }
-        public DateTime modify_time_utc { get; set; }
-        public string modify_user { get; set; }
-        public string modify_machine { get; set; }
-        public string modify_domain { get; set; }
+    }
+
+    /// <summary>
+    /// A record header that also tells who locks the row.
+    /// </summary>
+    [ComplexType]
+    public class LockRecordHeader : RecordHeaderBase
+    {
         public int? lock_status { get; set; }
         public int? lock_component { get; set; }
         public int? lock_user_type { get; set; }
@@ -116,29 +118,5 @@ namespace PelvatraDataCommon
         public int? lock_process_id { get; set; }
         public int? lock_thread_id { get; set; }
         public DateTime? lock_time_utc { get; set; }
-        public string md5_checksum { get; set; } = string.Empty;
-        public byte[] rowversion { get; set; }
-
-        /// <summary>
-        /// Stamps the row as changed now by the user (the current one when null), and as created
-        /// too when it is new. With md5 the old checksum is cleared, to be calculated again.
-        /// </summary>
-        public void Initialize(bool isNew = true, string user = null, bool md5 = false)
-        {
-            DateTime now = DateTime.UtcNow;
-            modify_time_utc = now;
-            modify_user = user ?? Environment.UserName;
-            modify_machine = Environment.MachineName;
-            modify_domain = Environment.UserDomainName;
-            if (isNew)
-            {
-                create_time_utc = now;
-                create_user = modify_user;
-                create_machine = modify_machine;
-                create_domain = modify_domain;
-            }
-            if (md5 || md5_checksum == null)
-                md5_checksum = string.Empty;
-        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.Core.Mapping;
 using System.Data.Entity.Core.Metadata.Edm;
@@ -45,9 +46,86 @@ namespace PelvatraDataCommon
         /// <summary>
         /// Creates the table when it is not there yet, and hands back its columns. With testExists
         /// a missing table is reported instead of created; with dropAndRecreate an existing table
-        /// is dropped first. Returns false when the table cannot be created.
+        /// is dropped first. Returns false when the table cannot be created: the script runs in
+        /// one transaction, so a failing statement leaves nothing behind.
         /// </summary>
-        protected abstract bool CreateTable(out List<ColumnInfo> columns, bool testExists, bool dropAndRecreate);
+        protected bool CreateTable(out List<ColumnInfo> columns, bool testExists, bool dropAndRecreate)
+        {
+            columns = null;
+            try
+            {
+                using (DbConnection connection = CreateConnection())
+                {
+                    connection.Open();
+                    bool exists = TableExists(connection);
+                    if (exists && dropAndRecreate)
+                    {
+                        Execute(connection, null, "DROP TABLE " + QuotedTable);
+                        exists = false;
+                    }
+
+                    if (!exists)
+                    {
+                        if (testExists)
+                        {
+                            log.ErrorFormat("Table {0} does not exist", FullSqlTable);
+                            return false;
+                        }
+
+                        using (DbTransaction transaction = connection.BeginTransaction())
+                        {
+                            foreach (string statement in GetCreationScript())
+                                Execute(connection, transaction, statement);
+                            transaction.Commit();
+                        }
+                        log.InfoFormat("Created table {0}", FullSqlTable);
+                    }
+
+                    columns = ReadColumns(connection);
+                    return true;
+                }
+            }
+            catch (Exception e)
+            {
+                log.ErrorFormat("Failed to create table {0}: {1}", FullSqlTable, e.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// A connection to the database of the connection string, not yet open.
+        /// </summary>
+        protected abstract DbConnection CreateConnection();
+
+        /// <summary>
+        /// The table's name as a statement names it.
+        /// </summary>
+        protected abstract string QuotedTable { get; }
+
+        protected abstract bool TableExists(DbConnection connection);
+
+        protected abstract List<ColumnInfo> ReadColumns(DbConnection connection);
+
+        protected static DbCommand Command(DbConnection connection, DbTransaction transaction, string statement, params KeyValuePair<string, object>[] parameters)
+        {
+            DbCommand command = connection.CreateCommand();
+            command.CommandText = statement;
+            command.Transaction = transaction;
+            foreach (KeyValuePair<string, object> parameter in parameters)
+            {
+                DbParameter p = command.CreateParameter();
+                p.ParameterName = parameter.Key;
+                p.Value = parameter.Value;
+                command.Parameters.Add(p);
+            }
+            return command;
+        }
+
+        private static void Execute(DbConnection connection, DbTransaction transaction, string statement)
+        {
+            using (DbCommand command = Command(connection, transaction, statement))
+                command.ExecuteNonQuery();
+        }
 
         /// <summary>
         /// Compares the table's columns with those that the context maps the model class named by

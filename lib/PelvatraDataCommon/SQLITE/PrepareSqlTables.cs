@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Data.SQLite;
 
 namespace PelvatraDataCommon.SQLITE
@@ -13,77 +14,28 @@ namespace PelvatraDataCommon.SQLITE
         {
         }
 
-        protected override bool CreateTable(out List<ColumnInfo> columns, bool testExists, bool dropAndRecreate)
+        protected override DbConnection CreateConnection() => new SQLiteConnection(connectionString);
+
+        protected override string QuotedTable => "[" + sqlTable + "]";
+
+        protected override bool TableExists(DbConnection connection)
         {
-            columns = null;
-            try
-            {
-                using (var connection = new SQLiteConnection(connectionString))
-                {
-                    connection.Open();
-                    bool exists = TableExists(connection);
-                    if (exists && dropAndRecreate)
-                    {
-                        Execute(connection, null, "DROP TABLE [" + sqlTable + "]");
-                        exists = false;
-                    }
-
-                    if (!exists)
-                    {
-                        if (testExists)
-                        {
-                            log.ErrorFormat("Table {0} does not exist", FullSqlTable);
-                            return false;
-                        }
-
-                        using (SQLiteTransaction transaction = connection.BeginTransaction())
-                        {
-                            foreach (string statement in GetCreationScript())
-                                Execute(connection, transaction, statement);
-                            transaction.Commit();
-                        }
-                        log.InfoFormat("Created table {0}", FullSqlTable);
-                    }
-
-                    columns = ReadColumns(connection);
-                    return true;
-                }
-            }
-            catch (Exception e)
-            {
-                log.ErrorFormat("Failed to create table {0}: {1}", FullSqlTable, e.Message);
-                return false;
-            }
-        }
-
-        private bool TableExists(SQLiteConnection connection)
-        {
-            using (var command = new SQLiteCommand("SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = @name COLLATE NOCASE", connection))
-            {
-                command.Parameters.AddWithValue("@name", sqlTable);
+            using (DbCommand command = Command(connection, null, "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = @name COLLATE NOCASE",
+                new KeyValuePair<string, object>("@name", sqlTable)))
                 return Convert.ToInt32(command.ExecuteScalar()) > 0;
-            }
         }
 
-        private List<ColumnInfo> ReadColumns(SQLiteConnection connection)
+        protected override List<ColumnInfo> ReadColumns(DbConnection connection)
         {
             var columns = new List<ColumnInfo>();
-            using (var command = new SQLiteCommand("SELECT name, type, \"notnull\", pk FROM pragma_table_info(@name)", connection))
+            using (DbCommand command = Command(connection, null, "SELECT name, type, \"notnull\", pk FROM pragma_table_info(@name)",
+                new KeyValuePair<string, object>("@name", sqlTable)))
+            using (DbDataReader reader = command.ExecuteReader())
             {
-                command.Parameters.AddWithValue("@name", sqlTable);
-                using (SQLiteDataReader reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                        columns.Add(new ColumnInfo { Name = reader.GetString(0), Type = reader.GetString(1), NotNull = reader.GetInt64(2) != 0, PrimaryKey = reader.GetInt64(3) != 0 });
-                }
+                while (reader.Read())
+                    columns.Add(new ColumnInfo { Name = reader.GetString(0), Type = reader.GetString(1), NotNull = reader.GetInt64(2) != 0, PrimaryKey = reader.GetInt64(3) != 0 });
             }
             return columns;
-        }
-
-        private static void Execute(SQLiteConnection connection, SQLiteTransaction transaction, string statement)
-        {
-            using (var command = new SQLiteCommand(statement, connection, transaction))
-                command.ExecuteNonQuery();
         }
     }
 }
