@@ -6,9 +6,9 @@ using System.Runtime.InteropServices;
 
 using AAM_DATA;
 using AAM_DAL;
-using ArgentCommon;
-using ArgentDataCommon.Helper;
-using ArgentOmegaCommon;
+using PelvatraCommon;
+using PelvatraDataCommon.Helper;
+using PelvatraOmegaCommon;
 using AAM_DATA.Models;
 using log4net.Layout;
 using System.Security.Cryptography.X509Certificates;
@@ -34,13 +34,13 @@ namespace WelmeRio
                     // Read backup info relevant to the 'exclude_samples' option
                     List<Guid> samples = null;
                     if (GlobalVariables.g_option.exclude_samples)
-                        samples = ArgentOmegaCommon.RSCache.ReadXml(Path.Combine(GlobalVariables.g_ATSampleFolder + "\\AAC",
+                        samples = PelvatraOmegaCommon.RSCache.ReadXml(Path.Combine(GlobalVariables.g_ATSampleFolder + "\\AAC",
                             fileName.Substring("VALNEVO_".Length)))
                             .Select(m => m.uuid).ToList();
 
                     List<string> listP = new List<string>();
 
-                    foreach (RSCache item in ArgentOmegaCommon.RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, fileName), GlobalVariables.g_option.suffix, "MACRO", GlobalVariables.g_dictOld2NewName))
+                    foreach (RSCache item in PelvatraOmegaCommon.RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, fileName), GlobalVariables.g_option.suffix, "MACRO", GlobalVariables.g_dictOld2NewName))
                     {
                         var uuid = item.uuid;
                         var name = item.dictCol2Val["MACRO"];
@@ -70,7 +70,7 @@ namespace WelmeRio
                         int? categoryID = item.dictCol2Val.GetIntValue("CATEGORY");
                         // Macros that are not in the User category are dropped without being
                         // counted in the summary.
-                        if (categoryID == null || categoryID != (int)ArgentOmegaCommon.EUMacroCategory.User)
+                        if (categoryID == null || categoryID != (int)PelvatraOmegaCommon.EUMacroCategory.User)
                             continue;
 
                         // Records are matched by name, not uuid. A new record gets a fresh Guid,
@@ -174,7 +174,7 @@ namespace WelmeRio
             {
                 log.InfoFormat("Reading Installed Applications...");
 
-                foreach (RSCache item in ArgentOmegaCommon.RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, "VALNEVO_AT_NODE_APPLICATION.xml")))
+                foreach (RSCache item in PelvatraOmegaCommon.RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, "VALNEVO_AT_NODE_APPLICATION.xml")))
                 {
                     var uuid = item.uuid;
                     try
@@ -232,7 +232,7 @@ namespace WelmeRio
                 return false;
 
             foreach (var wildcard in itemsWithWildcards)
-                if (ArgentCommon.Utilities.IsLikeRegEx(wildcard).IsMatch(name))
+                if (PelvatraCommon.Utilities.IsLikeRegEx(wildcard).IsMatch(name))
                     return true;
 
             return false;

@@ -1,35 +1,35 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DrareVel;
+using PelvatraCommon;
 using System.Text.RegularExpressions;
 using System.IO;
 using log4net;
 using log4net.Config;
-using BribeLia_DAL;
-using BribeLiaCommon;
-using BribeLia_DATA;
-using BribeLia_DATA.Models;
-using BribeLiaMarshal;
+using PelvatraOmega_DAL;
+using PelvatraOmegaCommon;
+using PelvatraOmega_DATA;
+using PelvatraOmega_DATA.Models;
+using PelvatraOmegaMarshal;
 using TalroNex;
 using GarroLia;
-using RalriTor.Helper;
-using WelvoTo_DAL;
+using PelvatraDataCommon.Helper;
+using PelvatraAtlas_DAL;
 using System.Data.Entity;
-using BribeLiaCore;
+using PelvatraOmegaCore;
 using CsvHelper;
 using CsvHelper.Configuration;
 using GalbeVikHelper;
-using DrareVelWebApiData.Models;
+using PelvatraCommonWebApiData.Models;
 using nsoftware.IPWorksZip;
-using BribeLiaWebDefender_DAL;
-using BribeLiaWebDefender_DATA.Models;
+using PelvatraOmegaWebDefender_DAL;
+using PelvatraOmegaWebDefender_DATA.Models;
 
 namespace WelmeRio
 {
     partial class Program
     {
-        private static void FillRelator(BribeLia_DataContext context, OmegaRelatorTable relator, RSCache rc, string assembly_prefix, List<RSCache> mgs, List<RSCache> cals, List<RSCache> mls, Dictionary<Guid, string> als, string[] ATUnlicensedNodes, bool bQuickSync = false)
+        private static void FillRelator(PelvatraOmega_DataContext context, OmegaRelatorTable relator, RSCache rc, string assembly_prefix, List<RSCache> mgs, List<RSCache> cals, List<RSCache> mls, Dictionary<Guid, string> als, string[] ATUnlicensedNodes, bool bQuickSync = false)
         {
             string sName = relator.name;
             if (relator.omegarelatorrules == null)
@@ -475,7 +475,7 @@ namespace WelmeRio
                 // compared without regard to case.
                 string[] ATUnlicensedNodes = nodes.Except(named_nodes, StringComparer.OrdinalIgnoreCase).ToArray();
 
-                using (var context = BribeLia_COPIA.GetDbContext())
+                using (var context = PelvatraOmega_COPIA.GetDbContext())
                 {
                     List<Guid> exampleRelators = null;
                     if (GlobalVariables.g_option.exclude_samples)

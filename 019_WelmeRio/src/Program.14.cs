@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ArgentCommon;
-using ArgentDataCommon.Helper;
+using PelvatraCommon;
+using PelvatraDataCommon.Helper;
 using System.IO;
-using ArgentOmegaCommon;
-using ArgentAtlas_DAL;
-using ArgentOmega_DAL;
-using ArgentAtlas_DATA;
-using ArgentOmega_DATA;
-using ArgentAtlas_DATA.Models;
-using ArgentOmega_DATA.Models;
+using PelvatraOmegaCommon;
+using PelvatraAtlas_DAL;
+using PelvatraOmega_DAL;
+using PelvatraAtlas_DATA;
+using PelvatraOmega_DATA;
+using PelvatraAtlas_DATA.Models;
+using PelvatraOmega_DATA.Models;
 using System.Data;
 using System.Data.Entity.Validation;
 using nsoftware.IPWorksZip;
@@ -34,13 +34,13 @@ namespace WelmeRio
 				string prefix, assembly_prefix, suffix, sys_suffix;
 				bool x64;
 				GlobalVariables.GetATPrefix(out prefix, out assembly_prefix, out suffix, out sys_suffix, out x64);
-				var cachedServerGroups = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, @"ARGSOFT_AT_SERVER_GROUP.xml"));
-				var cachedSchedules = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, @"ARGSOFT_AAC_ADVSCALENDAR.xml"));
-				var cachedMacros = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, @"ARGSOFT_AAC_MACRO.xml"));
+				var cachedServerGroups = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, @"VALNEVO_AT_SERVER_GROUP.xml"));
+				var cachedSchedules = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, @"VALNEVO_AAC_ADVSCALENDAR.xml"));
+				var cachedMacros = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, @"VALNEVO_AAC_MACRO.xml"));
 				var dictUid2Alert = GetATAlerts();
-				using (var db = ArgentOmega_COPIA.GetDbContext())
+				using (var db = PelvatraOmega_COPIA.GetDbContext())
 				{
-					string relatorXmlFileName = "ARGSOFT_AD_TEST.xml";
+					string relatorXmlFileName = "VALNEVO_AD_TEST.xml";
 					List<Guid> listExcludeRelatorUid = null;
 					if (GlobalVariables.g_option.exclude_samples)
 					{
@@ -99,7 +99,7 @@ namespace WelmeRio
 						// The monitoring group is written in its own Atlas context before the
 						// relator is looked at. It is saved even when the relator is later skipped
 						// or fails to save.
-						using (var dbAtlas = ArgentAtlas_COPIA.GetDbContext())
+						using (var dbAtlas = PelvatraAtlas_COPIA.GetDbContext())
 						{
 							var mg = dbAtlas.monitoringgroups.Where(m => m.name == mgName).FirstOrDefault();
 							bool bNew = false;
@@ -320,10 +320,10 @@ namespace WelmeRio
 				string prefix, assembly_prefix, suffix, sys_suffix;
 				bool x64;
 				var at_prefix = GlobalVariables.GetATPrefix(out prefix, out assembly_prefix, out suffix, out sys_suffix, out x64);
-				var cachedServerGroups = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, @"ARGSOFT_AT_SERVER_GROUP.xml"));
-				using (var db = ArgentOmega_COPIA.GetDbContext())
+				var cachedServerGroups = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, @"VALNEVO_AT_SERVER_GROUP.xml"));
+				using (var db = PelvatraOmega_COPIA.GetDbContext())
 				{
-					string relatorXmlFileName = $@"ARGSOFT_{at_prefix}_RELATOR.xml";
+					string relatorXmlFileName = $@"VALNEVO_{at_prefix}_RELATOR.xml";
 					foreach (var x in RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, relatorXmlFileName)))
 					{
 						var name = x.dictCol2Val.GetStringValue("NAME");

@@ -6,27 +6,27 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 
-using ArgentAtlas_DAL;
-using ArgentAtlas_DATA;
-using ArgentAtlasHelper;
+using PelvatraAtlas_DAL;
+using PelvatraAtlas_DATA;
+using PelvatraAtlasHelper;
 
-using ArgentCommon;
+using PelvatraCommon;
 
-using ArgentDataCommon;
+using PelvatraDataCommon;
 
-using ArgentGSOHelper;
+using PelvatraGSOHelper;
 
-using ArgentOmega_DAL;
-using ArgentOmega_DATA;
+using PelvatraOmega_DAL;
+using PelvatraOmega_DATA;
 
-using ArgentOmegaCommon;
+using PelvatraOmegaCommon;
 
-using ArgentOmegaDataLink;
+using PelvatraOmegaDataLink;
 
-using ArgentOmegaWebDefender_DAL;
-using ArgentOmegaWebDefender_DATA;
+using PelvatraOmegaWebDefender_DAL;
+using PelvatraOmegaWebDefender_DATA;
 
-using ArgentRTCore;
+using PelvatraRTCore;
 
 using log4net;
 

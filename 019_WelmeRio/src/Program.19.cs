@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
-using ArgentCommon;
-using BribeLiaCommon;
-using BribeLiaDataCommon;
+using PelvatraCommon;
+using PelvatraOmegaCommon;
+using PelvatraOmegaDataCommon;
 using log4net;
 using System.Linq;
 using System.IO;
-using ArgentDataCommon.Helper;
-using BribeLiaDataCommon.Helper;
+using PelvatraDataCommon.Helper;
+using PelvatraOmegaDataCommon.Helper;
 using AAM_DATA.Models;
 using AAM_DAL;
 using CAL_DATA.Models;
-using BribeLiaDataCommon.Models;
+using PelvatraOmegaDataCommon.Models;
 
 namespace WelmeRio
 {

@@ -1,6 +1,6 @@
-using ArgentCommon;
-using ArgentOmegaCommon;
-using ArgentOmegaCore;
+using PelvatraCommon;
+using PelvatraOmegaCommon;
+using PelvatraOmegaCore;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -212,7 +212,7 @@ namespace WelmeRio
                             // The context is shared by every record in the loop. Without a reset,
                             // the entity that failed would stay pending and be sent again with
                             // each later SaveChanges, so the following records would fail too.
-                            ArgentDataCommon.Helper.Utilities.ResetContext(aam_dbcontext);
+                            PelvatraDataCommon.Helper.Utilities.ResetContext(aam_dbcontext);
                         }
 
                         // This counts records that reached the save step, including failed and
@@ -318,7 +318,7 @@ namespace WelmeRio
                             string[] tokens = auth_password.Split(Convert.ToChar(1));
                             string pwd = string.Empty;
                             CoreHelper.DecodePassword(DictEx.GetStringValue(tokens, 0), ref pwd);
-                            a.SnmpAuthPassword = ArgentCommon.Utilities.EncryptOrDecryptPassword(a.SnmpUser, pwd, true);
+                            a.SnmpAuthPassword = PelvatraCommon.Utilities.EncryptOrDecryptPassword(a.SnmpUser, pwd, true);
                             a.AuthenticationProtocol = DictEx.GetIntValue(tokens, 1) ?? 0;
                         }
 
@@ -328,7 +328,7 @@ namespace WelmeRio
                             string[] tokens = encrypt_password.Split(Convert.ToChar(1));
                             string pwd = string.Empty;
                             CoreHelper.DecodePassword(DictEx.GetStringValue(tokens, 0), ref pwd);
-                            a.SnmpEncryptPassword = ArgentCommon.Utilities.EncryptOrDecryptPassword(a.SnmpUser, pwd, true);
+                            a.SnmpEncryptPassword = PelvatraCommon.Utilities.EncryptOrDecryptPassword(a.SnmpUser, pwd, true);
                             a.EncryptionAlgorithm = DictEx.GetIntValue(tokens, 1) ?? 0;
                         }
                         a.record_header.Initialize(isAdded, null);
@@ -377,7 +377,7 @@ namespace WelmeRio
                         {
                             importBKUSummary.failed += 1;
                             log.ErrorFormat(" *** FAILED *** - {0} ({1})", name, ex.ExceptionSimpleToString());
-                            ArgentDataCommon.Helper.Utilities.ResetContext(aam_dbcontext);
+                            PelvatraDataCommon.Helper.Utilities.ResetContext(aam_dbcontext);
                         }
 
                         cntTotal++;
@@ -509,7 +509,7 @@ namespace WelmeRio
                         {
                             importBKUSummary.failed += 1;
                             log.ErrorFormat(" *** FAILED *** - {0} ({1})", name, ex.ExceptionSimpleToString());
-                            ArgentDataCommon.Helper.Utilities.ResetContext(aam_dbcontext);
+                            PelvatraDataCommon.Helper.Utilities.ResetContext(aam_dbcontext);
                         }
 
                         cntTotal++;

@@ -98,7 +98,7 @@ namespace WelmeRio {
 					foreach (var rule_name in context.omegabaselinerules.Select(m => m.name).ToList())
 						bku.definedRules[rule_name.ToUpper()] = rule_name; //每次插入规则的时候让当前字典中包含所有的规则
 					// The same file name is read from the sample folder and from the work folder.
-					string csv_file = string.Format("ARGSOFT_{0}_MONITOR_RULE.xml", prefix);
+					string csv_file = string.Format("VALNEVO_{0}_MONITOR_RULE.xml", prefix);
 					List<Guid> prev_rules = null;
 					// prev_rules holds sample rule uuids to be dropped. Samples named in
 					// explicit_objects or, failing that, in g_UsedRules are removed from it. With

@@ -5,9 +5,9 @@ using System.Linq;
 using AAM_DAL;
 using AAM_DATA;
 using AAM_DATA.Models;
-using ArgentCommon;
-using ArgentDataCommon.Helper;
-using ArgentOmegaCommon;
+using PelvatraCommon;
+using PelvatraDataCommon.Helper;
+using PelvatraOmegaCommon;
 
 namespace WelmeRio
 {

@@ -18,7 +18,7 @@ namespace WelmeRio
         private static int ImportAlertWMI()
         {
             int importedCount = 0;
-            ArgentOmegaCommon.ImportBKUSummary import = new ArgentOmegaCommon.ImportBKUSummary();
+            PelvatraOmegaCommon.ImportBKUSummary import = new PelvatraOmegaCommon.ImportBKUSummary();
 
             try
             {
@@ -30,11 +30,11 @@ namespace WelmeRio
                     // The sample list is read from the sample folder's AAC subfolder, using the
                     // work file's name without its "VALNEVO_" prefix.
                     if (GlobalVariables.g_option.exclude_samples)
-                        usedIds = ArgentOmegaCommon.RSCache.ReadXml(System.IO.Path.Combine(GlobalVariables.g_ATSampleFolder + @"\" + "AAC", aalFile.Substring("VALNEVO_".Length)))
+                        usedIds = PelvatraOmegaCommon.RSCache.ReadXml(System.IO.Path.Combine(GlobalVariables.g_ATSampleFolder + @"\" + "AAC", aalFile.Substring("VALNEVO_".Length)))
                             .Select(m => m.uuid).Except(GlobalVariables.g_UsedCalendars).ToList();
 
                     var importedAlertEmails = new List<string>();
-                    foreach (var row in ArgentOmegaCommon.RSCache.ReadXml(System.IO.Path.Combine(GlobalVariables.g_WorkFolder, aalFile),
+                    foreach (var row in PelvatraOmegaCommon.RSCache.ReadXml(System.IO.Path.Combine(GlobalVariables.g_WorkFolder, aalFile),
                          GlobalVariables.g_option.suffix, "ALERT", GlobalVariables.g_dictOld2NewName))
                     {
                         Guid oldUuid = row.uuid;
@@ -240,7 +240,7 @@ namespace WelmeRio
         private static int ImportAlertEmail()
         {
             int importedCount = 0;
-            ArgentOmegaCommon.ImportBKUSummary import = new ArgentOmegaCommon.ImportBKUSummary();
+            PelvatraOmegaCommon.ImportBKUSummary import = new PelvatraOmegaCommon.ImportBKUSummary();
 
             try
             {
@@ -250,11 +250,11 @@ namespace WelmeRio
                     const string aalFile = "VALNEVO_AAC_EMAILALERT.xml";
                     List<Guid> usedIds = null;
                     if (GlobalVariables.g_option.exclude_samples)
-                        usedIds = ArgentOmegaCommon.RSCache.ReadXml(System.IO.Path.Combine(GlobalVariables.g_ATSampleFolder + @"\" + "AAC", aalFile.Substring("VALNEVO_".Length)))
+                        usedIds = PelvatraOmegaCommon.RSCache.ReadXml(System.IO.Path.Combine(GlobalVariables.g_ATSampleFolder + @"\" + "AAC", aalFile.Substring("VALNEVO_".Length)))
                             .Select(m => m.uuid).Except(GlobalVariables.g_UsedAlertOrMacros).ToList();
 
                     var importedAlertEmails = new List<string>();
-                    foreach (var row in ArgentOmegaCommon.RSCache.ReadXml(System.IO.Path.Combine(GlobalVariables.g_WorkFolder, aalFile),
+                    foreach (var row in PelvatraOmegaCommon.RSCache.ReadXml(System.IO.Path.Combine(GlobalVariables.g_WorkFolder, aalFile),
                         GlobalVariables.g_option.suffix, "ALERT", GlobalVariables.g_dictOld2NewName))
                     {
                         Guid oldUuid = row.uuid;
@@ -307,13 +307,13 @@ namespace WelmeRio
                         // any other unlisted value.
                         var typ = row.dictCol2Val.GetIntValue("EMAIL_TYPE") ?? 99;
                         if (typ == 0)
-                            item.EmailType = ArgentDataCommon.EmailTypeEnum.Immediate;
+                            item.EmailType = PelvatraDataCommon.EmailTypeEnum.Immediate;
                         else if (typ == 1)
-                            item.EmailType = ArgentDataCommon.EmailTypeEnum.Queued;
+                            item.EmailType = PelvatraDataCommon.EmailTypeEnum.Queued;
                         else if (typ == 3)
-                            item.EmailType = ArgentDataCommon.EmailTypeEnum.User;
+                            item.EmailType = PelvatraDataCommon.EmailTypeEnum.User;
                         else
-                            item.EmailType = ArgentDataCommon.EmailTypeEnum.Other;
+                            item.EmailType = PelvatraDataCommon.EmailTypeEnum.Other;
                         item.To = row.dictCol2Val.GetStringValue("EMAIL_TO");
                         // Lists longer than 256 characters are replaced by a recipient macro
                         // holding the individual addresses.
@@ -339,7 +339,7 @@ namespace WelmeRio
                                    "</div>";
                         }
                         // A missing IMPORTANCE is cast from 0.
-                        item.Importance = (ArgentDataCommon.MailPriorityEnum)(row.dictCol2Val.GetIntValue("IMPORTANCE") ?? 0);
+                        item.Importance = (PelvatraDataCommon.MailPriorityEnum)(row.dictCol2Val.GetIntValue("IMPORTANCE") ?? 0);
                         item.SenderName = row.dictCol2Val.GetStringValue("SENDER_NAME");
                         item.ReplyTo = row.dictCol2Val.GetStringValue("REPLY_TO");
 
@@ -424,10 +424,10 @@ namespace WelmeRio
                 // A month or day outside range in the numeric form throws instead of returning
                 // false.
                 if (month <= 0 || month > 12)
-                    throw new ArgentCommon.MyUserException("*** Bad date format: {0}", value);
+                    throw new PelvatraCommon.MyUserException("*** Bad date format: {0}", value);
                 day = int.Parse(match.Groups[2].Value);
                 if (day <= 0 || day > 31)
-                    throw new ArgentCommon.MyUserException("*** Bad date format: {0}", value);
+                    throw new PelvatraCommon.MyUserException("*** Bad date format: {0}", value);
                 var sear = match.Groups[3].Value;
                 if (sear == "*")
                     year = null;
@@ -495,7 +495,7 @@ namespace WelmeRio
                         month = 12;
                         break;
                     default:
-                        throw new ArgentCommon.MyUserException("*** Bad date format: {0}", value);
+                        throw new PelvatraCommon.MyUserException("*** Bad date format: {0}", value);
                 }
                 return true;
             }

@@ -50,7 +50,7 @@ namespace WelmeRio
 
 				using (CAL_DataContext context = CAL_COPIA.GetDbContext())
 				{
-					string fileName = "ARGSOFT_AAC_ADVSCALENDAR.xml";
+					string fileName = "VALNEVO_AAC_ADVSCALENDAR.xml";
 
 					List<Guid> rcSample = null;
 					if (GlobalVariables.g_option.exclude_samples)
@@ -58,7 +58,7 @@ namespace WelmeRio
 						// Sample calendar UUIDs are read from the sample folder, minus any listed
 						// in g_UsedCalendars, so those stay importable. Without exclude_samples
 						// this stays null and the check below never excludes anything.
-						rcSample = RSCache.ReadXml(Path.Combine(GlobalVariables.g_ATSampleFolder + @"\AAC", fileName.Substring("ARGSOFT_".Length)), null, null, null).Select(m => m.uuid).Except(GlobalVariables.g_UsedCalendars).ToList();
+						rcSample = RSCache.ReadXml(Path.Combine(GlobalVariables.g_ATSampleFolder + @"\AAC", fileName.Substring("VALNEVO_".Length)), null, null, null).Select(m => m.uuid).Except(GlobalVariables.g_UsedCalendars).ToList();
 					}
 
 					var dictEnValue = new List<string>();
@@ -607,7 +607,7 @@ namespace WelmeRio
 
 				using (PelvatraGSO_DataContext gso_context = PelvatraGSO_COPIA.GetDbContext())
 				{
-					List<RSCache> rcCompany = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, "ARGSOFT_AT_LOCATION.xml"), null, null, null);
+					List<RSCache> rcCompany = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, "VALNEVO_AT_LOCATION.xml"), null, null, null);
 
 					foreach (var m in rcCompany)
 					{

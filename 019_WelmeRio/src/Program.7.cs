@@ -62,7 +62,7 @@ namespace WelmeRio
                 using (var data = PelvatraGSO_DAL.PelvatraGSO_COPIA.GetDbContext(null))
                 {
                     List<RSCache> this_rowset = RSCache.ReadXml(
-                        System.IO.Path.Combine(GlobalVariables.g_WorkFolder, "ARGSOFT_AT_LOCATION.xml"));
+                        System.IO.Path.Combine(GlobalVariables.g_WorkFolder, "VALNEVO_AT_LOCATION.xml"));
                     foreach (RSCache rdr in this_rowset)
                     {
                         string name = rdr.dictCol2Val["NAME"];
@@ -323,7 +323,7 @@ namespace WelmeRio
                 using (var data = PelvatraAtlas_DAL.PelvatraAtlas_COPIA.GetDbContext(null))
                 {
                     List<RSCache> this_rowset = RSCache.ReadXml(
-                        System.IO.Path.Combine(GlobalVariables.g_WorkFolder, "ARGSOFT_AT_LAN.xml"));
+                        System.IO.Path.Combine(GlobalVariables.g_WorkFolder, "VALNEVO_AT_LAN.xml"));
                     foreach (RSCache rdr in this_rowset)
                     {
                         Guid guid = rdr.uuid;

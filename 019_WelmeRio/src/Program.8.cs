@@ -7,25 +7,25 @@ using System.Linq;
 
 using log4net;
 
-using ArgentCommon;
-using ArgentAtlasHelper;
-using ArgentAtlas_DATA.Helpers;
-using ArgentAtlas_DATA.Models;
-using ArgentAtlas_DAL;
-using ArgentRTCore;
-using ArgentOmegaHelperCPP;
-using ArgentOmega_DATA.DALHelpers;
-using ArgentOmega_DATA.Models;
-using ArgentOmega_DAL;
-using ArgentOmegaCommon;
-using ArgentGSOHelper;
-using ArgentGSO_DATA;
-using ArgentGSO_DATA.Models;
-using ArgentGSO_DAL;
-using ArgentDataCommon;
+using PelvatraCommon;
+using PelvatraAtlasHelper;
+using PelvatraAtlas_DATA.Helpers;
+using PelvatraAtlas_DATA.Models;
+using PelvatraAtlas_DAL;
+using PelvatraRTCore;
+using PelvatraOmegaHelperCPP;
+using PelvatraOmega_DATA.DALHelpers;
+using PelvatraOmega_DATA.Models;
+using PelvatraOmega_DAL;
+using PelvatraOmegaCommon;
+using PelvatraGSOHelper;
+using PelvatraGSO_DATA;
+using PelvatraGSO_DATA.Models;
+using PelvatraGSO_DAL;
+using PelvatraDataCommon;
 using System.Data.Entity;
-using ArgentOmegaDataLink;
-using ArgentDbAudit;
+using PelvatraOmegaDataLink;
+using PelvatraDbAudit;
 
 namespace WelmeRio
 {
@@ -213,7 +213,7 @@ namespace WelmeRio
 		/// </summary>
 		static void ReadExistingGSO()
 		{
-			using (var ctx = ArgentGSO_COPIA.GetDbContext())
+			using (var ctx = PelvatraGSO_COPIA.GetDbContext())
 			{
 				foreach (var row in ctx.omegagsos.ToList())
 				{
@@ -315,7 +315,7 @@ namespace WelmeRio
 						full_access = item.full_access
 					};
 
-					using (var mictx = ArgentGSO_COPIA.GetDbContext())
+					using (var mictx = PelvatraGSO_COPIA.GetDbContext())
 					{
 						OmegaGSOTable ogs = new OmegaGSOTable()
 						{
@@ -373,7 +373,7 @@ namespace WelmeRio
 				// Must run before the loop, which then overwrites entries with the imported lists.
 				// SaveCustomGSO relies on the result.
 				ReadExistingGSO();
-				using (var ctx = ArgentGSO_COPIA.GetDbContext())
+				using (var ctx = PelvatraGSO_COPIA.GetDbContext())
 				{
 					lst = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, "VALNEVO_AT_SECURITY.xml"), null, null, null);
 					foreach (var objuuid in GSONames.Keys.ToList())
@@ -495,7 +495,7 @@ namespace WelmeRio
 							log.ErrorFormat(" *** FAILED *** - {0} ({1})", name, x.ExceptionSimpleToString());
 							// Detaches the failed change so the next SaveChanges on this shared
 							// context does not try it again.
-							ArgentDataCommon.Helper.Utilities.ResetContext(ctx);
+							PelvatraDataCommon.Helper.Utilities.ResetContext(ctx);
 						}
 						iCount++;
 					}
@@ -525,7 +525,7 @@ namespace WelmeRio
 				if (AT_object_uuid != Guid.Empty && GlobalVariables.g_dictObjectGSO.ContainsKey(AT_object_uuid))
 				{
 					string gso = GlobalVariables.g_dictObjectGSO[AT_object_uuid];
-					using (var ctx = ArgentGSO_COPIA.GetDbContext())
+					using (var ctx = PelvatraGSO_COPIA.GetDbContext())
 					{
 						var row = ctx.omegasecuritys.Where(m => m.object_guid == Omega_object_uuid).FirstOrDefault();
 						if (row == null)
@@ -592,9 +592,9 @@ namespace WelmeRio
 								subfolder = null;
 							else
 								subfolder = effective_AT_object_folderPath.Substring(AT_top_folderPath.Length + 1);
-							using (var ctx = ArgentGSO_COPIA.GetDbContext())
+							using (var ctx = PelvatraGSO_COPIA.GetDbContext())
 							{
-								var lstFolderGSO = ArgentGSO_COPIA.Query<OmegaSecurityTable>(m => m.object_guid == Omega_folder_uuid).ToList();
+								var lstFolderGSO = PelvatraGSO_COPIA.Query<OmegaSecurityTable>(m => m.object_guid == Omega_folder_uuid).ToList();
 								OmegaSecurityTable subrow;
 								if (string.IsNullOrEmpty(subfolder))
 								{

@@ -1,7 +1,7 @@
-using ArgentCommon;
-using ArgentDataCommon.Helper;
-using ArgentOmegaCommon;
-using ArgentRTCore;
+using PelvatraCommon;
+using PelvatraDataCommon.Helper;
+using PelvatraOmegaCommon;
+using PelvatraRTCore;
 using log4net;
 using System;
 using System.Collections.Generic;

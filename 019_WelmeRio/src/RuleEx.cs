@@ -1,8 +1,8 @@
-using DrareVel;
-using RalriTor;
-using BribeLiaCommon;
-using BribeLiaCore;
-using BribeLia_DATA.Models;
+using PelvatraCommon;
+using PelvatraDataCommon;
+using PelvatraOmegaCommon;
+using PelvatraOmegaCore;
+using PelvatraOmega_DATA.Models;
 using log4net;
 using Newtonsoft.Json.Linq;
 using System;
@@ -102,7 +102,7 @@ namespace WelmeRio {
         /// tab-separated columns; it is used only with exactly five columns, and the fifth column
         /// is not read. RULE_DEF_2 holds the condition tokens, one per line.
         /// </summary>
-        public static bool ImportCommand(this RSCache rc, OmegaBaselineRuleTable rule, BribeLia_DATA.BribeLia_DataContext context) {
+        public static bool ImportCommand(this RSCache rc, OmegaBaselineRuleTable rule, PelvatraOmega_DATA.PelvatraOmega_DataContext context) {
             OmegaRuleCommandTable r = rule as OmegaRuleCommandTable;
 
             string def = rc.dictCol2Val.GetStringValue("RULE_DEF_1");
@@ -271,7 +271,7 @@ namespace WelmeRio {
         /// Host-down rule. An empty RULE_DEF_1 falls back to a ping test with default settings,
         /// plus a warning that the rule needs manual definition.
         /// </summary>
-        public static bool ImportDown(this RSCache rc, OmegaBaselineRuleTable rule, BribeLia_DATA.BribeLia_DataContext context, string vendor = null) {
+        public static bool ImportDown(this RSCache rc, OmegaBaselineRuleTable rule, PelvatraOmega_DATA.PelvatraOmega_DataContext context, string vendor = null) {
             OmegaRuleDownTable r = rule as OmegaRuleDownTable;
 
             // This rule kind is always stored without a folder path.
@@ -837,7 +837,7 @@ namespace WelmeRio {
         /// File rule. RULE_DEF_1 holds the path and flags. RULE_DEF_2 holds the tests, one per
         /// line, combined with AND unless any OR appears.
         /// </summary>
-        public static bool ImportFile(this RSCache rc, OmegaBaselineRuleTable rule, BribeLia_DATA.BribeLia_DataContext context) {
+        public static bool ImportFile(this RSCache rc, OmegaBaselineRuleTable rule, PelvatraOmega_DATA.PelvatraOmega_DataContext context) {
             OmegaRuleFileTable r = rule as OmegaRuleFileTable;
 
             string def = rc.dictCol2Val.GetStringValue("RULE_DEF_1");
@@ -989,7 +989,7 @@ namespace WelmeRio {
             return true;
         }
 
-        public static bool ImportPerf(this RSCache rc, OmegaBaselineRuleTable rule, BribeLia_DATA.BribeLia_DataContext context) {
+        public static bool ImportPerf(this RSCache rc, OmegaBaselineRuleTable rule, PelvatraOmega_DATA.PelvatraOmega_DataContext context) {
             try {
                 OmegaRulePerfTable r = rule as OmegaRulePerfTable;
 
@@ -1401,7 +1401,7 @@ namespace WelmeRio {
         /// Process rule. Each RULE_DEF_1 line with exactly six columns adds one process. The
         /// comparison fields belong to the rule, so with several lines the last one decides them.
         /// </summary>
-        public static bool ImportProc(this RSCache rc, OmegaBaselineRuleTable rule, BribeLia_DATA.BribeLia_DataContext context) {
+        public static bool ImportProc(this RSCache rc, OmegaBaselineRuleTable rule, PelvatraOmega_DATA.PelvatraOmega_DataContext context) {
             OmegaRuleProcTable r = rule as OmegaRuleProcTable;
             string def = rc.dictCol2Val.GetStringValue("RULE_DEF_1");
             // The process rows are replaced on every import, even when RULE_DEF_1 is empty.
@@ -1502,7 +1502,7 @@ namespace WelmeRio {
         /// WMI rule. The script is stored as given, and the timeout settings are read only when
         /// RULE_DEF_2 has exactly two columns.
         /// </summary>
-        public static bool ImportWMI(this RSCache rc, OmegaBaselineRuleTable rule, BribeLia_DATA.BribeLia_DataContext context) {
+        public static bool ImportWMI(this RSCache rc, OmegaBaselineRuleTable rule, PelvatraOmega_DATA.PelvatraOmega_DataContext context) {
             OmegaRuleWMITable r = rule as OmegaRuleWMITable;
             r.script = rc.dictCol2Val.GetStringValue("RULE_DEF_1");
             string def = rc.dictCol2Val.GetStringValue("RULE_DEF_2");
@@ -1522,7 +1522,7 @@ namespace WelmeRio {
             return true;
         }
 
-        public static bool ImportPS(this RSCache rc, OmegaBaselineRuleTable rule, BribeLia_DATA.BribeLia_DataContext context) {
+        public static bool ImportPS(this RSCache rc, OmegaBaselineRuleTable rule, PelvatraOmega_DATA.PelvatraOmega_DataContext context) {
             OmegaRulePSTable r = rule as OmegaRulePSTable;
             r.script = rc.dictCol2Val.GetStringValue("RULE_DEF_1");
             string def = rc.dictCol2Val.GetStringValue("RULE_DEF_2");
@@ -1574,7 +1574,7 @@ namespace WelmeRio {
         /// Service rule. The first line of RULE_DEF_1 is a header; the remaining lines list
         /// services and are used only when the auto-start check is off.
         /// </summary>
-        public static bool ImportService(this RSCache rc, OmegaBaselineRuleTable rule, BribeLia_DATA.BribeLia_DataContext context) {
+        public static bool ImportService(this RSCache rc, OmegaBaselineRuleTable rule, PelvatraOmega_DATA.PelvatraOmega_DataContext context) {
             OmegaRuleServiceTable r = rule as OmegaRuleServiceTable;
 
             string def = rc.dictCol2Val.GetStringValue("RULE_DEF_1");
@@ -1704,7 +1704,7 @@ namespace WelmeRio {
             return true;
         }
 
-        public static bool ImportSLA(this RSCache rc, OmegaBaselineRuleTable rule, BribeLia_DATA.BribeLia_DataContext context) {
+        public static bool ImportSLA(this RSCache rc, OmegaBaselineRuleTable rule, PelvatraOmega_DATA.PelvatraOmega_DataContext context) {
             OmegaRuleSLATable r = rule as OmegaRuleSLATable;
 
             string def = rc.dictCol2Val.GetStringValue("RULE_DEF_1");
