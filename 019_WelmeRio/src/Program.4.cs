@@ -134,7 +134,7 @@ namespace WelmeRio
                         // Otherwise an existing alert keeps its stored secret.
                         if (!string.IsNullOrEmpty(passwordTW_Encoded))
                         {
-                            CoreHelper.DecodePassword(passwordTW_Encoded, out passwordTW);
+                            CoreHelper.DecodePassword(passwordTW_Encoded, ref passwordTW);
                             alertTweet.UserAccessSecret = passwordTW;
                         }
                         alertTweet.ConsumerKey = DictEx.GetStringValue(alertTweetObj.dictCol2Val, "CONSUMER_KEY");

@@ -8,6 +8,10 @@ namespace PelvatraCommon
     [Serializable]
     public class MyUserException : Exception
     {
+        public MyUserException()
+        {
+        }
+
         public MyUserException(string message) : base(message)
         {
         }

@@ -1,0 +1,4 @@
+namespace PelvatraRTCore.lib72
+{
+    internal static class NamespaceDoc { }
+}
