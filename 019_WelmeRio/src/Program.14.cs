@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PelvatraCommon;
 using PelvatraDataCommon.Helper;
+using Utilities = PelvatraDataCommon.Helper.Utilities;
 using System.IO;
 using PelvatraOmegaCommon;
 using PelvatraAtlas_DAL;

@@ -16,6 +16,7 @@ using log4net;
 using PelvatraCommon;
 using PelvatraDbAudit;
 using PelvatraDataCommon.Helper;
+using Utilities = PelvatraCommon.Utilities;
 using PelvatraDataCommon.DataAccessLayer;
 using PelvatraOmegaCommon;
 
@@ -31,6 +32,7 @@ using PelvatraSIEM_DAL;
 using PelvatraOmegaWebDefender_DAL;
 
 using PelvatraAtlas_DATA;
+using PelvatraAtlas_DATA.Models;
 
 using CsvHelper;
 using CsvHelper.Configuration;

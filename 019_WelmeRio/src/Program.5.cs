@@ -6,6 +6,9 @@ using log4net;
 using log4net.Config;
 using System.Data;
 using System.Data.Entity;
+using PelvatraCommon;
+using PelvatraDataCommon.Helper;
+using PelvatraOmegaCommon;
 
 namespace WelmeRio
 {

@@ -1,5 +1,6 @@
 using PelvatraCommon;
 using PelvatraDataCommon.Helper;
+using Utilities = PelvatraDataCommon.Helper.Utilities;
 using PelvatraOmegaCommon;
 using PelvatraRTCore;
 using log4net;

@@ -148,6 +148,26 @@ namespace PelvatraAtlasHelper
         }
 
         /// <summary>
+        /// The entity of that name, or null.
+        /// </summary>
+        public static EntityTable GetEntityByName(this PelvatraAtlas_DataContext context, string name)
+        {
+            return context.entitys.FirstOrDefault(m => m.name == name);
+        }
+
+        /// <summary>
+        /// The credential name, or, when one of the names given already has it (ignoring case),
+        /// the name with "_1", "_2" ... appended, whichever is first free.
+        /// </summary>
+        public static string GetUniqueCredName(this string name, List<string> names)
+        {
+            string unique = name;
+            for (int i = 1; names.Any(m => string.Compare(m, unique, true) == 0); i++)
+                unique = name + "_" + i;
+            return unique;
+        }
+
+        /// <summary>
         /// The values that are not empty, or null when none is.
         /// </summary>
         private static List<string> NonEmpty(params string[] values)

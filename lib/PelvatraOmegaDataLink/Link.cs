@@ -5,6 +5,7 @@ using CAL_DAL;
 using PelvatraAtlas_DAL;
 using PelvatraCommon;
 using PelvatraDataCommon;
+using PelvatraGSO_DAL;
 using PelvatraOmega_DAL;
 using PelvatraSIEM_DAL;
 
@@ -13,7 +14,8 @@ namespace PelvatraOmegaDataLink
     /// <summary>
     /// Reads a site's SQL settings from the registry (see SQLConfigInfo for the values) and
     /// initialises the data libraries of the databases they name:
-    /// - Omega (HKLM\Software\Pelvatra\PELVATRA_OMEGA): the Omega database;
+    /// - Omega (HKLM\Software\Pelvatra\PELVATRA_OMEGA): the Omega database, with its security
+    ///   objects, locations, contacts and common settings (GSO);
     /// - the alert mechanism (HKLM\Software\Pelvatra\PELVATRA_ALERT_MECHANISM), the database
     ///   the products share: alerts and macros (AAM), calendars (CAL), the CMDB-X (Atlas);
     /// - the forecaster (HKLM\Software\Pelvatra\PELVATRA_OMEGA_FORECASTER): AOF;
@@ -35,6 +37,7 @@ namespace PelvatraOmegaDataLink
             cfg = ReadSettings("Pelvatra Omega", OmegaRegKey + (bDaughter ? DaughterSuffix : string.Empty), homeDir);
             string json = GetJson(cfg, sqlLog, out CopiaDbType type);
             Check("Pelvatra Omega", PelvatraOmega_COPIA.Initialize(type, json));
+            Check("Pelvatra GSO", PelvatraGSO_COPIA.Initialize(type, json));
         }
 
         public static void GetAAMSqlSettings(ref SQLDbCfgInfo cfg, bool sqlLog, string homeDir)

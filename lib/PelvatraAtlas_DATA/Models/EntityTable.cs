@@ -195,6 +195,30 @@ namespace PelvatraAtlas_DATA.Models
         public EntitySQLTable entitysql { get; set; }
         public EntityExchangeTable entityexchange { get; set; }
         public EntityOracleTable entityoracle { get; set; }
+
+        /// <summary>
+        /// Sets the entity's type (and, for Unix servers and internet objects, its subtype) from
+        /// its kind.
+        /// </summary>
+        public void UpdateEntityType()
+        {
+            switch (this)
+            {
+                case WindowServerTable _: entity_type = "windows"; break;
+                case UnixServerTable unix: entity_type = "unix"; entity_subtype = unix.OS?.ToLower(); break;
+                case IpDeviceTable _: entity_type = "ip"; break;
+                case AS400ServerTable _: entity_type = "as400"; break;
+                case WindowClusterTable _: entity_type = "cluster"; break;
+                case PrinterQueueTable _: entity_type = "printer"; break;
+                case InternetObjectTable internet:
+                    entity_type = "internet_object";
+                    entity_subtype = internet.type == (int)ENTITY_TYPE.SITE_FOLDER ? "site_folder" : internet.type == 1 ? "mail" : internet.type == 2 ? "ftp" : "url";
+                    break;
+                case VMwareObjectTable _: entity_type = "vmware"; break;
+                case XenServerTable _: entity_type = "xen"; break;
+                default: entity_type = "generic"; break;
+            }
+        }
     }
 
     public class WindowServerTable : EntityTable
@@ -356,5 +380,14 @@ namespace PelvatraAtlas_DATA.Models
     public class XenServerTable : EntityTable
     {
         public int? xen_port { get; set; }
+    }
+
+    /// <summary>
+    /// The kinds of internet object (its INTERNET_OBJECT_TYPE) after a URL (0), a mail server (1)
+    /// and an FTP server (2).
+    /// </summary>
+    public enum ENTITY_TYPE
+    {
+        SITE_FOLDER = 3,
     }
 }

@@ -1,0 +1,7 @@
+namespace PelvatraMarshal
+{
+    /// <summary>
+    /// Named in the using lines of the backup import; holds nothing.
+    /// </summary>
+    internal static class NamespaceDoc { }
+}
