@@ -23,6 +23,7 @@ using PelvatraAtlas_DATA.Models;
 using PelvatraGSO_DATA.Models;
 using PelvatraAtlas_DATA;
 using PelvatraAtlas_DAL;
+using PelvatraSIEM_DATA;
 using PelvatraSIEM_DATA.Models;
 using PelvatraSIEM_DAL;
 using PelvatraOmegaCore;

@@ -20,7 +20,7 @@ namespace WelmeRio {
         /// Copies the columns shared by every rule kind. Missing integer flags count as false,
         /// while logeach_after, occurrence and reset_after stay null when absent.
         /// </summary>
-        public static void FillRuleBaseInfo(this RSCache rc, OmegaBaselineRuleTable rule, Guid rule_type) {
+        public static void FillRuleBaseInfo(this RSCache rc, IRuleBaseInfo rule, Guid rule_type) {
             rule.rule_type = rule_type;
             rule.description = rc.dictCol2Val.GetStringValue("DESCRIPTION");
             // Folder paths are stored without leading or trailing backslashes.

@@ -9,7 +9,7 @@ namespace PelvatraDataCommon
     /// table as a hierarchy over DISCRIMINATOR, and the product's own columns sit on the rule
     /// kinds that its data library derives from this class.
     /// </summary>
-    public abstract class OmegaSDKRuleTable : DbObject
+    public abstract class OmegaSDKRuleTable : DbObject, IRuleBaseInfo
     {
         public string name { get; set; }
         public Guid rule_type { get; set; }

@@ -9,7 +9,7 @@ namespace PelvatraOmega_DATA.Models
     /// (the kind's class name); a column that several kinds use holds each kind's value.
     /// </summary>
     [Table("VALNEVO_OMEGA_BASELINE_RULE")]
-    public abstract class OmegaBaselineRuleTable : DbObject
+    public abstract class OmegaBaselineRuleTable : DbObject, IRuleBaseInfo
     {
         public string name { get; set; }
         public Guid rule_type { get; set; }
