@@ -1,0 +1,92 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Xml.Linq;
+
+namespace WelmeRio.Tests
+{
+    /// <summary>
+    /// A site for runs of the import program: the settings of the Omega, alert mechanism and SIEM
+    /// databases in a Mono registry of its own (MONO_REGISTRY_PATH), each naming a SQLite file in
+    /// the site's folder, and backups made from the row files under Backup/. Removed afterwards.
+    /// </summary>
+    public sealed class ImportSite : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "welmerio_" + Guid.NewGuid().ToString("N"));
+        private string Registry => Path.Combine(Folder, "registry");
+        private static string Program => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WelmeRio.exe");
+
+        /// <summary>
+        /// The program's log of warnings and errors, beside it.
+        /// </summary>
+        public static string ImportantLog => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LOGS", "IMPORTANT.txt");
+
+        public ImportSite()
+        {
+            string home = Path.Combine(Folder, "aam");
+            Directory.CreateDirectory(home);
+            WriteSettings("pelvatra_omega", "omega.db");
+            WriteSettings("pelvatra_alert_mechanism", "shared.db", new XElement("value", new XAttribute("name", "HomeDir"), new XAttribute("type", "string"), home));
+            WriteSettings("pelvatra_siem", "siem.db");
+        }
+
+        private void WriteSettings(string product, string database, XElement extra = null)
+        {
+            string key = Path.Combine(Registry, "LocalMachine", "software", "pelvatra", product);
+            Directory.CreateDirectory(key);
+            new XElement("values", Value("SQL_TYPE", "SQLite"), Value("SQL_DATABASE", Path.Combine(Folder, database)), extra).Save(Path.Combine(key, "values.xml"));
+        }
+
+        private static XElement Value(string name, string value) => new XElement("value", new XAttribute("name", name), new XAttribute("type", "string"), value);
+
+        /// <summary>
+        /// A backup of the row files of Backup/&lt;folder&gt;, under the file name given (which
+        /// names the product).
+        /// </summary>
+        public string MakeBackup(string folder, string fileName)
+        {
+            string path = Path.Combine(Folder, fileName);
+            ZipFile.CreateFromDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "Backup", folder), path);
+            return path;
+        }
+
+        public string PathOf(string fileName) => Path.Combine(Folder, fileName);
+
+        /// <summary>
+        /// Runs the program under Mono with the arguments and the standard input given; returns its
+        /// exit code.
+        /// </summary>
+        public int Run(string input, params string[] args)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + Program + "\" " + string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\"")))
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                WorkingDirectory = Folder,
+            };
+            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Registry;
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process process = Process.Start(start))
+            {
+                process.StandardInput.Write(input ?? string.Empty);
+                process.StandardInput.Close();
+                Output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        /// <summary>
+        /// What the last run wrote to its standard output.
+        /// </summary>
+        public string Output { get; private set; }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(Folder))
+                Directory.Delete(Folder, true);
+        }
+    }
+}
