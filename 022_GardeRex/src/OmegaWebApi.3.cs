@@ -6,16 +6,16 @@ using System.Linq;
 using System.Security.Principal;
 
 
-using ArgentOmegaCommon;
-using ArgentCommon;
-using ArgentDbAudit;
+using PelvatraOmegaCommon;
+using PelvatraCommon;
+using PelvatraDbAudit;
 
-using ArgentComplianceAutomator_DATA;
-using ArgentComplianceAutomator_DATA.Models;
-using ArgentDataCommon;
-using ArgentDataCommon.Helper;
-using ArgentComplianceAutomator_DAL;
-using ArgentComplianceAutomatorMarshal;
+using PelvatraComplianceAutomator_DATA;
+using PelvatraComplianceAutomator_DATA.Models;
+using PelvatraDataCommon;
+using PelvatraDataCommon.Helper;
+using PelvatraComplianceAutomator_DAL;
+using PelvatraComplianceAutomatorMarshal;
 
 #endregion
 
@@ -90,7 +90,7 @@ namespace GardeRex
                         List<string> arrayEvtIDs = new List<string>();
                         if (string.IsNullOrEmpty(definition) == false)
                         {
-                            List<string> lines = definition.ParseStringByNewLine();
+                            List<string> lines = definition.ParseStringByNewLine().ToList();
                             foreach (string str in lines)
                             {
                                 string[] ids = Array.ConvertAll(str.Split(new char[] { ',', ';' }), p => p.Trim()).ToArray();
@@ -104,7 +104,7 @@ namespace GardeRex
                 } 
 
                 int countImported = 0;
-                using (var db = ArgentComplianceAutomator_COPIA.GetDbContext(null))
+                using (var db = PelvatraComplianceAutomator_COPIA.GetDbContext(null))
                 {    
                     db.omegasdkrules.Select(m => m.name).ToList().ForEach(m => {
                         bku.definedRules[m.ToUpper()] = m;
@@ -456,10 +456,10 @@ namespace GardeRex
                             // 2018.3.7: GET AT-FOLDER INFO BEFORE WE OVERWRITE EXISTING RULE NAME 
                             string topFolderName = GetATFolderName(ruleType, ref dictRuleType);
 
+                            bool isAdvancedLogic = false;
                             {
                                 rCache.FillRuleBaseInfo(sdkRule, omegaOidFolder);
 
-                                bool isAdvancedLogic = false;
 
                                 try
                                 {
@@ -698,7 +698,7 @@ namespace GardeRex
                                                 // LINE Sample: WINDOWS EVENT ALERT ON EVENT-22, SERVER <EVENTFROMSERVER>, RULE <RULENAME> Event Text Greater Than "AND" From Event Text Fields: Category Source
                                                 if (lexer.IsNextToken(STR_Event) == true)
                                                 {
-                                                    ArgentOmegaCommon.ATTokenCompare type = default(ArgentOmegaCommon.ATTokenCompare);
+                                                    PelvatraOmegaCommon.ATTokenCompare type = default(PelvatraOmegaCommon.ATTokenCompare);
                                                     if (lexer.GetNextToken(ref type) == false)
                                                         continue;
                                                     if ((int)type == -1)
@@ -1711,7 +1711,7 @@ namespace GardeRex
 
                                                 if (lexer.IsNextToken(STR_Event) == true)
                                                 {
-                                                    ArgentOmegaCommon.ATTokenCompare type = default(ArgentOmegaCommon.ATTokenCompare);
+                                                    PelvatraOmegaCommon.ATTokenCompare type = default(PelvatraOmegaCommon.ATTokenCompare);
                                                     if (lexer.GetNextToken(ref type) == false)
                                                         continue;
                                                     if ((int)type == -1)
