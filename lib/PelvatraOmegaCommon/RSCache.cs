@@ -24,10 +24,10 @@ namespace PelvatraOmegaCommon
 
         /// <summary>
         /// The rows of a row file; none when the file does not exist. With a suffix, the key
-        /// column of each row gets the suffix appended, and dictOld2New maps the old value to the
+        /// column of each row gets the suffix appended, and dictOld2NewName maps the old value to the
         /// new one.
         /// </summary>
-        public static List<RSCache> ReadXml(string path, string suffix = null, string keyCol = null, Dictionary<string, string> dictOld2New = null)
+        public static List<RSCache> ReadXml(string path, string suffix = null, string keyCol = null, Dictionary<string, string> dictOld2NewName = null)
         {
             var rows = new List<RSCache>();
             if (!File.Exists(path))
@@ -56,8 +56,8 @@ namespace PelvatraOmegaCommon
                 {
                     string oldValue = row.dictCol2Val[keyCol];
                     row.dictCol2Val[keyCol] = oldValue + suffix;
-                    if (dictOld2New != null)
-                        dictOld2New[oldValue] = oldValue + suffix;
+                    if (dictOld2NewName != null)
+                        dictOld2NewName[oldValue] = oldValue + suffix;
                 }
                 rows.Add(row);
             }

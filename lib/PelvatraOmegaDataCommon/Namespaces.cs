@@ -1,0 +1,7 @@
+namespace PelvatraOmegaDataCommon.Helper
+{
+    /// <summary>
+    /// Named in the using lines of the backup import; holds nothing.
+    /// </summary>
+    internal static class NamespaceDoc { }
+}
