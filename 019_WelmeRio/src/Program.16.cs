@@ -242,7 +242,7 @@ namespace WelmeRio
                         using (StreamWriter writer = new StreamWriter(filename))
                         using (CsvWriter csv = new CsvWriter(writer))
                         {
-                            csv.WriteRecords(lst_updated);
+                            csv.WriteRecords(lst_updated.Select(m => new { name = m }));
                         }
                         log.InfoFormat("Successfully saved updating detail to Excel file: {0}", filename);
                     }

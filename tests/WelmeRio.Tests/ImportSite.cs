@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Xml.Linq;
 
 namespace WelmeRio.Tests
@@ -41,15 +42,21 @@ namespace WelmeRio.Tests
         private static XElement Value(string name, string value) => new XElement("value", new XAttribute("name", name), new XAttribute("type", "string"), value);
 
         /// <summary>
-        /// A backup of the row files of Backup/&lt;folder&gt;, under the file name given (which
-        /// names the product).
+        /// A backup of the row files of Backup/&lt;folder&gt; and of the further folders given
+        /// (such as AT, the rows that every product's backup shares), under the file name given
+        /// (which names the product).
         /// </summary>
-        public string MakeBackup(string folder, string fileName)
+        public string MakeBackup(string folder, string fileName, params string[] folders)
         {
             string path = Path.Combine(Folder, fileName);
-            ZipFile.CreateFromDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "Backup", folder), path);
+            ZipFile.CreateFromDirectory(BackupFolder(folder), path);
+            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Update))
+                foreach (string file in folders.SelectMany(f => Directory.GetFiles(BackupFolder(f))))
+                    zip.CreateEntryFromFile(file, Path.GetFileName(file));
             return path;
         }
+
+        private static string BackupFolder(string folder) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "Backup", folder);
 
         public string PathOf(string fileName) => Path.Combine(Folder, fileName);
 

@@ -22,9 +22,9 @@ namespace WelmeRio.Tests
         }
 
         [Theory]
-        [InlineData("/production", new[] { "REL_DISK_SPACE,0", "REL_SERVICES,0" })]
+        [InlineData("/production", new[] { "REL_DISK_SPACE,0", "REL_SERVICES,0", "REL_WEB_SITE,0", "REL_MEMORY,0" })]
         [InlineData("/test_mode", new[] { "REL_CPU_BUSY,1", "REL_EVENT_LOG,1" })]
-        [InlineData(null, new[] { "REL_DISK_SPACE,0", "REL_CPU_BUSY,1", "REL_SERVICES,0", "REL_EVENT_LOG,1" })]
+        [InlineData(null, new[] { "REL_DISK_SPACE,0", "REL_CPU_BUSY,1", "REL_SERVICES,0", "REL_EVENT_LOG,1", "REL_WEB_SITE,0", "REL_MEMORY,0" })]
         public void RelatorListWritesTheRelatorsOfTheModeAsked(string mode, string[] rows)
         {
             using (var site = new ImportSite())
