@@ -153,6 +153,29 @@ namespace WelmeRio.Tests
             }
         }
 
+        [Fact]
+        public void SyncImportsTheMissingRulesThroughTheProductsPlugIn()
+        {
+            using (var site = new ImportSite())
+            {
+                string bku = site.MakeBackup("COMPLIANCE", "COMPLIANCE_SITE.BKU");
+                Assert.Equal(0, site.Run(null, "/bku=" + bku, "/objects=REL_AUTH"));
+                string csv = site.PathOf("sync.csv");
+
+                Assert.Equal(0, site.Run(null, "/bku=" + bku, "/cross_check_and_sync", "/csv=" + csv));
+
+                Assert.Equal(new[]
+                {
+                    "REL_AUTH,REL_AUTH,Relator,Pelvatra Omega Relator is in Test Mode",
+                    "REL_POWERSHELL,REL_POWERSHELL,Relator,ADDED",
+                    "PS_CHECK,PS_CHECK,Rule,Added",
+                }, ReadCsv(csv));
+                Assert.Equal(new[] { "PS_CHECK", "SYS_AUTH" }, Query(site, "omega.db", "SELECT NAME FROM VALNEVO_OMEGA_COMPLIANCE_RULE ORDER BY NAME"));
+                Assert.Equal(new[] { "REL_POWERSHELL|True|PS_CHECK|PelvatraComplianceAutomator" }, Query(site, "omega.db", "SELECT r.NAME, r.TESTMODE, x.RULE, x.ASSEMBLY_PREFIX " +
+                    "FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE x ON x.MOTHER_UUID = r.UUID WHERE r.NAME = @p0", "REL_POWERSHELL"));
+            }
+        }
+
         [Theory]
         [InlineData("/restore_engine", null)]
         [InlineData("/cross_check_and_sync", "/remove_test_mode")]
