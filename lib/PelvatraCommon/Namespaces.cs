@@ -42,3 +42,11 @@ namespace PelvatraCommon.SQLServer
     /// </summary>
     internal static class NamespaceDoc { }
 }
+
+namespace Pelvatra.LogWrappers
+{
+    /// <summary>
+    /// Named in the using lines of the export tool's settings (016); holds nothing.
+    /// </summary>
+    internal static class NamespaceDoc { }
+}
