@@ -11,10 +11,13 @@ packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: *//
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 log=$(mktemp)
 status=0
+# Tests that open windows need a display: without one, the runner runs under Xvfb.
+xvfb=""
+[ -z "${DISPLAY:-}" ] && command -v xvfb-run >/dev/null && xvfb="xvfb-run -a"
 for dll in tests/*/bin/Release/net48/*.Tests.dll; do
     [ -f "$dll" ] || continue
     out=$(mktemp)
-    mono "$runner" "$dll" -noshadow -parallel none >"$out" 2>&1 || status=1
+    $xvfb mono "$runner" "$dll" -noshadow -parallel none >"$out" 2>&1 || status=1
     cat "$out"; cat "$out" >>"$log"; rm -f "$out"
 done
 awk '/Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+/ && !/GRAND/ {

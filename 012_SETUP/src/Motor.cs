@@ -6,26 +6,26 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Reflection;
 using System.Linq;
-using ArgentCommon;
+using PelvatraCommon;
 using Microsoft.Win32;
-using ArgentOmegaCommon;
-using ArgentDataCommon;
+using PelvatraOmegaCommon;
+using PelvatraDataCommon;
 using RelevantCodes.ExtentedSysInfo;
 using RelevantCodes.RTInfo;
 using log4net;
 using System.Data.SqlClient;
-using ArgentSetupCommon;
-using ArgentOmegaRunTime;
-using ArgentOmegaSetupCore;
+using PelvatraSetupCommon;
+using PelvatraOmegaRunTime;
+using PelvatraOmegaSetupCore;
 using System.IO;
 using BrightIdeasSoftware;
 using System.Net.Http;
 using System.Net.Http.Formatting;
 using System.Net.Http.Headers;
-using ArgentOmegaRTInfo;
-using ArgentOmegaRunTime.OpenAccess;
+using PelvatraOmegaRTInfo;
+using PelvatraOmegaRunTime.OpenAccess;
 using AAMCommon;
-using GlobalVariables = ArgentOmegaSetupCore.GlobalVariables;
+using GlobalVariables = PelvatraOmegaSetupCore.GlobalVariables;
 
 namespace SETUP
 {
@@ -84,7 +84,7 @@ namespace SETUP
                     {
                         log.WarnFormat("*** Could not determine SQL backend for Pooled Generator '{0}'", GlobalVariables.g_OtherMotor);
                     }
-                    else if (ArgentSetupCommon.GlobalVariables.g_SqlType != MySQLType.SQLServer && ArgentSetupCommon.GlobalVariables.g_SqlType != MySQLType.SQLInstance)
+                    else if (PelvatraSetupCommon.GlobalVariables.g_SqlType != MySQLType.SQLServer && PelvatraSetupCommon.GlobalVariables.g_SqlType != MySQLType.SQLInstance)
                     {
                         radioFirst.Checked = true;
                         radioCluster.Checked = false;
@@ -662,14 +662,14 @@ namespace SETUP
             // The results are passed by ref straight into the shared settings, so this call can
             // overwrite the server, database and credentials currently in use.
             bool bRtn = SQLConfigInfo.GetSqlSettings(ref sql_type,
-                ref ArgentSetupCommon.GlobalVariables.g_SqlServer,
-                ref ArgentSetupCommon.GlobalVariables.g_SqlDatabase,
-                ref ArgentSetupCommon.GlobalVariables.g_SMILogonOption,
-                ref ArgentSetupCommon.GlobalVariables.g_SqlLogon,
-                ref ArgentSetupCommon.GlobalVariables.g_SqlPassword,
-                ref ArgentSetupCommon.GlobalVariables.g_TrustServerCertificate,
-                ref ArgentSetupCommon.GlobalVariables.g_Encrypt,
-                ref ArgentSetupCommon.GlobalVariables.g_ConnectionStringExtra,
+                ref PelvatraSetupCommon.GlobalVariables.g_SqlServer,
+                ref PelvatraSetupCommon.GlobalVariables.g_SqlDatabase,
+                ref PelvatraSetupCommon.GlobalVariables.g_SMILogonOption,
+                ref PelvatraSetupCommon.GlobalVariables.g_SqlLogon,
+                ref PelvatraSetupCommon.GlobalVariables.g_SqlPassword,
+                ref PelvatraSetupCommon.GlobalVariables.g_TrustServerCertificate,
+                ref PelvatraSetupCommon.GlobalVariables.g_Encrypt,
+                ref PelvatraSetupCommon.GlobalVariables.g_ConnectionStringExtra,
                 service_key,
                 alert,
                 node);
@@ -678,11 +678,11 @@ namespace SETUP
             // SQLInstance. Other types are converted by their numeric value.
             if (sql_type == SQLType.SqlServer)
             {
-                ArgentSetupCommon.GlobalVariables.g_SqlType = ArgentSetupCommon.GlobalVariables.g_SMILogonOption == null ? MySQLType.SQLServer : MySQLType.SQLInstance;
+                PelvatraSetupCommon.GlobalVariables.g_SqlType = PelvatraSetupCommon.GlobalVariables.g_SMILogonOption == null ? MySQLType.SQLServer : MySQLType.SQLInstance;
             }
             else
             {
-                ArgentSetupCommon.GlobalVariables.g_SqlType = ((int)sql_type).Int2Enum(MySQLType.SQLServer);
+                PelvatraSetupCommon.GlobalVariables.g_SqlType = ((int)sql_type).Int2Enum(MySQLType.SQLServer);
             }
 
             return bRtn;
@@ -745,7 +745,7 @@ namespace SETUP
 
                     // Clustering needs SQL Server. Any other backend is refused before
                     // g_OtherMotor is stored.
-                    if (ArgentSetupCommon.GlobalVariables.g_SqlType != MySQLType.SQLServer && ArgentSetupCommon.GlobalVariables.g_SqlType != MySQLType.SQLInstance)
+                    if (PelvatraSetupCommon.GlobalVariables.g_SqlType != MySQLType.SQLServer && PelvatraSetupCommon.GlobalVariables.g_SqlType != MySQLType.SQLInstance)
                     {
                         MessageBox.Show(string.Format("Generator '{0}' does not use SQL Server. It cannot be promoted to Argent Advanced Clustering", dlg.OtherMotor), 
                             GlobalVariables.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -1,0 +1,4 @@
+namespace PelvatraOmegaRunTime.OpenAccess
+{
+    internal static class NamespaceDoc { }
+}
