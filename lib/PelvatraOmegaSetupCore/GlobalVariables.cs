@@ -15,14 +15,15 @@ namespace PelvatraOmegaSetupCore
         public static string ProductName = "Argent Omega";
 
         /// <summary>
-        /// The version shown to the user: the setup program's informational version.
+        /// The version shown to the user: the setup program's informational version, without the
+        /// build metadata that follows a '+'.
         /// </summary>
         public static string ProductDisplayVersion
         {
             get
             {
-                Assembly entryAssembly = Assembly.GetEntryAssembly();
-                return entryAssembly?.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? ProductVersion;
+                string version = Assembly.GetEntryAssembly()?.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion;
+                return string.IsNullOrEmpty(version) ? ProductVersion : version.Split('+')[0];
             }
         }
 
