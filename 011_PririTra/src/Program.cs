@@ -35,6 +35,7 @@ using AAM_DATA;
 using AAM_DAL;
 using AAM_DATA.Models;
 using AAMWO;
+using AAMCommon;
 using AOF_DATA;
 using AOF_DAL;
 using AOF_DATA.Models;
@@ -690,10 +691,9 @@ namespace PririTra
                 {
                     // The key is VENDOR:RULE upper-cased, e.g. PELVATRA OMEGA
                     // BASELINE:PRF_CPU_OVERLOAD. It must match the key the generation loop builds
-                    // from the vendor list. A rule without a vendor is stored under :RULE and
-                    // never matches, because the lookup always puts a vendor name first. A later
-                    // entry with the same key replaces an earlier one.
-                    GlobalVariables.g_dictLogic[(m.vendor + @":" + m.rule).ToUpper()] = m;
+                    // from the vendor list. A rule without a vendor is the baseline's, as the
+                    // built-in ones are. A later entry with the same key replaces an earlier one.
+                    GlobalVariables.g_dictLogic[((string.IsNullOrEmpty(m.vendor) ? @"Pelvatra Omega Baseline" : m.vendor) + @":" + m.rule).ToUpper()] = m;
                 });
             }
             catch
@@ -718,10 +718,10 @@ namespace PririTra
                                 // for the events to fire.
                                 machines = new List<string>
                                 {
-                                    @"570_WASH_2ND_FLR_ANNEX_A_SERVER_18",
-                                    @"570_WASH_2ND_FLR_ANNEX_B_SERVER_19",
-                                    @"570_WASH_3RD_FLR_SERVER_1",
-                                    @"570_WASH_BASEMENT_SERVER_22"
+                                    @"570_WASH_2ND_FLR_ANNEX_A_SERVER_0_18",
+                                    @"570_WASH_2ND_FLR_ANNEX_B_SERVER_0_19",
+                                    @"570_WASH_3RD_FLR_SERVER_0_1",
+                                    @"570_WASH_BASEMENT_SERVER_0_22"
                                 },
                                 event_times = new List<OneEventTime>
                                 {
@@ -888,7 +888,7 @@ namespace PririTra
                             {
                                 machines = new List<string>
                                 {
-                                    @"570_WASH_2ND_FLR_ANNEX_A_SERVER_3"
+                                    @"570_WASH_2ND_FLR_ANNEX_A_SERVER_0_3"
                                 },
                                 event_times = new List<OneEventTime>
                                 {
@@ -1957,7 +1957,7 @@ namespace PririTra
                                                     string message = null;
                                                     // A failed write aborts generation, and the services
                                                     // are left stopped.
-                                                    if (!AAMWO0.WriteWO(outFilename, true, ref message))
+                                                    if (!AAMWO0.WriteWO(outFilename, true, out message))
                                                     {
                                                         throw new MyUserException(@"Failed to write out WO: {0}. Error: {1}", outFilename, message);
                                                     }

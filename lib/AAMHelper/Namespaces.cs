@@ -1,0 +1,4 @@
+namespace AAMHelper
+{
+    internal static class NamespaceDoc { }
+}

@@ -1,0 +1,4 @@
+namespace AOFHelper
+{
+    internal static class NamespaceDoc { }
+}
