@@ -41,6 +41,7 @@ using AOF_DAL;
 using AOF_DATA.Models;
 using AOFWO;
 using PelvatraGSO_DATA;
+using PelvatraGSO_DATA.Models;
 using PelvatraGSO_DAL;
 using PelvatraGSOHelper;
 using PelvatraGSOHelper.XferData;
