@@ -54,6 +54,9 @@ namespace DemoSite.Tests
         {
             using (var site = new DemoSite())
             {
+                // A second run replaces what the first one loaded (and goes on to the rules).
+                Assert.Equal(0, site.Run());
+                File.Delete(site.Template);
                 Assert.Equal(0, site.Run());
 
                 Assert.Equal("YES", DemoSiteSetting(site));
