@@ -128,15 +128,11 @@ namespace PelvatraOmegaXferData
         {
             if (row.uuid == Guid.Empty)
                 row.uuid = Guid.NewGuid();
-            if (row is DbObject dbObject)
+            RecordHeaderBase header = (row as DbObject)?.record_header ?? (RecordHeaderBase)(row as DbLockObject)?.record_header;
+            if (header != null)
             {
-                dbObject.record_header.Initialize(true);
-                dbObject.record_header.md5_checksum = row.calculateCheckSum();
-            }
-            else if (row is DbLockObject dbLockObject)
-            {
-                dbLockObject.record_header.Initialize(true);
-                dbLockObject.record_header.md5_checksum = row.calculateCheckSum();
+                header.Initialize(true);
+                header.md5_checksum = row.calculateCheckSum();
             }
 
             foreach (PropertyInfo property in row.GetType().GetProperties())
