@@ -24,6 +24,11 @@ namespace Setup.Tests
     {
         private const string NoServer = "localhost,1";
 
+        /// <summary>
+        /// Mono's SqlClient retries a refused connection until its timeout (15 s by default).
+        /// </summary>
+        private const string QuickFailure = "Connect Timeout=1";
+
         public MotorTests()
         {
             GlobalVariables.g_bFirstMotor = true;
@@ -32,7 +37,7 @@ namespace Setup.Tests
             GlobalVariables.g_OtherMotor = null;
             GlobalVariables.g_SqlType = MySQLType.SQLServer;
             GlobalVariables.g_SqlServer = GlobalVariables.g_SqlDatabase = GlobalVariables.g_SqlLogon = GlobalVariables.g_SqlPassword = null;
-            GlobalVariables.g_ConnectionStringExtra = null;
+            GlobalVariables.g_ConnectionStringExtra = QuickFailure;
             GlobalVariables.g_SMILogonOption = null;
             ClearRegistry();
         }
@@ -45,7 +50,7 @@ namespace Setup.Tests
         /// <summary>
         /// The settings that a generator on this machine keeps in the registry.
         /// </summary>
-        private static void InstallGenerator(string sqlType, string server, string engineType = null, string extra = null)
+        private static void InstallGenerator(string sqlType, string server, string engineType = null, string extra = QuickFailure)
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(OmegaSetupCore.OmegaRegistryKey))
             {
@@ -135,7 +140,7 @@ namespace Setup.Tests
         [Fact]
         public void NextAsAdditionalGeneratorShowsWhyTheDatabaseCannotBeUsed()
         {
-            GlobalVariables.g_ConnectionStringExtra = "Connect Timeout=1";
+            GlobalVariables.g_ConnectionStringExtra = QuickFailure;
             Motor motor = Open();
             Ui(() => Get<RadioButton>(motor, "radioCluster").Checked = true);
             SetText(motor, "txSqlServer", NoServer);
@@ -174,7 +179,7 @@ namespace Setup.Tests
         {
             Motor motor = Open();
             Ui(() => Get<RadioButton>(motor, "radioCluster").Checked = true);
-            InstallGenerator("SqlServer", NoServer, "Mother", "Connect Timeout=1");
+            InstallGenerator("SqlServer", NoServer, "Mother");
 
             Click(motor, "btnQuery");
             MotorName dialog = WaitFor<MotorName>();
