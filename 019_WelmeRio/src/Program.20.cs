@@ -347,7 +347,7 @@ namespace WelmeRio {
 								type = GUID_BASELINE_RULE_PS_S;
 							}
 							else if (ruleType == GUID_BASELINE_RULE_WMI) {
-								rule = instance as OmegaRulePSTable;
+								rule = instance as OmegaRuleWMITable;
 								if (rule == null) {
 									log.InfoFormat("SKIPPED - {0} (Unmatched Rule Type)", name);
 									continue;

@@ -315,9 +315,9 @@ namespace WelmeRio
 
                 string PelvatraAtlas_Prefix, PelvatraCollector_Prefix, PelvatraOmega_Prefix, NGVersion;
                 bool bWebDefender;
-                // Only the Atlas prefix is used below; it names the XML block holding the
-                // preferred engines.
-                GlobalVariables.GetATPrefix(out PelvatraAtlas_Prefix, out PelvatraCollector_Prefix, out PelvatraOmega_Prefix, out NGVersion,
+                // Only the Atlas prefix (the product's abbreviation) is used below; it names the
+                // XML block holding the preferred engines.
+                GlobalVariables.GetATPrefix(out PelvatraCollector_Prefix, out PelvatraOmega_Prefix, out PelvatraAtlas_Prefix, out NGVersion,
                     out bWebDefender);
                 GetATAlerts();
                 using (var data = PelvatraAtlas_DAL.PelvatraAtlas_COPIA.GetDbContext(null))

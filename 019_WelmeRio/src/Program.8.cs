@@ -504,11 +504,11 @@ namespace WelmeRio
 			}
 			catch (Exception x)
 			{
-				log.ErrorFormat("*** FAILED *** Importing Locations ({0})", x.ExceptionSimpleToString());
+				log.ErrorFormat("*** FAILED *** Importing GSO ({0})", x.ExceptionSimpleToString());
 			}
 			finally
 			{
-				GlobalVariables.ReportSummary("Location", summary);
+				GlobalVariables.ReportSummary("GSO", summary);
 			}
 			return -1;
 		}

@@ -710,7 +710,7 @@ namespace WelmeRio {
 
                         int rank = 0;
                         foreach(string line in lines) {
-                            OmegaRuleDownScriptTable item = new OmegaRuleDownScriptTable();
+                            OmegaRuleDownScriptTable item = new OmegaRuleDownScriptTable() { uuid = Guid.NewGuid(), mother_uuid = r.uuid };
                             if(line.Length >= 4 && line.Substring(0, 4).ToUpper() == "SEND") {
                                 item.send = true;
 

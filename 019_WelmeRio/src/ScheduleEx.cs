@@ -174,12 +174,19 @@ namespace WelmeRio
                         {
                             if (calendar_table_compare.MonthDate == iMonthDayOrWeekOpt)
                             {
-                                continue;
+                                calendar_table = calendar_table_compare;
+                                break;
                             }
                         }
-                        else if (calendar_table_compare.MonthWeekDay == iMonthWeekDay)
+                        // The weekday and week number are compared as they are stored (below).
+                        else if (calendar_table_compare.MonthWeekDay == (Math.Min(Math.Max(iMonthWeekDay, 0), 6) + 1) % 7)
                         {
                             int iWeekNumber = calendar_table_compare.MonthWeekDayNumber;
+                            if (iWeekNumber == Math.Min(Math.Max(iMonthDayOrWeekOpt, 0), 4))
+                            {
+                                calendar_table = calendar_table_compare;
+                                break;
+                            }
                         }
                     }
                 }

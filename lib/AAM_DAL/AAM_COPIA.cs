@@ -12,7 +12,7 @@ namespace AAM_DAL
     public static class AAM_COPIA
     {
         private static readonly Copia<AAM_DataContext> copia = new Copia<AAM_DataContext>(
-            connection => new AAM_DataContext(connection, true, false), PrepareTables);
+            connection => new AAM_DataContext(connection, true, true), PrepareTables);
 
         public static string GetSqlServerJson(string server, string database, string miLogonOption, string logon, string password, bool trustServerCertificate, bool encrypt, bool sqlLog = false)
             => CopiaSettings.SqlServerJson(server, database, miLogonOption, logon, password, trustServerCertificate, encrypt, sqlLog);

@@ -11,7 +11,7 @@ namespace PelvatraAtlas_DAL
     public static class PelvatraAtlas_COPIA
     {
         private static readonly Copia<PelvatraAtlas_DataContext> copia = new Copia<PelvatraAtlas_DataContext>(
-            connection => new PelvatraAtlas_DataContext(connection, true, false), PrepareTables);
+            connection => new PelvatraAtlas_DataContext(connection, true, true), PrepareTables);
 
         /// <summary>
         /// The settings of a SQL Server database. A stored (encoded) password is decoded; a trusted

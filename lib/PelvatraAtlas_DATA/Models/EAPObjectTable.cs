@@ -14,6 +14,6 @@ namespace PelvatraAtlas_DATA.Models
         public int option { get; set; }
         public double? threshold { get; set; }
         public bool? one_up_all_up { get; set; }
-        public List<EAPObjectRuleTable> eapobjectrules { get; set; }
+        public virtual List<EAPObjectRuleTable> eapobjectrules { get; set; }
     }
 }

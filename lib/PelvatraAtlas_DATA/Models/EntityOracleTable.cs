@@ -11,6 +11,6 @@ namespace PelvatraAtlas_DATA.Models
         public string service_name { get; set; }
         public string Logon { get; set; }
         public string Password { get; set; }
-        public List<EntityOracleOtherInstanceTable> entityoracleotherinstances { get; set; }
+        public virtual List<EntityOracleOtherInstanceTable> entityoracleotherinstances { get; set; }
     }
 }

@@ -15,6 +15,6 @@ namespace PelvatraAtlas_DATA.Models
         public string sql_impersonation { get; set; }
         public bool trust_server_certificate { get; set; }
         public bool encrypt { get; set; }
-        public List<EntitySQLOtherInstanceTable> entitysqlotherinstances { get; set; }
+        public virtual List<EntitySQLOtherInstanceTable> entitysqlotherinstances { get; set; }
     }
 }

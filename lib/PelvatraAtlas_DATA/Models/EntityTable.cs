@@ -183,18 +183,18 @@ namespace PelvatraAtlas_DATA.Models
         public bool? device_neighbor_2 { get; set; }
         public int? eap_option { get; set; }
         public double? eap_threshold { get; set; }
-        public List<EntityLicensedProductTable> entitylicensedproducts { get; set; }
-        public List<EntityExtendedPropertyTable> entityextendedpropertys { get; set; }
-        public List<EntityRoleTable> entityroles { get; set; }
-        public List<EntityApplicationTable> entityapplications { get; set; }
-        public List<EntityDependencyTable> entitydependencys { get; set; }
-        public List<EntityPreferredEngineTable> entitypreferredengines { get; set; }
-        public List<EAPObjectTable> eapobjects { get; set; }
-        public EntityAzureTable entityazure { get; set; }
-        public EntitySnmpTable entitysnmp { get; set; }
-        public EntitySQLTable entitysql { get; set; }
-        public EntityExchangeTable entityexchange { get; set; }
-        public EntityOracleTable entityoracle { get; set; }
+        public virtual List<EntityLicensedProductTable> entitylicensedproducts { get; set; }
+        public virtual List<EntityExtendedPropertyTable> entityextendedpropertys { get; set; }
+        public virtual List<EntityRoleTable> entityroles { get; set; }
+        public virtual List<EntityApplicationTable> entityapplications { get; set; }
+        public virtual List<EntityDependencyTable> entitydependencys { get; set; }
+        public virtual List<EntityPreferredEngineTable> entitypreferredengines { get; set; }
+        public virtual List<EAPObjectTable> eapobjects { get; set; }
+        public virtual EntityAzureTable entityazure { get; set; }
+        public virtual EntitySnmpTable entitysnmp { get; set; }
+        public virtual EntitySQLTable entitysql { get; set; }
+        public virtual EntityExchangeTable entityexchange { get; set; }
+        public virtual EntityOracleTable entityoracle { get; set; }
 
         /// <summary>
         /// Sets the entity's type (and, for Unix servers and internet objects, its subtype) from
@@ -297,10 +297,10 @@ namespace PelvatraAtlas_DATA.Models
         public bool? AP { get; set; }
         public string wifi_script { get; set; }
         public string guest_ssids { get; set; }
-        public List<IpDevicePortTable> ipdeviceports { get; set; }
-        public List<IpDeviceNeighborTable> ipdeviceneighbors { get; set; }
-        public IpDeviceConsoleTable ipdeviceconsole { get; set; }
-        public IpDeviceBackupTable ipdevicebackup { get; set; }
+        public virtual List<IpDevicePortTable> ipdeviceports { get; set; }
+        public virtual List<IpDeviceNeighborTable> ipdeviceneighbors { get; set; }
+        public virtual IpDeviceConsoleTable ipdeviceconsole { get; set; }
+        public virtual IpDeviceBackupTable ipdevicebackup { get; set; }
     }
 
     public class AS400ServerTable : EntityTable
@@ -355,7 +355,7 @@ namespace PelvatraAtlas_DATA.Models
         public string internet_object_url_proxy_ssl { get; set; }
         public bool? internet_object_url_proxy_auto_detect { get; set; }
         public bool? internet_object_accept_any_cert { get; set; }
-        public List<InternetObjectUrlsTable> internetobjecturlss { get; set; }
+        public virtual List<InternetObjectUrlsTable> internetobjecturlss { get; set; }
     }
 
     public class VMwareObjectTable : EntityTable

@@ -16,7 +16,7 @@ namespace PelvatraAtlas_DATA.Models
         public string xenserver { get; set; }
         public string hyperv { get; set; }
         public string snmp { get; set; }
-        public List<NetworkGroupPreferredEngineTable> networkgrouppreferredengines { get; set; }
-        public List<NetworkGroupExtendedPropertyTable> networkgroupextendedpropertys { get; set; }
+        public virtual List<NetworkGroupPreferredEngineTable> networkgrouppreferredengines { get; set; }
+        public virtual List<NetworkGroupExtendedPropertyTable> networkgroupextendedpropertys { get; set; }
     }
 }
