@@ -701,7 +701,8 @@ namespace WelmeRio
                                 }
                             }
                         }
-                        else
+                        // What the tests imply matters only beside objects named (whose list it reads).
+                        else if (GlobalVariables.g_explict_objects != null)
                         {
                             {
                                 List<RSCache> rtp_list = RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, "VALNEVO_AD_RTP.xml"));
@@ -1621,13 +1622,13 @@ namespace WelmeRio
                                                         CoreHelper.DecodePassword(sql_password, ref origPassword);
 
                                                         dbObj.sql_logon_user = sql_user;
-                                                        dbObj.sql_logon_password = Utilities.EncryptOrDecryptPassword(sql_user, sql_password, true);
+                                                        dbObj.sql_logon_password = Utilities.EncryptOrDecryptPassword(sql_user, origPassword, true);
                                                     }
 
                                                     dbObj.sql_table_prefix = tablePrefix;
                                                 }
-                                                dbObj.record_header.md5_checksum = dbObj.calculateCheckSum();
                                                 dbObj.record_header.Initialize(md5: true);
+                                                dbObj.record_header.md5_checksum = dbObj.calculateCheckSum();
 
                                                 db.archiverepositorys.Add(dbObj);
 
