@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
 namespace WelmeRio.Tests
@@ -9,7 +12,9 @@ namespace WelmeRio.Tests
     /// <summary>
     /// A site for runs of the import program: the settings of the Omega, alert mechanism and SIEM
     /// databases in a Mono registry of its own (MONO_REGISTRY_PATH), each naming a SQLite file in
-    /// the site's folder, and backups made from the row files under Backup/. Removed afterwards.
+    /// the site's folder, and backups made from the row files under Backup/. Runs start in the
+    /// site's folder (where they write LOGS/summary.txt) with a temporary folder of their own.
+    /// Removed afterwards.
     /// </summary>
     public sealed class ImportSite : IDisposable
     {
@@ -26,6 +31,8 @@ namespace WelmeRio.Tests
         {
             string home = Path.Combine(Folder, "aam");
             Directory.CreateDirectory(home);
+            Directory.CreateDirectory(Path.Combine(Folder, "LOGS"));
+            Directory.CreateDirectory(Path.Combine(Folder, "tmp"));
             WriteSettings("pelvatra_omega", "omega.db");
             WriteSettings("pelvatra_alert_mechanism", "shared.db", new XElement("value", new XAttribute("name", "HomeDir"), new XAttribute("type", "string"), home));
             WriteSettings("pelvatra_siem", "siem.db");
@@ -54,11 +61,38 @@ namespace WelmeRio.Tests
         public string PathOf(string fileName) => Path.Combine(Folder, fileName);
 
         /// <summary>
+        /// The connection string of one of the site's SQLite databases (omega.db: Omega, GSO and
+        /// web defender tables; shared.db: AAM, CAL and Atlas; siem.db).
+        /// </summary>
+        public string Db(string fileName) => "Data Source=" + PathOf(fileName) + ";BinaryGUID=False";
+
+        /// <summary>
+        /// The last run's LOGS/summary.txt: per component, "added/updated/skipped/failed/excluded".
+        /// </summary>
+        public Dictionary<string, string> Summary()
+        {
+            return File.ReadAllLines(PathOf(Path.Combine("LOGS", "summary.txt")))
+                .Select(l => Regex.Match(l, @"^(.+?) \.+ : (\d+) \(Added\) (\d+) \(Updated\) (\d+) \(Skipped\) (\d+) \(Failed\) (\d+) \(Excluded\)$"))
+                .ToDictionary(m => m.Groups[1].Value, m => string.Join("/", m.Groups.Cast<Group>().Skip(2).Select(g => g.Value)));
+        }
+
+        /// <summary>
+        /// Runs an import of a backup of Backup/&lt;folder&gt; under the file name given, with the
+        /// switches given; returns its exit code.
+        /// </summary>
+        public int Import(string folder, string fileName, params string[] switches)
+        {
+            string bku = File.Exists(PathOf(fileName)) ? PathOf(fileName) : MakeBackup(folder, fileName);
+            return Run(null, new[] { "/bku=" + bku }.Concat(switches).ToArray());
+        }
+
+        /// <summary>
         /// Runs the program under Mono with the arguments and the standard input given; returns its
         /// exit code.
         /// </summary>
         public int Run(string input, params string[] args)
         {
+            int before = File.Exists(ImportantLog) ? File.ReadAllLines(ImportantLog).Length : 0;
             var start = new ProcessStartInfo("mono", "\"" + Program + "\" " + string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\"")))
             {
                 UseShellExecute = false,
@@ -68,12 +102,14 @@ namespace WelmeRio.Tests
             };
             start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Registry;
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["TMPDIR"] = Path.Combine(Folder, "tmp");
             using (Process process = Process.Start(start))
             {
                 process.StandardInput.Write(input ?? string.Empty);
                 process.StandardInput.Close();
                 Output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
+                Important = File.Exists(ImportantLog) ? File.ReadAllLines(ImportantLog).Skip(before).ToArray() : new string[0];
                 return process.ExitCode;
             }
         }
@@ -82,6 +118,11 @@ namespace WelmeRio.Tests
         /// What the last run wrote to its standard output.
         /// </summary>
         public string Output { get; private set; }
+
+        /// <summary>
+        /// The warnings and errors that the last run added to the program's IMPORTANT.txt.
+        /// </summary>
+        public string[] Important { get; private set; }
 
         public void Dispose()
         {
