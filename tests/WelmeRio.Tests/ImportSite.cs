@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
@@ -67,6 +68,36 @@ namespace WelmeRio.Tests
         public string Db(string fileName) => "Data Source=" + PathOf(fileName) + ";BinaryGUID=False";
 
         /// <summary>
+        /// The rows that a query on one of the site's databases returns, each as its columns
+        /// joined by '|'; the values given are bound to @p0, @p1, ...
+        /// </summary>
+        public string[] Query(string fileName, string sql, params object[] values)
+        {
+            using (var connection = new SQLiteConnection(Db(fileName)))
+            using (var command = new SQLiteCommand(sql, connection))
+            {
+                connection.Open();
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                var rows = new List<string>();
+                using (SQLiteDataReader reader = command.ExecuteReader())
+                    while (reader.Read())
+                        rows.Add(string.Join("|", Enumerable.Range(0, reader.FieldCount).Select(c => Convert.ToString(reader.GetValue(c)))));
+                return rows.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// The tables of one of the site's databases that hold rows, each as "TABLE count".
+        /// </summary>
+        public string[] Counts(string fileName)
+        {
+            return Query(fileName, "SELECT name FROM sqlite_master WHERE type = 'table' ORDER BY name")
+                .Select(t => t + " " + Query(fileName, "SELECT COUNT(*) FROM \"" + t + "\"")[0])
+                .Where(c => !c.EndsWith(" 0")).ToArray();
+        }
+
+        /// <summary>
         /// The last run's LOGS/summary.txt: per component, "added/updated/skipped/failed/excluded".
         /// </summary>
         public Dictionary<string, string> Summary()
@@ -126,6 +157,7 @@ namespace WelmeRio.Tests
 
         public void Dispose()
         {
+            SQLiteConnection.ClearAllPools();
             if (Directory.Exists(Folder))
                 Directory.Delete(Folder, true);
         }
