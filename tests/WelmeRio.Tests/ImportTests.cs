@@ -1,4 +1,6 @@
 using System.Linq;
+using PelvatraCommon;
+using PelvatraOmegaCore;
 using Xunit;
 
 namespace WelmeRio.Tests
@@ -124,6 +126,12 @@ namespace WelmeRio.Tests
                 Assert.Empty(site.Query("shared.db", "SELECT NAME FROM VALNEVO_CMDBX_ENTITY"));
                 Assert.Empty(site.Query("omega.db", "SELECT NAME FROM VALNEVO_OMEGA_LOCATION"));
                 Assert.Equal("1/0/0/0/2", site.Summary()["Relator"]);
+
+                // Again: the relator and all that it implies exist, and are kept.
+                Assert.Equal(0, site.Import("SITE", Site, "/objects=REL_WEB"));
+                Assert.All(site.Summary().Values, v => Assert.StartsWith("0/0/", v));
+                Assert.Equal("0/0/5/0/14", site.Summary()["RULE"]);
+                Assert.Equal("0/0/1/0/1", site.Summary()["Email Alert"]);
             }
         }
 
@@ -214,7 +222,13 @@ namespace WelmeRio.Tests
                 Assert.Equal(new[] { "AAD_GROUPS", "AAD_USERS" }, site.Query("omega.db", "SELECT NAME FROM VALNEVO_OMEGA_BASELINE_RULE ORDER BY NAME"));
                 Assert.Equal(new[] { "REL_AAD|AAD_GROUPS", "REL_AAD|WCP_AUDIT", "REL_AUDIT|AAD_USERS", "REL_AUDIT|WCP_LOGON" },
                     site.Query("omega.db", "SELECT r.NAME, c.RULE FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE c ON c.MOTHER_UUID = r.UUID ORDER BY 1, 2"));
-                Assert.Equal(2, site.Query("siem.db", "SELECT NAME FROM VALNEVO_SIEM_ARCHIVE_REPOSITORY").Length);
+                Assert.Equal(new[] { "ARC_SQL01_ARC_LOGS|SQL01|ARC||logs", "ARC_SQL02_AUDIT_AUDIT_LOG_ARCHIVE|SQL02|AUDIT|arc|audit" },
+                    site.Query("siem.db", "SELECT NAME, SQL_SERVER, SQL_DATABASE, SQL_LOGON_USER, SQL_TABLE_PREFIX FROM VALNEVO_SIEM_ARCHIVE_REPOSITORY ORDER BY NAME"));
+                // The repository's password is stored decoded from the backup and encrypted.
+                string password = string.Empty;
+                CoreHelper.DecodePassword("ENC:7SsCI58IeqUpYw==", ref password);
+                Assert.Equal(password, Utilities.EncryptOrDecryptPassword("arc",
+                    site.Query("siem.db", "SELECT SQL_LOGON_PASSWORD FROM VALNEVO_SIEM_ARCHIVE_REPOSITORY WHERE SQL_LOGON_USER = @p0", "arc")[0], false));
             }
             using (var site = new ImportSite())
             {
