@@ -1201,7 +1201,8 @@ namespace WelmeRio
                                             GlobalVariables.g_dictDefinedRules[string.Empty] = defined_rule_map;
                                         }
 
-                                        foreach (RSCache e in RSCache.ReadXml(xmlFilePath))
+                                        // Named as the plug-in handed them back, with the suffix.
+                                        foreach (RSCache e in RSCache.ReadXml(xmlFilePath, GlobalVariables.g_option.suffix, "NAME"))
                                         {
                                             Guid uuid = e.uuid;
                                             string name = e.dictCol2Val["NAME"];

@@ -150,6 +150,14 @@ namespace WelmeRio.Tests
                 Assert.Equal(new[] { "$ONCALL$_x", "$SITE$_x" }, site.Query("shared.db", "SELECT NAME FROM VALNEVO_AAM_MACRO_USER ORDER BY NAME"));
                 Assert.Equal(new[] { "ROUTER01", "UNIX01", "WIN01", "WIN02" }, site.Query("shared.db", "SELECT NAME FROM VALNEVO_CMDBX_ENTITY ORDER BY NAME"));
             }
+            using (var site = new ImportSite())
+            {
+                // The rules that a plug-in hands back (AAD_*) too.
+                Assert.Equal(0, site.Import("COMPLIANCE", "COMPLIANCE_SITE.BKU", "/suffix=x"));
+                Assert.Equal("4/0/0/0/0", site.Summary()["RULE"]);
+                Assert.Equal(new[] { "REL_AAD_x|AAD_GROUPS_x", "REL_AAD_x|WCP_AUDIT_x", "REL_AUDIT_x|AAD_USERS_x", "REL_AUDIT_x|WCP_LOGON_x" },
+                    site.Query("omega.db", "SELECT r.NAME, c.RULE FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE c ON c.MOTHER_UUID = r.UUID ORDER BY 1, 2"));
+            }
         }
 
         [Fact]
