@@ -271,6 +271,9 @@ namespace GardeRex
                             string rname2 = listRuleNames[i];
 
                             var sdkRule = db.GetRuleByName(rname2);
+                            // A rule that exists already is found under the backup's name too.
+                            if (sdkRule != null && !bku.definedRules.ContainsKey(orgname.ToUpper()))
+                                bku.definedRules[orgname.ToUpper()] = rname2;
                             if ((sdkRule != null) && ((!bOverwrite) || (isImplicited == true)))
                             {
                                 bku.skipped++;

@@ -228,8 +228,9 @@ namespace WelmeRio.Tests
                 Assert.Equal("2/0/0/0/0", summary["Relator"]);
                 Assert.Equal(new[] { "WCP_AUDIT", "WCP_LOGON" }, site.Query("omega.db", "SELECT NAME FROM VALNEVO_OMEGA_COMPLIANCE_RULE ORDER BY NAME"));
                 Assert.Equal(new[] { "AAD_GROUPS", "AAD_USERS" }, site.Query("omega.db", "SELECT NAME FROM VALNEVO_OMEGA_BASELINE_RULE ORDER BY NAME"));
-                Assert.Equal(new[] { "REL_AAD|AAD_GROUPS", "REL_AAD|WCP_AUDIT", "REL_AUDIT|AAD_USERS", "REL_AUDIT|WCP_LOGON" },
-                    site.Query("omega.db", "SELECT r.NAME, c.RULE FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE c ON c.MOTHER_UUID = r.UUID ORDER BY 1, 2"));
+                string[] relatorRules = { "REL_AAD|AAD_GROUPS", "REL_AAD|WCP_AUDIT", "REL_AUDIT|AAD_USERS", "REL_AUDIT|WCP_LOGON" };
+                const string rules = "SELECT r.NAME, c.RULE FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE c ON c.MOTHER_UUID = r.UUID ORDER BY 1, 2";
+                Assert.Equal(relatorRules, site.Query("omega.db", rules));
                 Assert.Equal(new[] { "ARC_SQL01_ARC_LOGS|SQL01|ARC||logs", "ARC_SQL02_AUDIT_AUDIT_LOG_ARCHIVE|SQL02|AUDIT|arc|audit" },
                     site.Query("siem.db", "SELECT NAME, SQL_SERVER, SQL_DATABASE, SQL_LOGON_USER, SQL_TABLE_PREFIX FROM VALNEVO_SIEM_ARCHIVE_REPOSITORY ORDER BY NAME"));
                 // The repository's password is stored decoded from the backup and encrypted.
@@ -237,6 +238,12 @@ namespace WelmeRio.Tests
                 CoreHelper.DecodePassword("ENC:7SsCI58IeqUpYw==", ref password);
                 Assert.Equal(password, Utilities.EncryptOrDecryptPassword("arc",
                     site.Query("siem.db", "SELECT SQL_LOGON_PASSWORD FROM VALNEVO_SIEM_ARCHIVE_REPOSITORY WHERE SQL_LOGON_USER = @p0", "arc")[0], false));
+
+                // Again, overwriting: the relators find the plug-in's rules that exist now under
+                // their backup names.
+                Assert.Equal(0, site.Import("COMPLIANCE", "COMPLIANCE_SITE.BKU", "/overwrite"));
+                Assert.Equal("0/2/0/0/0", site.Summary()["Relator"]);
+                Assert.Equal(relatorRules, site.Query("omega.db", rules));
             }
             using (var site = new ImportSite())
             {
