@@ -10,7 +10,7 @@ namespace PelvatraOmegaMarshal
     /// <summary>
     /// The baseline rules of the Omega database, as the rule stores list their rules.
     /// </summary>
-    public class Api
+    public partial class Api
     {
         /// <summary>
         /// The rules of one kind (OmegaRulePerfTable is PERF), or of every kind for "*" or none,

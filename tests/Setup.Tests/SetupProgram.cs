@@ -74,10 +74,18 @@ namespace Setup.Tests
         /// </summary>
         public static void Stop()
         {
-            if (!ended.IsSet)
+            // A modal window still closing can keep Mono's message loop from ending, so the
+            // modal windows are cancelled and the exit asked for again until the program ends.
+            for (int attempt = 0; attempt < 30 && !ended.IsSet; attempt++)
             {
-                Ui(() => Application.Exit());
-                ended.Wait(TimeSpan.FromSeconds(30));
+                Ui(() =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                        if (form.Modal)
+                            form.DialogResult = DialogResult.Cancel;
+                    Application.Exit();
+                });
+                ended.Wait(TimeSpan.FromSeconds(1));
             }
         }
 

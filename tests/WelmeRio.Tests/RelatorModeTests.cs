@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -27,32 +26,11 @@ namespace WelmeRio.Tests
             var site = new ImportSite();
             bku = site.MakeBackup("GUARDIAN", "GUARDIAN_SITE.BKU", "AT");
             Assert.Equal(0, site.Run(null, "/bku=" + bku, "/objects=REL_DISK_SPACE,REL_WEB_SITE,REL_MEMORY,REL_CPU_BUSY"));
-            Query(site, "omega.db", "UPDATE VALNEVO_OMEGA_RELATOR SET TESTMODE = 0 WHERE NAME IN (@p0, @p1)", "REL_DISK_SPACE", "REL_WEB_SITE");
+            site.Query("omega.db", "UPDATE VALNEVO_OMEGA_RELATOR SET TESTMODE = 0 WHERE NAME IN (@p0, @p1)", "REL_DISK_SPACE", "REL_WEB_SITE");
             const string ofWebSite = " AND MOTHER_UUID = (SELECT UUID FROM VALNEVO_OMEGA_RELATOR WHERE NAME = @p1)";
-            Query(site, "omega.db", "DELETE FROM VALNEVO_OMEGA_RELATOR_MGROUP WHERE MGROUP = @p0" + ofWebSite, "MG_DB", "REL_WEB_SITE");
-            Query(site, "omega.db", "DELETE FROM VALNEVO_OMEGA_RELATOR_RULE WHERE RULE = @p0" + ofWebSite, "DISK_FREE", "REL_WEB_SITE");
+            site.Query("omega.db", "DELETE FROM VALNEVO_OMEGA_RELATOR_MGROUP WHERE MGROUP = @p0" + ofWebSite, "MG_DB", "REL_WEB_SITE");
+            site.Query("omega.db", "DELETE FROM VALNEVO_OMEGA_RELATOR_RULE WHERE RULE = @p0" + ofWebSite, "DISK_FREE", "REL_WEB_SITE");
             return site;
-        }
-
-        /// <summary>
-        /// The rows of a query on one of the site's databases, the columns of each joined by '|'.
-        /// </summary>
-        private static string[] Query(ImportSite site, string database, string sql, params object[] values)
-        {
-            using (var connection = new SQLiteConnection("Data Source=" + site.PathOf(database)))
-            using (var command = new SQLiteCommand(sql, connection))
-            {
-                connection.Open();
-                for (int i = 0; i < values.Length; i++)
-                    command.Parameters.AddWithValue("@p" + i, values[i]);
-                var rows = new List<string>();
-                using (var reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                        rows.Add(string.Join("|", Enumerable.Range(0, reader.FieldCount).Select(reader.GetValue)));
-                }
-                return rows.ToArray();
-            }
         }
 
         private static string[] ReadCsv(string path) => File.ReadAllLines(path).Skip(1).ToArray();
@@ -64,7 +42,7 @@ namespace WelmeRio.Tests
         {
             using (ImportSite site = ImportPart(out string bku))
             {
-                Assert.Contains("REL_DISK_SPACE|False|MG_WEB|{Dynamic}|{Dynamic},{Dynamic}|False", Query(site, "omega.db", Relators));
+                Assert.Contains("REL_DISK_SPACE|False|MG_WEB|{Dynamic}|{Dynamic},{Dynamic}|False", site.Query("omega.db", Relators));
                 string workOrder = site.PathOf("restore.wo");
                 File.WriteAllText(workOrder, JsonConvert.SerializeObject(new
                 {
@@ -82,7 +60,7 @@ namespace WelmeRio.Tests
                     "REL_DISK_SPACE|False|MG_WEB|MOTOR_A|ENG2,ENG3|False",
                     "REL_MEMORY|True|MG_DB|{Dynamic}||False",
                     "REL_WEB_SITE|False|MG_WEB|MOTOR_A|ENG3|False",
-                }, Query(site, "omega.db", Relators));
+                }, site.Query("omega.db", Relators));
             }
         }
 
@@ -127,10 +105,10 @@ namespace WelmeRio.Tests
                     "SVC_SPOOLER,SVC_SPOOLER,Rule,Added",
                     "MG_FILE,MG_FILE,Monitoring Group,Added",
                 }, ReadCsv(csv));
-                Assert.Contains("REL_SERVICES|False|MG_FILE|{Dynamic}||True", Query(site, "omega.db", Relators));
-                Assert.Contains("REL_WEB_SITE|False|MG_DB|{Dynamic}||True", Query(site, "omega.db", Relators));
-                Assert.Equal(new[] { "CPU_LOAD", "DISK_FREE", "SVC_SPOOLER" }, Query(site, "omega.db", "SELECT NAME FROM VALNEVO_OMEGA_BASELINE_RULE ORDER BY NAME"));
-                Assert.Equal(new[] { "MG_DB|DB01", "MG_FILE|FS01", "MG_WEB|WEB01,WEB02" }, Query(site, "shared.db", "SELECT NAME, NODES FROM VALNEVO_MONITORING_GROUP ORDER BY NAME"));
+                Assert.Contains("REL_SERVICES|False|MG_FILE|{Dynamic}||True", site.Query("omega.db", Relators));
+                Assert.Contains("REL_WEB_SITE|False|MG_DB|{Dynamic}||True", site.Query("omega.db", Relators));
+                Assert.Equal(new[] { "CPU_LOAD", "DISK_FREE", "SVC_SPOOLER" }, site.Query("omega.db", "SELECT NAME FROM VALNEVO_OMEGA_BASELINE_RULE ORDER BY NAME"));
+                Assert.Equal(new[] { "MG_DB|DB01", "MG_FILE|FS01", "MG_WEB|WEB01,WEB02" }, site.Query("shared.db", "SELECT NAME, NODES FROM VALNEVO_MONITORING_GROUP ORDER BY NAME"));
 
                 string again = site.PathOf("again.csv");
                 Assert.Equal(0, site.Run(null, "/bku=" + bku, "/cross_check", "/csv=" + again));
@@ -149,7 +127,7 @@ namespace WelmeRio.Tests
 
                 Assert.Equal(new[] { "REL_CPU_BUSY" }, ReadCsv(csv));
                 Assert.Equal(new[] { "REL_CPU_BUSY|False", "REL_DISK_SPACE|False", "REL_MEMORY|True", "REL_WEB_SITE|False" },
-                    Query(site, "omega.db", "SELECT NAME, TESTMODE FROM VALNEVO_OMEGA_RELATOR ORDER BY NAME"));
+                    site.Query("omega.db", "SELECT NAME, TESTMODE FROM VALNEVO_OMEGA_RELATOR ORDER BY NAME"));
             }
         }
 
@@ -159,20 +137,21 @@ namespace WelmeRio.Tests
             using (var site = new ImportSite())
             {
                 string bku = site.MakeBackup("COMPLIANCE", "COMPLIANCE_SITE.BKU");
-                Assert.Equal(0, site.Run(null, "/bku=" + bku, "/objects=REL_AUTH"));
+                Assert.Equal(0, site.Run(null, "/bku=" + bku, "/objects=REL_AUDIT"));
                 string csv = site.PathOf("sync.csv");
 
                 Assert.Equal(0, site.Run(null, "/bku=" + bku, "/cross_check_and_sync", "/csv=" + csv));
 
                 Assert.Equal(new[]
                 {
-                    "REL_AUTH,REL_AUTH,Relator,Pelvatra Omega Relator is in Test Mode",
-                    "REL_POWERSHELL,REL_POWERSHELL,Relator,ADDED",
-                    "PS_CHECK,PS_CHECK,Rule,Added",
+                    "REL_AUDIT,REL_AUDIT,Relator,Pelvatra Omega Relator is in Test Mode",
+                    "REL_AAD,REL_AAD,Relator,ADDED",
+                    "AAD_GROUPS,AAD_GROUPS,Rule,Added",
+                    "CMP_AUDIT,CMP_AUDIT,Rule,Added",
                 }, ReadCsv(csv));
-                Assert.Equal(new[] { "PS_CHECK", "SYS_AUTH" }, Query(site, "omega.db", "SELECT NAME FROM VALNEVO_OMEGA_COMPLIANCE_RULE ORDER BY NAME"));
-                Assert.Equal(new[] { "REL_POWERSHELL|True|PS_CHECK|PelvatraComplianceAutomator" }, Query(site, "omega.db", "SELECT r.NAME, r.TESTMODE, x.RULE, x.ASSEMBLY_PREFIX " +
-                    "FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE x ON x.MOTHER_UUID = r.UUID WHERE r.NAME = @p0", "REL_POWERSHELL"));
+                Assert.Equal(new[] { "WCP_AUDIT", "WCP_LOGON" }, site.Query("omega.db", "SELECT NAME FROM VALNEVO_OMEGA_COMPLIANCE_RULE ORDER BY NAME"));
+                Assert.Equal(new[] { "REL_AAD|True|AAD_GROUPS|PelvatraComplianceAutomator", "REL_AAD|True|CMP_AUDIT|PelvatraComplianceAutomator" }, site.Query("omega.db", "SELECT r.NAME, r.TESTMODE, x.RULE, " +
+                    "x.ASSEMBLY_PREFIX FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE x ON x.MOTHER_UUID = r.UUID WHERE r.NAME = @p0 ORDER BY x.RULE", "REL_AAD"));
             }
         }
 
