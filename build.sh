@@ -18,7 +18,10 @@ for dll in tests/*/bin/Release/net48/*.Tests.dll; do
     [ -f "$dll" ] || continue
     out=$(mktemp)
     $xvfb mono "$runner" "$dll" -noshadow -parallel none >"$out" 2>&1 || status=1
-    cat "$out"; cat "$out" >>"$log"; rm -f "$out"
+    cat "$out"; cat "$out" >>"$log"
+    # An assembly that ends without its totals (a crash) counts as one failure.
+    grep -qE "Total: [0-9]+" "$out" || { echo "   $(basename "$dll")  Total: 1, Errors: 1, Failed: 0, Skipped: 0 (no results)" >>"$log"; status=1; }
+    rm -f "$out"
 done
 awk '/Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+/ && !/GRAND/ {
         for (i = 1; i <= NF; i++) {
@@ -26,6 +29,5 @@ awk '/Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+/ && !/GRAND
         }
      }
      END { printf "%d passed, %d failed\n", t - f - e, f + e }' "$log"
-grep -qE "Total: [0-9]+" "$log" || status=1
 rm -f "$log"
 exit $status

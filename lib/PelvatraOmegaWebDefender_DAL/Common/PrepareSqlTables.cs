@@ -1,41 +1,15 @@
-using System.Collections.Generic;
-using PelvatraDataCommon;
 using PelvatraOmegaWebDefender_DATA;
 
 namespace PelvatraOmegaWebDefender_DAL.Common
 {
-    public abstract class PrepareSqlTables : PelvatraDataCommon.SQLITE.PrepareSqlTables
+    /// <summary>
+    /// The tables of the Web Defender database, checked against its context.
+    /// </summary>
+    public abstract class PrepareSqlTables : PelvatraDataCommon.SQLITE.PrepareSqlTables<PelvatraOmegaWebDefender_DataContext>
     {
         public PrepareSqlTables(string connectionString, string schema, string sqlTable)
             : base(connectionString, schema, sqlTable)
         {
-        }
-
-        /// <summary>
-        /// Creates the table when it is missing and checks its columns against its model in the Web
-        /// Defender context. Returns false when creation or the check fails; a null callback only
-        /// skips the progress message.
-        /// </summary>
-        public bool TestSqlTable(UpdateProgressMessage updateProgressMessage)
-        {
-            if (updateProgressMessage != null)
-            {
-                updateProgressMessage("Prepared SQL table: " + FullSqlTable);
-            }
-
-            List<ColumnInfo> columnInfoList;
-            if (!CreateTable(out columnInfoList, false, false))
-            {
-                return false;
-            }
-            if (columnInfoList == null)
-            {
-                return true;
-            }
-            using (var context = new PelvatraOmegaWebDefender_DataContext(connectionString, false))
-            {
-                return CheckTableStructure(context, columnInfoList);
-            }
         }
     }
 }
