@@ -937,7 +937,7 @@ namespace WelmeRio
 
                             list_windows_groups.Sort();
 
-                            if(list_windows_groups.Count > 0)
+                            if(list_windows_groups.Count > 0 && !GlobalVariables.g_option.simulate)
                             {
                                 PelvatraGSOHelper.Helper.SetCommonMobarStringValue("SECURITY_USE_WINDOWS_GROUPS",
                                     string.Join(",", list_windows_groups));
@@ -952,7 +952,7 @@ namespace WelmeRio
                             ImportNetworkGroup();
                         }
 
-                        if (GlobalVariables.g_cmdbx_import_new == true)
+                        if (GlobalVariables.g_cmdbx_import_new == true && !GlobalVariables.g_option.simulate)
                         {
                             using (PelvatraAtlas_DataContext db = PelvatraAtlas_COPIA.GetDbContext())
                             {

@@ -101,9 +101,7 @@ namespace WelmeRio.Tests
                 Assert.Equal(0, site.Import("SITE", Site, "/simulate"));
                 Assert.Equal("2/0/0/0/0", site.Summary()["Email Alert"]);
                 Assert.Equal("2/0/0/0/1", site.Summary()["Relator"]);
-                // The Windows groups of the security rows are stored as a common setting whatever
-                // /simulate says (Program.18.cs).
-                Assert.Equal(new[] { "VALNEVO_OMEGA_COMMON_SETTING 1" }, site.Counts("omega.db"));
+                Assert.Empty(site.Counts("omega.db"));
                 Assert.Empty(site.Counts("shared.db"));
                 Assert.Empty(site.Counts("siem.db"));
             }
