@@ -20,31 +20,36 @@ namespace PelvatraCommon
         public static string MakeConnectionString(SQLType sqlType, string server, string database, SQLMILogonOption? logonOption,
             string logon, string password, bool trustServerCertificate, bool encrypt, string connectionStringExtra)
         {
-            string connectionString;
-            if (sqlType == SQLType.SqlServer)
-            {
-                var builder = new SqlConnectionStringBuilder { DataSource = server ?? string.Empty, TrustServerCertificate = trustServerCertificate, Encrypt = encrypt };
-                if (!string.IsNullOrEmpty(database))
-                    builder.InitialCatalog = database;
-                if (logonOption != null)
-                    builder["Authentication"] = GetEnumDescription(logonOption.Value);
-                if (string.IsNullOrEmpty(logon))
-                    builder.IntegratedSecurity = true;
-                else
-                {
-                    builder.UserID = logon;
-                    builder.Password = password ?? string.Empty;
-                }
-                connectionString = builder.ConnectionString;
-            }
-            else
-            {
-                connectionString = "Data Source=" + database;
-            }
+            string connectionString = sqlType == SQLType.SqlServer
+                ? MakeSqlServerConnectionString(server, database, logonOption != null ? GetEnumDescription(logonOption.Value) : null, logon, password, trustServerCertificate, encrypt)
+                : "Data Source=" + database;
 
             if (!string.IsNullOrEmpty(connectionStringExtra))
                 connectionString = connectionString + ";" + connectionStringExtra.TrimStart(';');
             return connectionString;
+        }
+
+        /// <summary>
+        /// The connection string of a SQL Server database: no logon means a trusted connection, an
+        /// empty database the server's default one, and authentication (a managed-instance logon
+        /// option's description) the Authentication keyword.
+        /// </summary>
+        public static string MakeSqlServerConnectionString(string server, string database, string authentication, string logon, string password,
+            bool trustServerCertificate, bool encrypt)
+        {
+            var builder = new SqlConnectionStringBuilder { DataSource = server ?? string.Empty, TrustServerCertificate = trustServerCertificate, Encrypt = encrypt };
+            if (!string.IsNullOrEmpty(database))
+                builder.InitialCatalog = database;
+            if (!string.IsNullOrEmpty(authentication))
+                builder["Authentication"] = authentication;
+            if (string.IsNullOrEmpty(logon))
+                builder.IntegratedSecurity = true;
+            else
+            {
+                builder.UserID = logon;
+                builder.Password = password ?? string.Empty;
+            }
+            return builder.ConnectionString;
         }
 
         /// <summary>

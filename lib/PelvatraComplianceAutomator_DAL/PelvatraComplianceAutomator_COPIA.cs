@@ -26,11 +26,7 @@ namespace PelvatraComplianceAutomator_DAL
         /// <summary>
         /// Every row of a table.
         /// </summary>
-        public static List<T> Query<T>() where T : class
-        {
-            using (var context = GetDbContext(null))
-                return context.Set<T>().ToList();
-        }
+        public static List<T> Query<T>() where T : class => copia.Query<T>();
 
         /// <summary>
         /// The rows of one kind of a table's hierarchy.

@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.Entity;
 using System.Data.SqlClient;
 using System.Data.SqlServerCe;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
+using System.Linq.Expressions;
 using Newtonsoft.Json;
 using PelvatraCommon;
 
@@ -33,17 +36,7 @@ namespace PelvatraDataCommon
         public static string SqlServerJson(string server, string database, string miLogonOption, string logon, string password,
             bool trustServerCertificate, bool encrypt, bool sqlLog)
         {
-            var builder = new SqlConnectionStringBuilder { DataSource = server ?? string.Empty, InitialCatalog = database ?? string.Empty, TrustServerCertificate = trustServerCertificate, Encrypt = encrypt };
-            if (!string.IsNullOrEmpty(miLogonOption))
-                builder["Authentication"] = miLogonOption;
-            if (string.IsNullOrEmpty(logon))
-                builder.IntegratedSecurity = true;
-            else
-            {
-                builder.UserID = logon;
-                builder.Password = password ?? string.Empty;
-            }
-            return ToJson(CopiaDbType.SqlServer, builder.ConnectionString, sqlLog);
+            return ToJson(CopiaDbType.SqlServer, Utilities.MakeSqlServerConnectionString(server, database, miLogonOption, logon, password, trustServerCertificate, encrypt), sqlLog);
         }
 
         public static string SqlServerCompactJson(string database, bool sqlLog)
@@ -142,6 +135,18 @@ namespace PelvatraDataCommon
             if (Settings.sql_log)
                 context.Database.Log = text => log.Debug(text);
             return context;
+        }
+
+        /// <summary>
+        /// The rows of one table that match the predicate (all of them without one), read at once.
+        /// </summary>
+        public List<T> Query<T>(Expression<Func<T, bool>> predicate = null) where T : class
+        {
+            using (TContext context = GetDbContext())
+            {
+                IQueryable<T> rows = context.Set<T>();
+                return (predicate == null ? rows : rows.Where(predicate)).ToList();
+            }
         }
 
         /// <summary>

@@ -32,14 +32,7 @@ namespace PelvatraGSO_DAL
         /// <summary>
         /// The rows of one table that match the predicate (all of them without one), read at once.
         /// </summary>
-        public static IEnumerable<T> Query<T>(Expression<Func<T, bool>> predicate = null) where T : class
-        {
-            using (PelvatraGSO_DataContext context = GetDbContext())
-            {
-                IQueryable<T> rows = context.Set<T>();
-                return (predicate == null ? rows : rows.Where(predicate)).ToList();
-            }
-        }
+        public static IEnumerable<T> Query<T>(Expression<Func<T, bool>> predicate = null) where T : class => copia.Query(predicate);
 
         private static bool PrepareTables(string connectionString, UpdateProgressMessage progress)
         {

@@ -34,14 +34,7 @@ namespace PelvatraOmega_DAL
         /// <summary>
         /// The rows of one table that match the predicate (all of them without one), read at once.
         /// </summary>
-        public static IEnumerable<T> Query<T>(Expression<Func<T, bool>> predicate = null) where T : class
-        {
-            using (PelvatraOmega_DataContext context = GetDbContext())
-            {
-                IQueryable<T> rows = context.Set<T>();
-                return (predicate == null ? rows : rows.Where(predicate)).ToList();
-            }
-        }
+        public static IEnumerable<T> Query<T>(Expression<Func<T, bool>> predicate = null) where T : class => copia.Query(predicate);
 
         private static bool PrepareTables(string connectionString, UpdateProgressMessage progress)
         {
