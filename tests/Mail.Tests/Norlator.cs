@@ -57,6 +57,8 @@ namespace Mail.Tests
                 RedirectStandardOutput = true,
             };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // Mono turns Ctrl-C into CancelKeyPress only on a terminal it knows (not under TERM=dumb).
+            start.EnvironmentVariables["TERM"] = "xterm";
             process = Process.Start(start);
             process.OutputDataReceived += (s, e) => { lock (console) console.AppendLine(e.Data); };
             process.BeginOutputReadLine();
