@@ -49,7 +49,7 @@ namespace Mail.Tests
 
         public Norlator Start(string mode = "run")
         {
-            var start = new ProcessStartInfo("script", "-qfec \"mono NORLATOR.exe " + mode + "\" /dev/null")
+            var start = new ProcessStartInfo("script", "-qfec \"exec mono NORLATOR.exe " + mode + "\" /dev/null")
             {
                 WorkingDirectory = Folder,
                 UseShellExecute = false,
@@ -57,7 +57,8 @@ namespace Mail.Tests
                 RedirectStandardOutput = true,
             };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            // Mono turns Ctrl-C into CancelKeyPress only on a terminal it knows (not under TERM=dumb).
+            // Mono turns Ctrl-C into CancelKeyPress only on a terminal it knows (not under TERM=dumb);
+            // exec, so that no shell (dash, when SHELL is unset) stands between and dies of the SIGINT.
             start.EnvironmentVariables["TERM"] = "xterm";
             process = Process.Start(start);
             process.OutputDataReceived += (s, e) => { lock (console) console.AppendLine(e.Data); };
