@@ -69,6 +69,8 @@ namespace PelvatraAtlasHelper
                 cmdbx.exchange = new OmegaCMDBXEntityPropExchange { version = entity.entityexchange.version, connection_uri = entity.entityexchange.connection_uri };
             if (entity.entityazure != null)
                 cmdbx.azure = new OmegaCMDBXEntityPropAzure { subscription = entity.entityazure.az_subscription, resource_group = entity.entityazure.az_resource_group, location = entity.entityazure.az_az_location };
+            if (!string.IsNullOrEmpty(entity.office365_organization) || !string.IsNullOrEmpty(entity.office365_sp_url))
+                cmdbx.office365 = new OmegaCMDBXEntityPropOffice365 { Organization = entity.office365_organization, SPUrl = entity.office365_sp_url };
 
             switch (entity)
             {

@@ -31,6 +31,7 @@ namespace CmdbxExport.Tests
                     context.entitys.Add(Stamp(new WindowServerTable
                     {
                         uuid = server, name = "SRV01", NETBIOS = "SRV01", bDomainController = true, OS = "Windows Server 2016", tag_2 = "IT",
+                        office365_organization = "contoso.onmicrosoft.com", office365_sp_url = "contoso.sharepoint.com",
                         entitylicensedproducts = new List<EntityLicensedProductTable>
                         {
                             new EntityLicensedProductTable { uuid = Guid.NewGuid(), mother_uuid = server, Vendor = "Pelvatra Omega Baseline" },
@@ -88,6 +89,8 @@ namespace CmdbxExport.Tests
                 Assert.Equal(new[] { "Pelvatra Omega Baseline", "Pelvatra Omega Web Defender" }, srv["licensed_products"].Values<string>().OrderBy(v => v));
                 Assert.Equal(new[] { "File", "Web" }, srv["roles"].Values<string>().OrderBy(v => v));
                 Assert.Equal("IT", (string)srv["extended_properties"].Single()["value"]);
+                Assert.Equal("contoso.onmicrosoft.com", (string)srv["office365"]["Organization"]);
+                Assert.Equal("contoso.sharepoint.com", (string)srv["office365"]["SPUrl"]);
 
                 Assert.Equal(22, (int)byName["LNX01"]["unix"]["port"]);
                 JToken ip = byName["10.0.0.1"];
@@ -95,6 +98,7 @@ namespace CmdbxExport.Tests
                 Assert.Equal("10.0.0.2", (string)ip["ip"]["neighbors"].Single()["ip_address"]);
                 Assert.Equal("1.3.6.1.4.1.9", (string)ip["snmp"]["sysobjectid"]);
                 Assert.Null(ip["windows"]);
+                Assert.Null(ip["office365"]);
                 Assert.Equal(new[] { "https://a.example", "https://b.example" }, byName["WEB01"]["internet_object"]["urls"].Values<string>());
                 Assert.Equal("GenericObjectTable", (string)byName["GEN01"]["kind"]);
             }
