@@ -1879,7 +1879,7 @@ namespace PririTra
                                                             }
                                                             else
                                                             {
-                                                                foundInTime = (now <= dtStart) || (now > dtEnd);
+                                                                foundInTime = (now >= dtStart) || (now < dtEnd);
                                                             }
 
                                                             if (foundInTime)
@@ -2142,6 +2142,10 @@ namespace PririTra
                                                         }
                                                     }
                                                 }
+                                            }
+                                            catch (MyUserException)
+                                            {
+                                                throw;
                                             }
                                             catch
                                             {

@@ -28,6 +28,7 @@ namespace DemoSite.Tests
         public string SharedDatabase => Path.Combine(AamHome, "aam.db");
         public string AofDatabase => Path.Combine(AofHome, "aof.db");
         public string Template => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TDG.json.tmpl");
+        public static string Log => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LOGS", "PririTra.log");
         private string Temp => Path.Combine(Folder, "tmp");
         private string Registry => Path.Combine(Folder, "registry");
 

@@ -129,12 +129,21 @@ namespace DemoSite.Tests
             {
                 string rules = Path.Combine(site.Folder, "rules.json");
                 File.WriteAllText(rules, @"[ { ""vendor"": ""Pelvatra Omega Baseline"", ""rule"": ""PRF_RAM_SHORTAGE"", ""summary_broken"": ""Paging on $MACHINE$"", ""message_broken"": ""$VALUE$"",
-                    ""events"": [ { ""machines"": [ ""570_WASH_BASEMENT_SERVER_0_2"" ], ""event_times"": [ { ""start_event_time"": ""00:00"", ""end_event_time"": ""23:59"" } ], ""value"": 99 } ] } ]");
+                    ""events"": [ { ""machines"": [ ""570_WASH_BASEMENT_SERVER_0_2"" ], ""event_times"": [ { ""start_event_time"": ""22:00"", ""end_event_time"": ""02:00"" } ], ""value"": 99 } ] } ]");
 
-                Assert.Equal(0, site.Run("/json:" + rules, "/lookback:1", "/interval:720"));
+                // Without the alert mechanism's WO folder the first alert work order fails, and the run ends there.
+                string aamWO = Path.Combine(site.AamHome, "WO");
+                Directory.Delete(aamWO);
+                Assert.Equal(0, site.Run("/json:" + rules, "/lookback:1", "/interval:60"));
+                Assert.Contains("Failed to write out WO: " + site.AamHome + @"\WO\", File.ReadAllText(DemoSite.Log));
+                Assert.Empty(site.WorkOrders(site.AofHome));
 
+                Directory.CreateDirectory(aamWO);
+                Assert.Equal(0, site.Run("/json:" + rules, "/lookback:1", "/interval:60"));
+
+                // The window runs across midnight: the 22:00 and 23:00 ticks of a day, the 0:00 and 1:00 ticks of the next.
                 List<FireEventReq> events = ReadAlertWorkOrders(site);
-                Assert.NotEmpty(events);
+                Assert.Equal(new[] { 0, 1, 22, 23 }, events.Select(m => m.EventTime.ToUniversalTime().ToLocalTime().Hour).Distinct().OrderBy(h => h));
                 Assert.All(events, m => Assert.Equal("Paging on 570_WASH_BASEMENT_SERVER_0_2", m.Summary));
                 Assert.False(File.Exists(site.Template));
             }
