@@ -14,16 +14,11 @@ namespace AAM_DAL
         private static readonly Copia<AAM_DataContext> copia = new Copia<AAM_DataContext>(
             connection => new AAM_DataContext(connection, true, true), PrepareTables);
 
-        public static string GetSqlServerJson(string server, string database, string miLogonOption, string logon, string password, bool trustServerCertificate, bool encrypt, bool sqlLog = false)
-            => CopiaSettings.SqlServerJson(server, database, miLogonOption, logon, password, trustServerCertificate, encrypt, sqlLog);
-
         public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
 
         public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);
 
         public static AAM_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
-
-        public static string GetConnectionString() => copia.GetConnectionString();
 
         /// <summary>
         /// Creates and checks the tables, parents before their children.

@@ -24,9 +24,6 @@ namespace AOF_DAL
         private static readonly Copia<AOF_DataContext> copia = new Copia<AOF_DataContext>(
             connection => new AOF_DataContext(connection, true, false), PrepareTables);
 
-        public static string GetSqlServerJson(string server, string database, string miLogonOption, string logon, string password, bool trustServerCertificate, bool encrypt, bool sqlLog = false)
-            => CopiaSettings.SqlServerJson(server, database, miLogonOption, logon, password, trustServerCertificate, encrypt, sqlLog);
-
         public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
 
         public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);

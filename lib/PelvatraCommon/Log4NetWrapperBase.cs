@@ -43,7 +43,7 @@ namespace PelvatraCommon
         /// <param name="importantFile">a file, under the LOGS folder, that receives the warnings and errors; null for none</param>
         /// <param name="bConsole">also log to the console</param>
         /// <param name="bFile">log to the program's log file</param>
-        /// <param name="bWatch">reconfigure when the program's log4net configuration changes</param>
+        /// <param name="bWatch">whether to watch a log4net configuration for changes; no caller asks it, and none is watched</param>
         /// <param name="applyHierarchyReport">write the product and version at the head of the log file</param>
         /// <param name="applyImportantReport">write the product and version at the head of the important file</param>
         public bool ConfigureLog4Net(bool bRemote = false, string importantFile = null, bool bConsole = false, bool bFile = true, bool bWatch = false,
@@ -66,13 +66,6 @@ namespace PelvatraCommon
                 var console = new ConsoleAppender { Layout = new PatternLayout(Pattern) };
                 console.ActivateOptions();
                 hierarchy.Root.AddAppender(console);
-            }
-
-            if (bWatch)
-            {
-                string config = Assembly.GetEntryAssembly()?.Location + ".config";
-                if (File.Exists(config))
-                    log4net.Config.XmlConfigurator.ConfigureAndWatch(hierarchy, new FileInfo(config));
             }
 
             hierarchy.Configured = true;

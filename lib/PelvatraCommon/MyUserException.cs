@@ -20,6 +20,7 @@ namespace PelvatraCommon
         {
         }
 
+        // The runtime rebuilds the exception with this when it leaves a plug-in's application domain.
         protected MyUserException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
         {
         }

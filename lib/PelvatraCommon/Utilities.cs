@@ -64,11 +64,6 @@ namespace PelvatraCommon
             return Enum.IsDefined(typeof(T), value) ? (T)Enum.ToObject(typeof(T), value) : defaultValue;
         }
 
-        public static T Int2Enum<T>(this int? value, T defaultValue) where T : struct, Enum
-        {
-            return value.HasValue ? value.Value.Int2Enum(defaultValue) : defaultValue;
-        }
-
         /// <summary>
         /// "name ....... : value", the name padded with dots to the width, for aligned log lines.
         /// </summary>

@@ -1,8 +1,3 @@
-namespace PelvatraCommonWebApiData
-{
-    internal static class NamespaceDoc { }
-}
-
 namespace PelvatraCommonWebApiData.Http.POST
 {
     internal static class NamespaceDoc { }

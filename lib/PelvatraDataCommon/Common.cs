@@ -11,9 +11,6 @@ namespace PelvatraDataCommon
     public class ColumnInfo
     {
         public string Name { get; set; }
-        public string Type { get; set; }
-        public bool NotNull { get; set; }
-        public bool PrimaryKey { get; set; }
 
         public override string ToString() => Name;
     }

@@ -77,8 +77,6 @@ namespace PelvatraDataCommon
             this.prepareSqlite = prepareSqlite;
         }
 
-        public bool IsInitialized => settings != null;
-
         public CopiaDbType DbType => Settings.type;
 
         private CopiaSettings Settings => settings ?? throw new InvalidOperationException(typeof(TContext).Name + ": the data library is not initialized");

@@ -16,18 +16,11 @@ namespace PelvatraGSO_DAL
         private static readonly Copia<PelvatraGSO_DataContext> copia = new Copia<PelvatraGSO_DataContext>(
             connection => new PelvatraGSO_DataContext(connection, true, false), PrepareTables);
 
-        public static string GetSqlServerJson(string server, string database, string miLogonOption, string logon, string password, bool trustServerCertificate, bool encrypt, bool sqlLog = false)
-            => CopiaSettings.SqlServerJson(server, database, miLogonOption, logon, password, trustServerCertificate, encrypt, sqlLog);
-
         public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
 
         public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);
 
         public static PelvatraGSO_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
-
-        public static string GetConnectionString() => copia.GetConnectionString();
-
-        public static bool TestSqlBackend(out string connectionString) => copia.TestSqlBackend(out connectionString);
 
         /// <summary>
         /// The rows of one table that match the predicate (all of them without one), read at once.

@@ -23,10 +23,6 @@ namespace PelvatraOmegaWebDefender_DAL
 
         public static PelvatraOmegaWebDefender_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
 
-        public static string GetConnectionString() => copia.GetConnectionString();
-
-        public static bool TestSqlBackend(out string connectionString) => copia.TestSqlBackend(out connectionString);
-
         private static bool PrepareTables(string connectionString, UpdateProgressMessage progress)
         {
             return new PrepareOmegaSDKRuleTable(connectionString).TestSqlTable(progress);

@@ -1,11 +1,3 @@
-namespace Omega_DAL
-{
-    /// <summary>
-    /// Named in the using lines of the backup import; holds nothing.
-    /// </summary>
-    internal static class NamespaceDoc { }
-}
-
 namespace Omega_DAL.SQLServer
 {
     /// <summary>

@@ -18,9 +18,6 @@ namespace PelvatraOmega_DAL
         private static readonly Copia<PelvatraOmega_DataContext> copia = new Copia<PelvatraOmega_DataContext>(
             connection => new PelvatraOmega_DataContext(connection, true, true), PrepareTables);
 
-        public static string GetSqlServerJson(string server, string database, string miLogonOption, string logon, string password, bool trustServerCertificate, bool encrypt, bool sqlLog = false)
-            => CopiaSettings.SqlServerJson(server, database, miLogonOption, logon, password, trustServerCertificate, encrypt, sqlLog);
-
         public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
 
         public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);

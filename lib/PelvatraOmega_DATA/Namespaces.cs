@@ -6,14 +6,6 @@ namespace PelvatraOmega_DATA.ADO
     internal static class NamespaceDoc { }
 }
 
-namespace Omega_DATA
-{
-    /// <summary>
-    /// Named in the using lines of the backup import; holds nothing.
-    /// </summary>
-    internal static class NamespaceDoc { }
-}
-
 namespace Omega_DATA.Models
 {
     /// <summary>

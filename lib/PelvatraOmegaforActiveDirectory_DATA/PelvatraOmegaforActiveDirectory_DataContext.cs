@@ -1,4 +1,3 @@
-using System.Data.Common;
 using System.Data.Entity;
 using PelvatraDataCommon;
 using PelvatraOmegaforActiveDirectory_DATA.Models;
@@ -12,10 +11,6 @@ namespace PelvatraOmegaforActiveDirectory_DATA
     public class PelvatraOmegaforActiveDirectory_DataContext : PelvatraDataContext
     {
         public PelvatraOmegaforActiveDirectory_DataContext(string connectionString, bool lazyLoading) : base(connectionString, lazyLoading)
-        {
-        }
-
-        public PelvatraOmegaforActiveDirectory_DataContext(DbConnection connection, bool contextOwnsConnection, bool lazyLoading) : base(connection, contextOwnsConnection, lazyLoading)
         {
         }
 

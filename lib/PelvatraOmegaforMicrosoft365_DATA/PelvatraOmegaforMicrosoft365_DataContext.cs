@@ -1,4 +1,3 @@
-using System.Data.Common;
 using System.Data.Entity;
 using PelvatraDataCommon;
 using PelvatraOmegaforMicrosoft365_DATA.Models;
@@ -11,10 +10,6 @@ namespace PelvatraOmegaforMicrosoft365_DATA
     public class PelvatraOmegaforMicrosoft365_DataContext : PelvatraDataContext
     {
         public PelvatraOmegaforMicrosoft365_DataContext(string connectionString, bool lazyLoading) : base(connectionString, lazyLoading)
-        {
-        }
-
-        public PelvatraOmegaforMicrosoft365_DataContext(DbConnection connection, bool contextOwnsConnection, bool lazyLoading) : base(connection, contextOwnsConnection, lazyLoading)
         {
         }
 

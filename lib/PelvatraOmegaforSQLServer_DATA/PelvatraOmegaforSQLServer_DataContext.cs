@@ -1,20 +1,15 @@
-using System.Data.Common;
 using System.Data.Entity;
 using PelvatraDataCommon;
 
 namespace PelvatraOmegaforSQLServer_DATA
 {
     /// <summary>
-    /// The SQL Server rule database: the script parameters and counters of its rules (the rule
-    /// table that they belong to is not mapped yet).
+    /// The SQL Server rule database: the script parameters and counters of its rules. No part
+    /// creates the rule table that they belong to, and it is not mapped.
     /// </summary>
     public class PelvatraOmegaforSQLServer_DataContext : PelvatraDataContext
     {
         public PelvatraOmegaforSQLServer_DataContext(string connectionString, bool lazyLoading) : base(connectionString, lazyLoading)
-        {
-        }
-
-        public PelvatraOmegaforSQLServer_DataContext(DbConnection connection, bool contextOwnsConnection, bool lazyLoading) : base(connection, contextOwnsConnection, lazyLoading)
         {
         }
 

@@ -14,16 +14,11 @@ namespace PelvatraSIEM_DAL
         private static readonly Copia<PelvatraSIEM_DataContext> copia = new Copia<PelvatraSIEM_DataContext>(
             connection => new PelvatraSIEM_DataContext(connection, true, false), PrepareTables);
 
-        public static string GetSqlServerJson(string server, string database, string miLogonOption, string logon, string password, bool trustServerCertificate, bool encrypt, bool sqlLog = false)
-            => CopiaSettings.SqlServerJson(server, database, miLogonOption, logon, password, trustServerCertificate, encrypt, sqlLog);
-
         public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
 
         public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);
 
         public static PelvatraSIEM_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
-
-        public static string GetConnectionString() => copia.GetConnectionString();
 
         /// <summary>
         /// Creates and checks the tables, parents before their children.

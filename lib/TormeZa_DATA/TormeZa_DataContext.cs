@@ -1,4 +1,3 @@
-using System.Data.Common;
 using System.Data.Entity;
 using PelvatraDataCommon;
 using TormeZa_DATA.Models;
@@ -12,10 +11,6 @@ namespace TormeZa_DATA
     public class TormeZa_DataContext : PelvatraDataContext
     {
         public TormeZa_DataContext(string connectionString, bool lazyLoading) : base(connectionString, lazyLoading)
-        {
-        }
-
-        public TormeZa_DataContext(DbConnection connection, bool contextOwnsConnection, bool lazyLoading) : base(connection, contextOwnsConnection, lazyLoading)
         {
         }
 

@@ -92,13 +92,7 @@ namespace System.Management.Automation
     {
         public PSCredential(string userName, SecureString password)
         {
-            UserName = userName;
-            Password = password;
         }
-
-        public string UserName { get; }
-
-        public SecureString Password { get; }
     }
 
     /// <summary>

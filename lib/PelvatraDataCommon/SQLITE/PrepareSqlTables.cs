@@ -28,12 +28,12 @@ namespace PelvatraDataCommon.SQLITE
         protected override List<ColumnInfo> ReadColumns(DbConnection connection)
         {
             var columns = new List<ColumnInfo>();
-            using (DbCommand command = Command(connection, null, "SELECT name, type, \"notnull\", pk FROM pragma_table_info(@name)",
+            using (DbCommand command = Command(connection, null, "SELECT name FROM pragma_table_info(@name)",
                 new KeyValuePair<string, object>("@name", sqlTable)))
             using (DbDataReader reader = command.ExecuteReader())
             {
                 while (reader.Read())
-                    columns.Add(new ColumnInfo { Name = reader.GetString(0), Type = reader.GetString(1), NotNull = reader.GetInt64(2) != 0, PrimaryKey = reader.GetInt64(3) != 0 });
+                    columns.Add(new ColumnInfo { Name = reader.GetString(0) });
             }
             return columns;
         }

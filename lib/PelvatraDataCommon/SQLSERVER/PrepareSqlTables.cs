@@ -30,12 +30,12 @@ namespace PelvatraDataCommon.SQLSERVER
         protected override List<ColumnInfo> ReadColumns(DbConnection connection)
         {
             var columns = new List<ColumnInfo>();
-            using (DbCommand command = Command(connection, null, "SELECT COLUMN_NAME, DATA_TYPE, IS_NULLABLE FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA = @schema AND TABLE_NAME = @name ORDER BY ORDINAL_POSITION",
+            using (DbCommand command = Command(connection, null, "SELECT COLUMN_NAME FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA = @schema AND TABLE_NAME = @name ORDER BY ORDINAL_POSITION",
                 new KeyValuePair<string, object>("@schema", SchemaName), new KeyValuePair<string, object>("@name", sqlTable)))
             using (DbDataReader reader = command.ExecuteReader())
             {
                 while (reader.Read())
-                    columns.Add(new ColumnInfo { Name = reader.GetString(0), Type = reader.GetString(1), NotNull = reader.GetString(2) == "NO" });
+                    columns.Add(new ColumnInfo { Name = reader.GetString(0) });
             }
             return columns;
         }

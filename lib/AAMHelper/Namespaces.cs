@@ -1,4 +1,0 @@
-namespace AAMHelper
-{
-    internal static class NamespaceDoc { }
-}

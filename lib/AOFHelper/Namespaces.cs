@@ -1,4 +1,0 @@
-namespace AOFHelper
-{
-    internal static class NamespaceDoc { }
-}
