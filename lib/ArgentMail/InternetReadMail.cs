@@ -6,6 +6,7 @@ using MailKit.Net.Pop3;
 using MailKit.Search;
 using MailKit.Security;
 using MimeKit;
+using PelvatraCommon;
 
 namespace ArgentMail
 {
@@ -44,7 +45,7 @@ namespace ArgentMail
             }
             catch (Exception ex)
             {
-                errorMessage = Messages(ex);
+                errorMessage = ex.ExceptionSimpleToString();
                 return false;
             }
         }
@@ -78,17 +79,6 @@ namespace ArgentMail
             return callback(message.From.Mailboxes.FirstOrDefault()?.Address ?? message.From.ToString(), message.Subject,
                 message.TextBody ?? message.HtmlBody ?? string.Empty, message.Headers.ToString(), data,
                 out bSetReadFlag, out bShouldDelete, out bExitLoop);
-        }
-
-        /// <summary>
-        /// The messages of an exception and its inner exceptions on one line.
-        /// </summary>
-        internal static string Messages(Exception ex)
-        {
-            string text = ex.Message;
-            for (Exception inner = ex.InnerException; inner != null; inner = inner.InnerException)
-                text += " --> " + inner.Message;
-            return text;
         }
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Mail;
+using PelvatraCommon;
 
 namespace ArgentMail
 {
@@ -87,7 +88,7 @@ namespace ArgentMail
             }
             catch (Exception ex)
             {
-                errorMessage = InternetReadMail.Messages(ex);
+                errorMessage = ex.ExceptionSimpleToString();
                 return false;
             }
         }

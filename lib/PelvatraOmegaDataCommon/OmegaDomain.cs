@@ -6,6 +6,7 @@ using System.Reflection;
 using PelvatraCommon;
 using PelvatraDataCommon;
 using PelvatraOmegaCommon;
+using PelvatraOmegaDataLink;
 
 namespace PelvatraOmegaDataCommon
 {
@@ -66,25 +67,11 @@ namespace PelvatraOmegaDataCommon
                 if (reuse && loaded.TryGetValue(assemblyPrefix, out OmegaDomain domain))
                     return domain;
 
-                domain = new OmegaDomain(assemblyPrefix, GetDataSettings(cfg, sqlLog), dir, engine);
+                domain = new OmegaDomain(assemblyPrefix, Link.GetJson(cfg, sqlLog, out _), dir, engine);
                 domain.api.ConfigureLogger(logPath, engine, bImportant);
                 if (reuse)
                     loaded[assemblyPrefix] = domain;
                 return domain;
-            }
-        }
-
-        private static string GetDataSettings(SQLDbCfgInfo cfg, bool sqlLog)
-        {
-            switch (cfg.SqlType)
-            {
-                case SQLType.SQLite:
-                    return CopiaSettings.SqliteJson(cfg.SqlDatabase, sqlLog);
-                case SQLType.SqlServerCompact:
-                    return CopiaSettings.SqlServerCompactJson(cfg.SqlDatabase, sqlLog);
-                default:
-                    return CopiaSettings.SqlServerJson(cfg.SqlServer, cfg.SqlDatabase, cfg.LogonOption.HasValue ? Utilities.GetEnumDescription(cfg.LogonOption.Value) : null,
-                        cfg.SqlLogon, cfg.SqlPassword, cfg.TrustServerCertificate, cfg.Encrypt, sqlLog);
             }
         }
 
@@ -130,14 +117,7 @@ namespace PelvatraOmegaDataCommon
         public OmegaDomainShell(string assemblyPrefix)
         {
             string dir = Path.GetDirectoryName(typeof(OmegaDomain).Assembly.Location);
-            SQLType type = SQLType.SQLTYPE_UNKNOWN;
-            string server = null, database = null, logon = null, password = null, extra = null;
-            SQLMILogonOption? logonOption = null;
-            bool trust = false, encrypt = false;
-            if (!SQLConfigInfo.GetSqlSettings(ref type, ref server, ref database, ref logonOption, ref logon, ref password, ref trust, ref encrypt, ref extra, OmegaRegKey, dir, null))
-                throw new MyUserException("The SQL settings of the site cannot be read (HKLM\\{0})", OmegaRegKey);
-
-            var cfg = new SQLDbCfgInfo { SqlType = type, SqlServer = server, SqlDatabase = database, LogonOption = logonOption, SqlLogon = logon, SqlPassword = password, TrustServerCertificate = trust, Encrypt = encrypt };
+            SQLDbCfgInfo cfg = Link.ReadSettings("Pelvatra Omega", OmegaRegKey, dir);
             domain = OmegaDomain.Get(assemblyPrefix, cfg, Path.Combine(dir, "LOGS"), dir, Environment.MachineName, reuse: false);
         }
 

@@ -63,7 +63,10 @@ namespace PelvatraOmegaDataLink
             Check("Pelvatra SIEM", PelvatraSIEM_COPIA.Initialize(type, json));
         }
 
-        private static SQLDbCfgInfo ReadSettings(string product, string regKey, string homeDir)
+        /// <summary>
+        /// The SQL settings under the key, read with SQLConfigInfo.
+        /// </summary>
+        public static SQLDbCfgInfo ReadSettings(string product, string regKey, string homeDir)
         {
             SQLType type = SQLType.SQLTYPE_UNKNOWN;
             string server = null, database = null, logon = null, password = null, extra = null;
@@ -88,7 +91,7 @@ namespace PelvatraOmegaDataLink
         /// <summary>
         /// The settings as the data libraries take them.
         /// </summary>
-        private static string GetJson(SQLDbCfgInfo cfg, bool sqlLog, out CopiaDbType type)
+        public static string GetJson(SQLDbCfgInfo cfg, bool sqlLog, out CopiaDbType type)
         {
             switch (cfg.SqlType)
             {
