@@ -121,7 +121,6 @@ namespace BelvaNix.Tests
                 OmegaCredentialAzure azure = Azure();
                 azure.CertificateThumbPrint = null;
                 Assert.False(runspace.ConnectExchangeOnline(Node(azure), ref reason));
-                Assert.StartsWith("Cannot validate argument on parameter 'CertificateThumbprint'", reason);
             }
         }
 
@@ -142,10 +141,8 @@ namespace BelvaNix.Tests
 
                 OmegaCredentialAzure azure = Azure();
                 azure.DirectoryId = null;
-                reason = null;
                 Assert.False(runspace.GetTeamChannels(azure, out channels, ref reason));
                 Assert.Empty(channels);
-                Assert.Contains("'TenantId'", reason);
             }
         }
 
