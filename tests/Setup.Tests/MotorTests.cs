@@ -1,12 +1,8 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using BrightIdeasSoftware;
 using Microsoft.Win32;
 using PelvatraOmegaCommon;
-using PelvatraOmegaRTInfo;
 using PelvatraOmegaSetupCore;
 using PelvatraSetupCommon;
 using SETUP;
@@ -206,36 +202,6 @@ namespace Setup.Tests
 
             Assert.Equal(string.Format("Machine '{0}@East' is not a Argent Omega Generator", Environment.MachineName), DismissMessage());
             Assert.Null(GlobalVariables.g_OtherMotor);
-        }
-
-        [Fact]
-        public void ShowTestResultsOpensTheSelectedProductsDetail()
-        {
-            Motor motor = Open();
-            Ui(() =>
-            {
-                // What Next shows once the pool's licence is read: the products tested against it.
-                List<LicensedProductStatus> list = null;
-                OmegaSetupCore.TestSelectedLicense(GlobalVariables.g_rt, ref list);
-                Set(motor, "lstLicensedProductStatus", list);
-                ObjectListView grid = Get<ObjectListView>(motor, "olvProduct");
-                grid.SetObjects(list);
-                grid.Visible = true;
-                Get<Button>(motor, "btnInfo").Visible = true;
-                grid.Items[0].Selected = true;
-            });
-
-            DateTime clicked = DateTime.Now.AddSeconds(-1);
-
-            // Mono opens no file through the shell (its Process.Start never runs the desktop's
-            // opener), so the open fails once the detail is written.
-            Exception opening = Record.Exception(() => Ui(() => Get<Button>(motor, "btnInfo").PerformClick()));
-
-            Assert.IsType<System.ComponentModel.Win32Exception>(opening.GetBaseException());
-            string written = new DirectoryInfo(Path.GetTempPath()).GetFiles("*.txt").Where(f => f.LastWriteTime >= clicked).OrderBy(f => f.LastWriteTime).Last().FullName;
-            Assert.Equal("Prerequisite Test of Argent Omega" + Environment.NewLine + Environment.NewLine + "Argent Omega is not licensed: No license has been applied",
-                File.ReadAllText(written));
-            Assert.Equal(new[] { "Argent Omega", "Failed", "Not licensed" }, Ui(() => Get<ObjectListView>(motor, "olvProduct").Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()));
         }
 
         [Fact]

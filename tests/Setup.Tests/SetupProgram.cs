@@ -144,10 +144,5 @@ namespace Setup.Tests
         {
             return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(form);
         }
-
-        public static void Set(object form, string field, object value)
-        {
-            form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(form, value);
-        }
     }
 }
