@@ -54,6 +54,24 @@ namespace WelmeRio.Tests
                 Assert.Equal(new[] { "REL_DB|PROC_WEB|False", "REL_DB|PS_SPOOLER|False", "REL_DB|SVC_CORE|False", "REL_WEB|GEV_DISK|False", "REL_WEB|NDE_CASCADE|True", "REL_WEB|NDE_SMTP|False", "REL_WEB|PRF_CPU|False", "REL_WEB|SLA_WEB|False" },
                     site.Query("omega.db", "SELECT r.NAME, c.RULE, c.PREREQUISITE FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE c ON c.MOTHER_UUID = r.UUID ORDER BY 1, 2"));
 
+                // Harmless mistakes are reported and the run goes on.
+                string[] reported =
+                {
+                    "WARN  WelmeRio.Program - *** IGNORED *** ADHOC maintenance schedule (WIN01). Use Node Suspension in Event Console instead",
+                    "WARN  WelmeRio.Program - *** SKIPPED *** Invalid format found in maintenance schedule (WIN02)",
+                    "ERROR WelmeRio.Program - *** Bad date format: 13/40/2024",
+                    "WARN  WelmeRio.Program - *** IGNORED Rule 'NO_SUCH_RULE' in Relator 'REL_WEB'. Reason: Rule is not defined",
+                    "WARN  WelmeRio.Program - *** IGNORED Schedule 'HOURLY, 1' in Relator 'REL_DB'. Reason: Bad format",
+                };
+                Assert.All(reported, r => Assert.Contains(site.Important, l => l.EndsWith(r)));
+                // The other rows of each go in: WIN02's valid window, the two other holidays,
+                // REL_WEB's other rules and REL_DB's other schedules.
+                Assert.Equal(new[] { "WIN02|23:00:00|" }, site.Query("shared.db", "SELECT NAME, MAINTENACE_START, MAINTENACE_START_1 FROM VALNEVO_CMDBX_ENTITY WHERE NAME = @p0", "WIN02"));
+                Assert.Equal(new[] { "HOL_ANY_01_01", "HOL_ANY_12_25" }, site.Query("shared.db", "SELECT NAME FROM VALNEVO_HOLIDAY ORDER BY NAME"));
+                const string children = "SELECT COUNT(*) FROM VALNEVO_OMEGA_RELATOR r JOIN {0} c ON c.MOTHER_UUID = r.UUID WHERE r.NAME = @p0";
+                Assert.Equal(new[] { "5" }, site.Query("omega.db", string.Format(children, "VALNEVO_OMEGA_RELATOR_RULE"), "REL_WEB"));
+                Assert.Equal(new[] { "2" }, site.Query("omega.db", string.Format(children, "VALNEVO_OMEGA_RELATOR_SCHEDULE"), "REL_DB"));
+
                 // Existing relators and rules are kept; the other kinds are updated (only the
                 // objects that named relators imply are kept without /overwrite).
                 const string relatorRules = "SELECT COUNT(*) FROM VALNEVO_OMEGA_RELATOR_RULE";
@@ -183,32 +201,6 @@ namespace WelmeRio.Tests
                 Assert.Equal(new[] { "ROUTER01||", "UNIX01||", "WIN01|Web server|22:00:00", "WIN02||23:00:00" }, site.Query("shared.db", nodes));
                 Assert.Equal(new[] { "4" }, site.Query("shared.db", "SELECT COUNT(*) FROM VALNEVO_CMDBX_ENTITY_LICENSED_PRODUCT"));
                 Assert.Empty(site.Counts("omega.db"));
-            }
-        }
-
-        [Fact]
-        public void HarmlessMistakesAreReportedAndTheRunGoesOn()
-        {
-            using (var site = new ImportSite())
-            {
-                Assert.Equal(0, site.Import("SITE", Site));
-                string[] reported =
-                {
-                    "WARN  WelmeRio.Program - *** IGNORED *** ADHOC maintenance schedule (WIN01). Use Node Suspension in Event Console instead",
-                    "WARN  WelmeRio.Program - *** SKIPPED *** Invalid format found in maintenance schedule (WIN02)",
-                    "ERROR WelmeRio.Program - *** Bad date format: 13/40/2024",
-                    "WARN  WelmeRio.Program - *** IGNORED Rule 'NO_SUCH_RULE' in Relator 'REL_WEB'. Reason: Rule is not defined",
-                    "WARN  WelmeRio.Program - *** IGNORED Schedule 'HOURLY, 1' in Relator 'REL_DB'. Reason: Bad format",
-                };
-                Assert.All(reported, r => Assert.Contains(site.Important, l => l.EndsWith(r)));
-                // The other rows of each go in: WIN02's valid window, the two other holidays,
-                // REL_WEB's other rules and REL_DB's other schedules.
-                Assert.Equal(new[] { "WIN02|23:00:00|" }, site.Query("shared.db", "SELECT NAME, MAINTENACE_START, MAINTENACE_START_1 FROM VALNEVO_CMDBX_ENTITY WHERE NAME = @p0", "WIN02"));
-                Assert.Equal(new[] { "HOL_ANY_01_01", "HOL_ANY_12_25" }, site.Query("shared.db", "SELECT NAME FROM VALNEVO_HOLIDAY ORDER BY NAME"));
-                const string children = "SELECT COUNT(*) FROM VALNEVO_OMEGA_RELATOR r JOIN {0} c ON c.MOTHER_UUID = r.UUID WHERE r.NAME = @p0";
-                Assert.Equal(new[] { "5" }, site.Query("omega.db", string.Format(children, "VALNEVO_OMEGA_RELATOR_RULE"), "REL_WEB"));
-                Assert.Equal(new[] { "2" }, site.Query("omega.db", string.Format(children, "VALNEVO_OMEGA_RELATOR_SCHEDULE"), "REL_DB"));
-                Assert.Equal(36, site.Summary().Count);
             }
         }
 
