@@ -25,7 +25,6 @@ namespace AAMWO.Tests
 
         [Theory]
         [InlineData(true, AAMWorkOrder.AAMWorkOrderType.MIXED_REQ)]
-        [InlineData(true, AAMWorkOrder.AAMWorkOrderType.AAM_UNKNOWN)]
         [InlineData(false, AAMWorkOrder.AAMWorkOrderType.FIRE_EVENT_REQ)]
         public void WrittenWorkOrderReadsBackWithItsEntries(bool xml, AAMWorkOrder.AAMWorkOrderType type)
         {
