@@ -31,38 +31,29 @@ namespace Plugin.Tests
             using (var site = new PluginSite())
             {
                 site.Api.ImportATRules(site.WriteComplianceRules(), false, false, null, null, null, null, null);
-                bool existed = Registry.LocalMachine.OpenSubKey(OmegaDomainShell.OmegaRegKey) != null;
-                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(OmegaDomainShell.OmegaRegKey))
+                // The machine's registry is a folder of the site (MONO_REGISTRY_PATH), which Mono
+                // reads where the registry is first used in the domain, so before any use here.
+                string registry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(site.Folder, "registry"));
+                try
                 {
-                    object type = key.GetValue("SQL_TYPE"), database = key.GetValue("SQL_DATABASE");
-                    key.SetValue("SQL_TYPE", "SQLite");
-                    key.SetValue("SQL_DATABASE", site.Database);
-                    try
+                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(OmegaDomainShell.OmegaRegKey))
                     {
-                        using (var shell = new OmegaDomainShell(PluginSite.Prefix))
-                        {
-                            OmegaRuleBase rule = shell.api.GetByName("PS_CHECK");
-                            Assert.Equal(new object[] { "spooler", true, 3 }, new object[] { rule.console_comment, rule.check_occurrence, rule.occurrence });
-                            Assert.Equal("Rule 'NO_RULE' does not exist", Assert.Throws<MyUserException>(() => shell.api.GetByName("NO_RULE")).Message);
-                        }
+                        key.SetValue("SQL_TYPE", "SQLite");
+                        key.SetValue("SQL_DATABASE", site.Database);
                     }
-                    finally
+                    using (var shell = new OmegaDomainShell(PluginSite.Prefix))
                     {
-                        Restore(key, "SQL_TYPE", type);
-                        Restore(key, "SQL_DATABASE", database);
+                        OmegaRuleBase rule = shell.api.GetByName("PS_CHECK");
+                        Assert.Equal(new object[] { "spooler", true, 3 }, new object[] { rule.console_comment, rule.check_occurrence, rule.occurrence });
+                        Assert.Equal("Rule 'NO_RULE' does not exist", Assert.Throws<MyUserException>(() => shell.api.GetByName("NO_RULE")).Message);
                     }
                 }
-                if (!existed)
-                    Registry.LocalMachine.DeleteSubKeyTree(OmegaDomainShell.OmegaRegKey);
+                finally
+                {
+                    Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
+                }
             }
-        }
-
-        private static void Restore(RegistryKey key, string name, object value)
-        {
-            if (value == null)
-                key.DeleteValue(name, false);
-            else
-                key.SetValue(name, value);
         }
 
         [Fact]
