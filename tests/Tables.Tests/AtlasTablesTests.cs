@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using FenleRo.ADO;
+using PelvatraAtlas_DAL;
 using PelvatraAtlas_DATA;
 using PelvatraAtlas_DATA.Models;
 using Xunit;
@@ -11,44 +11,13 @@ namespace Tables.Tests
 {
     public class AtlasTablesTests
     {
-        private static IEnumerable<Func<string, bool>> TablesParentsFirst()
-        {
-            yield return cs => new PrepareEntityTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntityLicensedProductTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntityExtendedPropertyTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntityRoleTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntityApplicationTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntityDependencyTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntityPreferredEngineTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntityAzureTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntitySnmpTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntitySQLTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntitySQLOtherInstanceTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntityExchangeTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntityOracleTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEntityOracleOtherInstanceTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareIpDevicePortTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareIpDeviceNeighborTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareIpDeviceConsoleTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareIpDeviceBackupTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareInternetObjectUrlsTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEAPObjectTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareEAPObjectRuleTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareNetworkGroupTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareNetworkGroupPreferredEngineTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareNetworkGroupExtendedPropertyTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareMonitoringGroupTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareOmegaCredentialTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareOmegaKnownApplicationTable(cs).TestSqlTable(null);
-            yield return cs => new PrepareDeviceConfigurationTable(cs).TestSqlTable(null);
-        }
-
         [Fact]
         public void AllTablesAreCreatedParentsFirstCheckedAndKeptOnSecondRun()
         {
             using (var db = new SqliteFile())
             {
-                Assert.All(TablesParentsFirst(), prepare => Assert.True(prepare(db.ConnectionString)));
+                string json = PelvatraAtlas_COPIA.GetSqliteJson(db.Path);
+                Assert.True(PelvatraAtlas_COPIA.Initialize(PelvatraAtlas_DBType.SQLITE, json, null));
                 Assert.Equal(28L, db.TableCount());
 
                 Guid uuid = Guid.NewGuid();
@@ -64,7 +33,7 @@ namespace Tables.Tests
                     context.SaveChanges();
                 }
 
-                Assert.All(TablesParentsFirst(), prepare => Assert.True(prepare(db.ConnectionString)));
+                Assert.True(PelvatraAtlas_COPIA.Initialize(PelvatraAtlas_DBType.SQLITE, json, null));
                 Assert.Equal("IpDeviceTable", db.Scalar("SELECT DISCRIMINATOR FROM VALNEVO_CMDBX_ENTITY"));
                 using (var context = new PelvatraAtlas_DataContext(db.ConnectionString, false))
                 {
