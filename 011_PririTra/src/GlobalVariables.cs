@@ -38,7 +38,13 @@ namespace PririTra
         /// <summary>
         /// A null or empty g_EngineAlias falls back to the local machine name.
         /// </summary>
-        public static string EngineName => string.IsNullOrEmpty(g_EngineAlias) ? Environment.MachineName : g_EngineAlias;
+        public static string EngineName
+        {
+            get
+            {
+                return string.IsNullOrEmpty(g_EngineAlias) ? Environment.MachineName : g_EngineAlias;
+            }
+        }
 
         public static string GetAAMHomeDir()
         {

@@ -14,11 +14,23 @@ namespace PririTra
         /// <summary>
         /// The engine's name is an alias when it is not the name of its machine.
         /// </summary>
-        public bool UseEngineAlias => !string.IsNullOrEmpty(netbios) && string.Compare(name, netbios, true) != 0;
+        public bool UseEngineAlias
+        {
+            get
+            {
+                return !string.IsNullOrEmpty(netbios) && string.Compare(name, netbios, true) != 0;
+            }
+        }
 
         /// <summary>
         /// "machine@alias" for an engine with an alias, else its name.
         /// </summary>
-        public string MotorName => UseEngineAlias ? netbios + "@" + name : name;
+        public string MotorName
+        {
+            get
+            {
+                return UseEngineAlias ? netbios + "@" + name : name;
+            }
+        }
     }
 }

@@ -701,7 +701,7 @@ namespace WelmeRio
                                 }
                             }
                         }
-                        // What the tests imply matters only beside objects named (whose list it reads).
+                        // What the backup's tests imply matters only beside objects named (whose list it reads).
                         else if (GlobalVariables.g_explict_objects != null)
                         {
                             {

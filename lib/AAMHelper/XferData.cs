@@ -10,7 +10,10 @@ namespace AAMHelper.XferData
     /// </summary>
     public class AlertXferDataJson : OmegaXferDataJson<AlertTable>
     {
-        protected override DbContext GetDbContext() => AAM_COPIA.GetDbContext();
+        protected override DbContext GetDbContext()
+        {
+            return AAM_COPIA.GetDbContext();
+        }
     }
 
     /// <summary>
@@ -18,7 +21,10 @@ namespace AAMHelper.XferData
     /// </summary>
     public class TopologyMapXferDataJson : OmegaXferDataJson<MapTable>
     {
-        protected override DbContext GetDbContext() => AAM_COPIA.GetDbContext();
+        protected override DbContext GetDbContext()
+        {
+            return AAM_COPIA.GetDbContext();
+        }
     }
 
     /// <summary>

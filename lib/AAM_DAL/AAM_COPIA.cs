@@ -14,11 +14,20 @@ namespace AAM_DAL
         private static readonly Copia<AAM_DataContext> copia = new Copia<AAM_DataContext>(
             connection => new AAM_DataContext(connection, true, true), PrepareTables);
 
-        public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
+        public static string GetSqliteJson(string database, bool sqlLog = false)
+        {
+            return CopiaSettings.SqliteJson(database, sqlLog);
+        }
 
-        public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);
+        public static bool Initialize(CopiaDbType type, string json)
+        {
+            return copia.Initialize(type, json);
+        }
 
-        public static AAM_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
+        public static AAM_DataContext GetDbContext(string connectionString = null)
+        {
+            return copia.GetDbContext(connectionString);
+        }
 
         /// <summary>
         /// Creates and checks the tables, parents before their children.

@@ -11,7 +11,10 @@ namespace AOFHelper.XferData
     /// </summary>
     public class BookmarkDashboardXferDataJson : OmegaXferDataJson<BookmarkTable>
     {
-        protected override DbContext GetDbContext() => AOF_COPIA.GetDbContext();
+        protected override DbContext GetDbContext()
+        {
+            return AOF_COPIA.GetDbContext();
+        }
     }
 
     /// <summary>
@@ -19,7 +22,10 @@ namespace AOFHelper.XferData
     /// </summary>
     public class BookmarkPerfGraphXferDataJson : OmegaXferDataJson<BookmarkTable>
     {
-        protected override DbContext GetDbContext() => AOF_COPIA.GetDbContext();
+        protected override DbContext GetDbContext()
+        {
+            return AOF_COPIA.GetDbContext();
+        }
     }
 
     /// <summary>
@@ -27,7 +33,10 @@ namespace AOFHelper.XferData
     /// </summary>
     public class BookmarkSLAXferDataJson : OmegaXferDataJson<BookmarkTable>
     {
-        protected override DbContext GetDbContext() => AOF_COPIA.GetDbContext();
+        protected override DbContext GetDbContext()
+        {
+            return AOF_COPIA.GetDbContext();
+        }
     }
 
     /// <summary>
@@ -35,6 +44,9 @@ namespace AOFHelper.XferData
     /// </summary>
     public class PerfViewLayoutXferDataJson : OmegaXferDataJson<PerfViewLayoutTable>
     {
-        protected override DbContext GetDbContext() => AOF_COPIA.GetDbContext();
+        protected override DbContext GetDbContext()
+        {
+            return AOF_COPIA.GetDbContext();
+        }
     }
 }

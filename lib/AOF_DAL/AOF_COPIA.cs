@@ -24,13 +24,25 @@ namespace AOF_DAL
         private static readonly Copia<AOF_DataContext> copia = new Copia<AOF_DataContext>(
             connection => new AOF_DataContext(connection, true, false), PrepareTables);
 
-        public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
+        public static string GetSqliteJson(string database, bool sqlLog = false)
+        {
+            return CopiaSettings.SqliteJson(database, sqlLog);
+        }
 
-        public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);
+        public static bool Initialize(CopiaDbType type, string json)
+        {
+            return copia.Initialize(type, json);
+        }
 
-        public static AOF_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
+        public static AOF_DataContext GetDbContext(string connectionString = null)
+        {
+            return copia.GetDbContext(connectionString);
+        }
 
-        public static string GetConnectionString() => copia.GetConnectionString();
+        public static string GetConnectionString()
+        {
+            return copia.GetConnectionString();
+        }
 
         /// <summary>
         /// The back end, as a PelvatraAOFEnum value.

@@ -12,9 +12,15 @@ namespace CAL_DAL
         private static readonly Copia<CAL_DataContext> copia = new Copia<CAL_DataContext>(
             connection => new CAL_DataContext(connection, true, false), PrepareTables);
 
-        public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);
+        public static bool Initialize(CopiaDbType type, string json)
+        {
+            return copia.Initialize(type, json);
+        }
 
-        public static CAL_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
+        public static CAL_DataContext GetDbContext(string connectionString = null)
+        {
+            return copia.GetDbContext(connectionString);
+        }
 
         private static bool PrepareTables(string connectionString, UpdateProgressMessage progress)
         {

@@ -21,8 +21,11 @@ namespace PelvatraAtlasHelper
         {
             using (PelvatraAtlas_DataContext context = PelvatraAtlas_COPIA.GetDbContext())
             {
-                MonitoringGroupTable group = context.monitoringgroups.FirstOrDefault(m => m.name == mgroup)
-                    ?? throw new MyUserException("Monitoring group '{0}' does not exist", mgroup);
+                MonitoringGroupTable group = context.monitoringgroups.FirstOrDefault(m => m.name == mgroup);
+                if (group == null)
+                {
+                    throw new MyUserException("Monitoring group '{0}' does not exist", mgroup);
+                }
 
                 List<string> nodes;
                 if (!string.IsNullOrEmpty(group.sql_query))

@@ -25,17 +25,29 @@ namespace PelvatraAtlas_DAL
             return CopiaSettings.SqlServerJson(server, database, miLogonOption, trustedConnection ? null : logon, password, false, false, sqlLog);
         }
 
-        public static string GetSqlServerCompactJson(string database, bool sqlLog = false) => CopiaSettings.SqlServerCompactJson(database, sqlLog);
+        public static string GetSqlServerCompactJson(string database, bool sqlLog = false)
+        {
+            return CopiaSettings.SqlServerCompactJson(database, sqlLog);
+        }
 
-        public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
+        public static string GetSqliteJson(string database, bool sqlLog = false)
+        {
+            return CopiaSettings.SqliteJson(database, sqlLog);
+        }
 
         /// <summary>
         /// Takes the settings of the back end; a SQLite database gets its missing tables. The
         /// site's SQL encryption hash is taken as given: nothing in the Atlas data is encoded with it.
         /// </summary>
-        public static bool Initialize(PelvatraAtlas_DBType type, string json, string hash) => copia.Initialize((CopiaDbType)type, json);
+        public static bool Initialize(PelvatraAtlas_DBType type, string json, string hash)
+        {
+            return copia.Initialize((CopiaDbType)type, json);
+        }
 
-        public static PelvatraAtlas_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
+        public static PelvatraAtlas_DataContext GetDbContext(string connectionString = null)
+        {
+            return copia.GetDbContext(connectionString);
+        }
 
         private static bool PrepareTables(string connectionString, UpdateProgressMessage progress)
         {

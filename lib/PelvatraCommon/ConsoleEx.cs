@@ -7,6 +7,12 @@ namespace PelvatraCommon
         /// <summary>
         /// Whether standard input comes from a file or a pipe instead of the console.
         /// </summary>
-        public static bool IsInputRedirected => Console.IsInputRedirected;
+        public static bool IsInputRedirected
+        {
+            get
+            {
+                return Console.IsInputRedirected;
+            }
+        }
     }
 }

@@ -16,17 +16,26 @@ namespace PelvatraComplianceAutomator_DAL
         private static readonly Copia<PelvatraComplianceAutomator_DataContext> copia = new Copia<PelvatraComplianceAutomator_DataContext>(
             connection => new PelvatraComplianceAutomator_DataContext(connection, true, true), PrepareTables);
 
-        public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);
+        public static bool Initialize(CopiaDbType type, string json)
+        {
+            return copia.Initialize(type, json);
+        }
 
         /// <summary>
         /// A context for the changes of a user (the callers stamp the record headers with it).
         /// </summary>
-        public static PelvatraComplianceAutomator_DataContext GetDbContext(DbAuditUser auditUser) => copia.GetDbContext();
+        public static PelvatraComplianceAutomator_DataContext GetDbContext(DbAuditUser auditUser)
+        {
+            return copia.GetDbContext();
+        }
 
         /// <summary>
         /// Every row of a table.
         /// </summary>
-        public static List<T> Query<T>() where T : class => copia.Query<T>();
+        public static List<T> Query<T>() where T : class
+        {
+            return copia.Query<T>();
+        }
 
         /// <summary>
         /// The rows of one kind of a table's hierarchy.

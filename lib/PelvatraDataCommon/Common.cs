@@ -12,6 +12,9 @@ namespace PelvatraDataCommon
     {
         public string Name { get; set; }
 
-        public override string ToString() => Name;
+        public override string ToString()
+        {
+            return Name;
+        }
     }
 }

@@ -77,9 +77,25 @@ namespace PelvatraDataCommon
             this.prepareSqlite = prepareSqlite;
         }
 
-        public CopiaDbType DbType => Settings.type;
+        public CopiaDbType DbType
+        {
+            get
+            {
+                return Settings.type;
+            }
+        }
 
-        private CopiaSettings Settings => settings ?? throw new InvalidOperationException(typeof(TContext).Name + ": the data library is not initialized");
+        private CopiaSettings Settings
+        {
+            get
+            {
+                if (settings == null)
+                {
+                    throw new InvalidOperationException(typeof(TContext).Name + ": the data library is not initialized");
+                }
+                return settings;
+            }
+        }
 
         /// <summary>
         /// Takes the settings (JSON) of the back end. For SQLite, creates the database's missing

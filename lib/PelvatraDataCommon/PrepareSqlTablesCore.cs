@@ -31,7 +31,13 @@ namespace PelvatraDataCommon
         /// <summary>
         /// The table's name, after its schema when it has one.
         /// </summary>
-        public string FullSqlTable => schema == null ? sqlTable : schema + "." + sqlTable;
+        public string FullSqlTable
+        {
+            get
+            {
+                return schema == null ? sqlTable : schema + "." + sqlTable;
+            }
+        }
 
         /// <summary>
         /// The name of the model class that the table maps to.

@@ -16,16 +16,28 @@ namespace PelvatraGSO_DAL
         private static readonly Copia<PelvatraGSO_DataContext> copia = new Copia<PelvatraGSO_DataContext>(
             connection => new PelvatraGSO_DataContext(connection, true, false), PrepareTables);
 
-        public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
+        public static string GetSqliteJson(string database, bool sqlLog = false)
+        {
+            return CopiaSettings.SqliteJson(database, sqlLog);
+        }
 
-        public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);
+        public static bool Initialize(CopiaDbType type, string json)
+        {
+            return copia.Initialize(type, json);
+        }
 
-        public static PelvatraGSO_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
+        public static PelvatraGSO_DataContext GetDbContext(string connectionString = null)
+        {
+            return copia.GetDbContext(connectionString);
+        }
 
         /// <summary>
         /// The rows of one table that match the predicate (all of them without one), read at once.
         /// </summary>
-        public static IEnumerable<T> Query<T>(Expression<Func<T, bool>> predicate = null) where T : class => copia.Query(predicate);
+        public static IEnumerable<T> Query<T>(Expression<Func<T, bool>> predicate = null) where T : class
+        {
+            return copia.Query(predicate);
+        }
 
         private static bool PrepareTables(string connectionString, UpdateProgressMessage progress)
         {

@@ -12,21 +12,45 @@ namespace PelvatraOmegaCommon
     /// </summary>
     public static class DictEx
     {
-        public static string GetStringValue(this Dictionary<string, string> dict, string key) => dict.TryGetValue(key, out string value) ? value : null;
+        public static string GetStringValue(this Dictionary<string, string> dict, string key)
+        {
+            return dict.TryGetValue(key, out string value) ? value : null;
+        }
 
-        public static string GetStringValue(this string[] fields, int index) => index >= 0 && index < fields.Length ? fields[index] : null;
+        public static string GetStringValue(this string[] fields, int index)
+        {
+            return index >= 0 && index < fields.Length ? fields[index] : null;
+        }
 
-        public static string GetStringValue(this XmlNode node, string name) => node?[name]?.InnerText ?? node?.Attributes?[name]?.Value;
+        public static string GetStringValue(this XmlNode node, string name)
+        {
+            return node?[name]?.InnerText ?? node?.Attributes?[name]?.Value;
+        }
 
-        public static int? GetIntValue(this Dictionary<string, string> dict, string key) => ToInt(dict.GetStringValue(key));
+        public static int? GetIntValue(this Dictionary<string, string> dict, string key)
+        {
+            return ToInt(dict.GetStringValue(key));
+        }
 
-        public static int? GetIntValue(this string[] fields, int index) => ToInt(fields.GetStringValue(index));
+        public static int? GetIntValue(this string[] fields, int index)
+        {
+            return ToInt(fields.GetStringValue(index));
+        }
 
-        public static int? GetIntValue(this XmlNode node, string name) => ToInt(node.GetStringValue(name));
+        public static int? GetIntValue(this XmlNode node, string name)
+        {
+            return ToInt(node.GetStringValue(name));
+        }
 
-        public static Guid? GetGuidValue(this Dictionary<string, string> dict, string key) => Guid.TryParse(dict.GetStringValue(key), out Guid value) ? value : (Guid?)null;
+        public static Guid? GetGuidValue(this Dictionary<string, string> dict, string key)
+        {
+            return Guid.TryParse(dict.GetStringValue(key), out Guid value) ? value : (Guid?)null;
+        }
 
-        public static Guid? GetGuidValue(this string[] fields, int index) => Guid.TryParse(fields.GetStringValue(index), out Guid value) ? value : (Guid?)null;
+        public static Guid? GetGuidValue(this string[] fields, int index)
+        {
+            return Guid.TryParse(fields.GetStringValue(index), out Guid value) ? value : (Guid?)null;
+        }
 
         /// <summary>
         /// A number is true when it is not zero; otherwise "true" or "false".

@@ -16,11 +16,20 @@ namespace PelvatraOmegaCommon
         public Guid uuid { get; set; }
         public Dictionary<string, string> dictCol2Val { get; } = new Dictionary<string, string>();
 
-        public string GetStringValue(string column) => dictCol2Val.GetStringValue(column);
+        public string GetStringValue(string column)
+        {
+            return dictCol2Val.GetStringValue(column);
+        }
 
-        public int? GetIntValue(string column) => dictCol2Val.GetIntValue(column);
+        public int? GetIntValue(string column)
+        {
+            return dictCol2Val.GetIntValue(column);
+        }
 
-        public Guid? GetGuidValue(string column) => dictCol2Val.GetGuidValue(column);
+        public Guid? GetGuidValue(string column)
+        {
+            return dictCol2Val.GetGuidValue(column);
+        }
 
         /// <summary>
         /// The rows of a row file; none when the file does not exist. With a suffix, the key

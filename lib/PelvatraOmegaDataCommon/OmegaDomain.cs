@@ -31,7 +31,13 @@ namespace PelvatraOmegaDataCommon
         /// <summary>
         /// In a plug-in's domain, the settings of the database it works on; null elsewhere.
         /// </summary>
-        public static string DataSettings => AppDomain.CurrentDomain.GetData(SettingsKey) as string;
+        public static string DataSettings
+        {
+            get
+            {
+                return AppDomain.CurrentDomain.GetData(SettingsKey) as string;
+            }
+        }
 
         private OmegaDomain(string assemblyPrefix, string dataSettings, string dir, string engine)
         {
@@ -94,8 +100,11 @@ namespace PelvatraOmegaDataCommon
         {
             public OmegaWebApiInterface Load(string path)
             {
-                Type type = Assembly.LoadFrom(path).GetTypes().FirstOrDefault(t => t.IsClass && !t.IsAbstract && typeof(OmegaWebApiInterface).IsAssignableFrom(t))
-                    ?? throw new MyUserException("{0} holds no rule-store plug-in", path);
+                Type type = Assembly.LoadFrom(path).GetTypes().FirstOrDefault(t => t.IsClass && !t.IsAbstract && typeof(OmegaWebApiInterface).IsAssignableFrom(t));
+                if (type == null)
+                {
+                    throw new MyUserException("{0} holds no rule-store plug-in", path);
+                }
                 return (OmegaWebApiInterface)Activator.CreateInstance(type);
             }
         }
@@ -112,7 +121,13 @@ namespace PelvatraOmegaDataCommon
 
         private readonly OmegaDomain domain;
 
-        public OmegaWebApiInterface api => domain.api;
+        public OmegaWebApiInterface api
+        {
+            get
+            {
+                return domain.api;
+            }
+        }
 
         public OmegaDomainShell(string assemblyPrefix)
         {

@@ -45,9 +45,18 @@ namespace PelvatraOmegaXferData
         /// <summary>
         /// The model of the table; null when the site's databases have no such table.
         /// </summary>
-        protected virtual Type ModelType => null;
+        protected virtual Type ModelType
+        {
+            get
+            {
+                return null;
+            }
+        }
 
-        protected virtual DbContext GetDbContext() => null;
+        protected virtual DbContext GetDbContext()
+        {
+            return null;
+        }
 
         /// <summary>
         /// Loads the table files of the list from the folder into the database of T.
@@ -120,8 +129,12 @@ namespace PelvatraOmegaXferData
             if (string.IsNullOrEmpty(kind))
                 return model;
 
-            return model.Assembly.GetTypes().FirstOrDefault(m => model.IsAssignableFrom(m) && !m.IsAbstract && string.Compare(m.Name, kind + "Table", true) == 0)
-                ?? throw new MyUserException("The table {0} holds no rows of kind '{1}'", table, kind);
+            Type type = model.Assembly.GetTypes().FirstOrDefault(m => model.IsAssignableFrom(m) && !m.IsAbstract && string.Compare(m.Name, kind + "Table", true) == 0);
+            if (type == null)
+            {
+                throw new MyUserException("The table {0} holds no rows of kind '{1}'", table, kind);
+            }
+            return type;
         }
 
         private static void Stamp(DbRow row)
@@ -151,6 +164,12 @@ namespace PelvatraOmegaXferData
     /// </summary>
     public abstract class OmegaXferDataJson<TModel> : OmegaXferDataJson where TModel : DbRow
     {
-        protected override Type ModelType => typeof(TModel);
+        protected override Type ModelType
+        {
+            get
+            {
+                return typeof(TModel);
+            }
+        }
     }
 }

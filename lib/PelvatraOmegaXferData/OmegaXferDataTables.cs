@@ -10,7 +10,10 @@ namespace PelvatraOmegaXferData
     /// </summary>
     public class OmegaRelatorXferDataJson : OmegaXferDataJson<OmegaRelatorTable>
     {
-        protected override DbContext GetDbContext() => PelvatraOmega_COPIA.GetDbContext();
+        protected override DbContext GetDbContext()
+        {
+            return PelvatraOmega_COPIA.GetDbContext();
+        }
     }
 
     /// <summary>

@@ -18,20 +18,38 @@ namespace PelvatraOmega_DAL
         private static readonly Copia<PelvatraOmega_DataContext> copia = new Copia<PelvatraOmega_DataContext>(
             connection => new PelvatraOmega_DataContext(connection, true, true), PrepareTables);
 
-        public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
+        public static string GetSqliteJson(string database, bool sqlLog = false)
+        {
+            return CopiaSettings.SqliteJson(database, sqlLog);
+        }
 
-        public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);
+        public static bool Initialize(CopiaDbType type, string json)
+        {
+            return copia.Initialize(type, json);
+        }
 
-        public static PelvatraOmega_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
+        public static PelvatraOmega_DataContext GetDbContext(string connectionString = null)
+        {
+            return copia.GetDbContext(connectionString);
+        }
 
-        public static string GetConnectionString() => copia.GetConnectionString();
+        public static string GetConnectionString()
+        {
+            return copia.GetConnectionString();
+        }
 
-        public static bool TestSqlBackend(out string connectionString) => copia.TestSqlBackend(out connectionString);
+        public static bool TestSqlBackend(out string connectionString)
+        {
+            return copia.TestSqlBackend(out connectionString);
+        }
 
         /// <summary>
         /// The rows of one table that match the predicate (all of them without one), read at once.
         /// </summary>
-        public static IEnumerable<T> Query<T>(Expression<Func<T, bool>> predicate = null) where T : class => copia.Query(predicate);
+        public static IEnumerable<T> Query<T>(Expression<Func<T, bool>> predicate = null) where T : class
+        {
+            return copia.Query(predicate);
+        }
 
         private static bool PrepareTables(string connectionString, UpdateProgressMessage progress)
         {

@@ -14,11 +14,20 @@ namespace PelvatraSIEM_DAL
         private static readonly Copia<PelvatraSIEM_DataContext> copia = new Copia<PelvatraSIEM_DataContext>(
             connection => new PelvatraSIEM_DataContext(connection, true, false), PrepareTables);
 
-        public static string GetSqliteJson(string database, bool sqlLog = false) => CopiaSettings.SqliteJson(database, sqlLog);
+        public static string GetSqliteJson(string database, bool sqlLog = false)
+        {
+            return CopiaSettings.SqliteJson(database, sqlLog);
+        }
 
-        public static bool Initialize(CopiaDbType type, string json) => copia.Initialize(type, json);
+        public static bool Initialize(CopiaDbType type, string json)
+        {
+            return copia.Initialize(type, json);
+        }
 
-        public static PelvatraSIEM_DataContext GetDbContext(string connectionString = null) => copia.GetDbContext(connectionString);
+        public static PelvatraSIEM_DataContext GetDbContext(string connectionString = null)
+        {
+            return copia.GetDbContext(connectionString);
+        }
 
         /// <summary>
         /// Creates and checks the tables, parents before their children.

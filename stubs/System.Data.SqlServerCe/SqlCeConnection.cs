@@ -15,10 +15,34 @@ namespace System.Data.SqlServerCe
         }
 
         public override string ConnectionString { get; set; }
-        public override string Database => string.Empty;
-        public override string DataSource => ConnectionString;
-        public override string ServerVersion => string.Empty;
-        public override ConnectionState State => ConnectionState.Closed;
+        public override string Database
+        {
+            get
+            {
+                return string.Empty;
+            }
+        }
+        public override string DataSource
+        {
+            get
+            {
+                return ConnectionString;
+            }
+        }
+        public override string ServerVersion
+        {
+            get
+            {
+                return string.Empty;
+            }
+        }
+        public override ConnectionState State
+        {
+            get
+            {
+                return ConnectionState.Closed;
+            }
+        }
 
         public override void Open()
         {

@@ -39,7 +39,10 @@ namespace System.Management.Automation
             return position >= 0 && position < Positional.Count ? Positional[position] : null;
         }
 
-        public bool Switch(string name) => Get(name) is bool b && b;
+        public bool Switch(string name)
+        {
+            return Get(name) is bool b && b;
+        }
 
         /// <summary>
         /// A parameter that must be given and not empty, as PowerShell's validation reports it.
@@ -89,8 +92,12 @@ namespace System.Management.Automation
 
         private static PSSession Session(Invocation a)
         {
-            return a.Get("Session", 0) as PSSession
-                ?? throw new RuntimeException("Cannot validate argument on parameter 'Session'. The argument is null.");
+            PSSession session = a.Get("Session", 0) as PSSession;
+            if (session == null)
+            {
+                throw new RuntimeException("Cannot validate argument on parameter 'Session'. The argument is null.");
+            }
+            return session;
         }
 
         private static IEnumerable<KeyValuePair<string, Func<Invocation, IEnumerable<object>>>> BuiltIn()

@@ -74,8 +74,11 @@ namespace System.Management.Automation
             yield return Entry("Get-TeamChannel", a =>
             {
                 string groupId = a.Required("GroupId");
-                Team team = Teams(a).FirstOrDefault(t => string.Equals(t.GroupId, groupId, StringComparison.OrdinalIgnoreCase))
-                    ?? throw new RuntimeException(string.Format("Team not found: {0}", groupId));
+                Team team = Teams(a).FirstOrDefault(t => string.Equals(t.GroupId, groupId, StringComparison.OrdinalIgnoreCase));
+                if (team == null)
+                {
+                    throw new RuntimeException(string.Format("Team not found: {0}", groupId));
+                }
                 return team.Channels;
             });
         }

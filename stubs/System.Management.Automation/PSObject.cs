@@ -81,11 +81,23 @@ namespace System.Management.Automation
         /// <summary>
         /// The member of that name (any case), or null.
         /// </summary>
-        public T this[string name] => members.FirstOrDefault(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase));
+        public T this[string name]
+        {
+            get
+            {
+                return members.FirstOrDefault(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase));
+            }
+        }
 
-        public IEnumerator<T> GetEnumerator() => members.GetEnumerator();
+        public IEnumerator<T> GetEnumerator()
+        {
+            return members.GetEnumerator();
+        }
 
-        IEnumerator IEnumerable.GetEnumerator() => members.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return members.GetEnumerator();
+        }
     }
 
     public sealed class PSCredential

@@ -63,7 +63,13 @@ namespace System.Management.Automation.Runspaces
             this.items = items;
         }
 
-        public int Count => items.Count;
+        public int Count
+        {
+            get
+            {
+                return items.Count;
+            }
+        }
 
         public Collection<T> ReadToEnd()
         {

@@ -53,7 +53,10 @@ namespace System.Management.Automation
             }
         }
 
-        private static bool IsQuote(char c) => c == '\'' || c == '\u2018' || c == '\u2019' || c == '\u201A' || c == '\u201B';
+        private static bool IsQuote(char c)
+        {
+            return c == '\'' || c == '\u2018' || c == '\u2019' || c == '\u201A' || c == '\u201B';
+        }
 
         private static string ReadName(string s, ref int i)
         {
@@ -179,7 +182,10 @@ namespace System.Management.Automation
             return new[] { value };
         }
 
-        private static object Unwrap(object value) => value is PSObject o && !(o.BaseObject is PSObject) ? o.BaseObject : value;
+        private static object Unwrap(object value)
+        {
+            return value is PSObject o && !(o.BaseObject is PSObject) ? o.BaseObject : value;
+        }
 
         private static object GetMember(object target, string name)
         {
@@ -199,15 +205,22 @@ namespace System.Management.Automation
 
         internal static Type FindType(string name)
         {
-            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name, false, true)).FirstOrDefault(t => t != null)
-                ?? throw new RuntimeException(string.Format("Unable to find type [{0}].", name));
+            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name, false, true)).FirstOrDefault(t => t != null);
+            if (type == null)
+            {
+                throw new RuntimeException(string.Format("Unable to find type [{0}].", name));
+            }
+            return type;
         }
 
         private static object CallStatic(string typeName, string method, object[] args)
         {
             MethodInfo info = FindType(typeName).GetMethods(BindingFlags.Public | BindingFlags.Static)
-                .FirstOrDefault(m => string.Equals(m.Name, method, StringComparison.OrdinalIgnoreCase) && m.GetParameters().Length == args.Length)
-                ?? throw new RuntimeException(string.Format("Cannot find an overload for \"{0}\" and the argument count: \"{1}\".", method, args.Length));
+                .FirstOrDefault(m => string.Equals(m.Name, method, StringComparison.OrdinalIgnoreCase) && m.GetParameters().Length == args.Length);
+            if (info == null)
+            {
+                throw new RuntimeException(string.Format("Cannot find an overload for \"{0}\" and the argument count: \"{1}\".", method, args.Length));
+            }
             ParameterInfo[] parameters = info.GetParameters();
             try
             {
@@ -232,11 +245,20 @@ namespace System.Management.Automation
                 this.tokens = tokens;
             }
 
-            private Token Peek(int k = 0) => tokens[Math.Min(p + k, tokens.Count - 1)];
+            private Token Peek(int k = 0)
+            {
+                return tokens[Math.Min(p + k, tokens.Count - 1)];
+            }
 
-            private Token Next() => tokens[Math.Min(p++, tokens.Count - 1)];
+            private Token Next()
+            {
+                return tokens[Math.Min(p++, tokens.Count - 1)];
+            }
 
-            private static bool Is(Token token, string text) => string.Equals(token.Text, text, StringComparison.OrdinalIgnoreCase);
+            private static bool Is(Token token, string text)
+            {
+                return string.Equals(token.Text, text, StringComparison.OrdinalIgnoreCase);
+            }
 
             private static ParseException Unexpected(Token token)
             {

@@ -35,7 +35,11 @@ namespace nsoftware.IPWorksZip
         public void Scan()
         {
             archive?.Dispose();
-            archive = new ZipArchive(input ?? throw new InvalidOperationException("No archive to scan"), ZipArchiveMode.Read, true);
+            if (input == null)
+            {
+                throw new InvalidOperationException("No archive to scan");
+            }
+            archive = new ZipArchive(input, ZipArchiveMode.Read, true);
         }
 
         /// <summary>

@@ -10,6 +10,9 @@ namespace PelvatraAtlasHelper.XferData
     /// </summary>
     public class MonitoringGroupXferDataJson : OmegaXferDataJson<MonitoringGroupTable>
     {
-        protected override DbContext GetDbContext() => PelvatraAtlas_COPIA.GetDbContext();
+        protected override DbContext GetDbContext()
+        {
+            return PelvatraAtlas_COPIA.GetDbContext();
+        }
     }
 }

@@ -14,9 +14,18 @@ namespace PelvatraDataCommon.SQLITE
         {
         }
 
-        protected override DbConnection CreateConnection() => new SQLiteConnection(connectionString);
+        protected override DbConnection CreateConnection()
+        {
+            return new SQLiteConnection(connectionString);
+        }
 
-        protected override string QuotedTable => "[" + sqlTable + "]";
+        protected override string QuotedTable
+        {
+            get
+            {
+                return "[" + sqlTable + "]";
+            }
+        }
 
         protected override bool TableExists(DbConnection connection)
         {

@@ -14,11 +14,26 @@ namespace PelvatraDataCommon.SQLSERVER
         {
         }
 
-        private string SchemaName => schema ?? "dbo";
+        private string SchemaName
+        {
+            get
+            {
+                return schema ?? "dbo";
+            }
+        }
 
-        protected override DbConnection CreateConnection() => new SqlConnection(connectionString);
+        protected override DbConnection CreateConnection()
+        {
+            return new SqlConnection(connectionString);
+        }
 
-        protected override string QuotedTable => "[" + SchemaName + "].[" + sqlTable + "]";
+        protected override string QuotedTable
+        {
+            get
+            {
+                return "[" + SchemaName + "].[" + sqlTable + "]";
+            }
+        }
 
         protected override bool TableExists(DbConnection connection)
         {

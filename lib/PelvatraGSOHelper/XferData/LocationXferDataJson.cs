@@ -10,6 +10,9 @@ namespace PelvatraGSOHelper.XferData
     /// </summary>
     public class LocationXferDataJson : OmegaXferDataJson<OmegaLocationTable>
     {
-        protected override DbContext GetDbContext() => PelvatraGSO_COPIA.GetDbContext();
+        protected override DbContext GetDbContext()
+        {
+            return PelvatraGSO_COPIA.GetDbContext();
+        }
     }
 }
