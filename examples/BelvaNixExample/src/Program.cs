@@ -78,15 +78,6 @@ namespace BelvaNixExample
                         Console.WriteLine("Teams message: " + reason);
                 }
             }
-
-            try
-            {
-                PSExtensions.GetPSResource("ConnectIntune.ps");
-            }
-            catch (MyUserException ex)
-            {
-                Console.WriteLine(ex.Message);
-            }
             return 0;
         }
     }
