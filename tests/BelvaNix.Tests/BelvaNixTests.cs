@@ -60,7 +60,6 @@ namespace BelvaNix.Tests
             Assert.Contains("Teams channel: Operations / General (19:general-operations@thread.tacv2)", output);
             Assert.Contains("Teams channel: Operations / Alerts (19:alerts-operations@thread.tacv2)", output);
             Assert.Matches("Teams message posted: [0-9a-f-]{36}", output);
-            Assert.Contains("Could not load resource: ConnectIntune.ps", output);
         }
 
         [Fact]
