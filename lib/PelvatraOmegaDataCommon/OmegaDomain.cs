@@ -117,7 +117,7 @@ namespace PelvatraOmegaDataCommon
     /// </summary>
     public class OmegaDomainShell : IDisposable
     {
-        public const string OmegaRegKey = "Software\\Pelvatra\\PELVATRA_OMEGA";
+        public const string OmegaRegKey = Link.OmegaRegKey;
 
         private readonly OmegaDomain domain;
 
