@@ -1585,6 +1585,7 @@ namespace NORLATOR
                 {
                     mail.SenderPassword = Utilities.EncryptOrDecryptPassword(GlobalVariables.g_MailConfig.internet_send_configuration.Profile, GlobalVariables.g_MailConfig.internet_send_configuration.Password, false);
                 }
+                bool bSent = false;
                 List<string> lstAttachment;
                 Dictionary<string, string> dicAttachmentName;
                 List<string> lstTemporaryAttachment;
@@ -1600,6 +1601,7 @@ namespace NORLATOR
                     if (bResult)
                     {
                         log.InfoFormat("Successfully sent messages to {0}", req.Recipients);
+                        bSent = true;
                         return true;
                     }
                     else
@@ -1617,14 +1619,15 @@ namespace NORLATOR
                                 () => mail.errorMessage,
                                 ref reason))
                         {
+                            bSent = true;
                             return true;
                         }
                     }
                 }
                 finally
                 {
-                    // Inline image files are removed after the send, whatever the result.
-                    if (req.arrImage?.Count > 0)
+                    // Inline image files are removed once the send has succeeded.
+                    if (bSent && req.arrImage?.Count > 0)
                     {
                         foreach (string tmpFile in req.arrImage)
                         {

@@ -72,7 +72,11 @@ namespace Mail.Tests
             int port = MailServer.FreePort();
             using (var norlator = new Norlator(Norlator.Smtp(port)))
             {
-                string wo = Request(norlator, "late", new MailWOReq { Uuid = Guid.NewGuid(), Recipients = "ops@localhost", Subject = "Late", Message = "body" });
+                // Its inline image stays until the mail has gone out.
+                string image = Path.Combine(norlator.Folder, "chart.png");
+                File.WriteAllBytes(image, new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+                string wo = Request(norlator, "late", new MailWOReq { Uuid = Guid.NewGuid(), Recipients = "ops@localhost", Subject = "Late", Message = "body",
+                    arrImage = new List<string> { image } });
                 norlator.Start();
 
                 Assert.True(Norlator.WaitFor(() => File.Exists(Path.Combine(norlator.Failed, "late.WO")), 30), norlator.Log);
@@ -87,7 +91,10 @@ namespace Mail.Tests
                     Assert.True(Norlator.WaitFor(() => !File.Exists(Path.Combine(norlator.Failed, "late.WO")), 100), norlator.Log);
                     Assert.True(Norlator.WaitFor(() => smtp.Delivered.Count > 0, 5));
                     System.Threading.Thread.Sleep(3000);
-                    Assert.Equal("Late", Assert.Single(smtp.Delivered).Subject);
+                    MimeMessage late = Assert.Single(smtp.Delivered);
+                    Assert.Equal("Late", late.Subject);
+                    Assert.Contains(late.BodyParts, p => p.ContentId == "chart.png");
+                    Assert.False(File.Exists(image));
                     Assert.Contains("Sent *** DELAYED *** email message (SMTP) to ops@localhost", norlator.Log);
                 }
             }
