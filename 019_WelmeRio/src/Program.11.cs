@@ -1251,7 +1251,7 @@ namespace WelmeRio
                                                     uuid = Guid.NewGuid(),
                                                     name = credName,
                                                     logon = logon,
-                                                    password = PelvatraCommon.Utilities.EncryptOrDecryptPassword(logon, sVimPassword, true),
+                                                    password = sVimPassword,
                                                     port = nPort > 0 ? nPort : 443,
                                                     VCenter = vCenter
                                                 };

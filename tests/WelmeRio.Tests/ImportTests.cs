@@ -112,6 +112,20 @@ namespace WelmeRio.Tests
         }
 
         [Fact]
+        public void AVMwareNodeGetsAVCenterCredentialWhosePasswordDecrypts()
+        {
+            using (var site = new ImportSite())
+            {
+                Assert.Equal(0, site.Import("VMWARE", "VMWARE_SITE.BKU", "/cmdbx"));
+                string[] credential = site.Query("shared.db", "SELECT NAME, VM_VCENTER, VM_LOGON, VM_PASSWORD FROM VALNEVO_CREDENTIAL WHERE DISCRIMINATOR = @p0", "OmegaCredentialVMwareTable").Single().Split('|');
+                Assert.Equal(new[] { "&CRED_VIM_VC01~LAB", "vc01.lab", "admin" }, credential.Take(3));
+                string password = string.Empty;
+                CoreHelper.DecodePassword("ENC:4jYFa8EefLQ+crw=", ref password);
+                Assert.Equal(password, Utilities.EncryptOrDecryptPassword("admin", credential[3], false));
+            }
+        }
+
+        [Fact]
         public void ASimulationWritesNoObject()
         {
             using (var site = new ImportSite())
