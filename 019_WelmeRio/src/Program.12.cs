@@ -283,7 +283,7 @@ namespace WelmeRio {
                                 name = targetName,
                                 type = (int)ENTITY_TYPE.SITE_FOLDER
                             };
-                        } else if (ent is InternetObjectTable && ((InternetObjectTable)ent).type != (int)ENTITY_TYPE.SITE_FOLDER) {
+                        } else if (!(ent is InternetObjectTable) || ((InternetObjectTable)ent).type != (int)ENTITY_TYPE.SITE_FOLDER) {
                             summary.skipped++;
                             log.InfoFormat("*** WARNING *** CHANGED node type. SKIPPED - {0}", targetName);
                             continue;

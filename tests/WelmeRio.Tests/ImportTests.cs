@@ -108,6 +108,12 @@ namespace WelmeRio.Tests
                 Assert.Equal(new[] { "REL_TEST_BLOG|True", "REL_TEST_SHOP|True" }, site.Query("omega.db", "SELECT NAME, TESTMODE FROM VALNEVO_OMEGA_RELATOR ORDER BY NAME"));
                 Assert.Equal(new[] { "REL_TEST_BLOG|RTP_LOGIN", "REL_TEST_SHOP|RTP_CART", "REL_TEST_SHOP|RTP_LOGIN" },
                     site.Query("omega.db", "SELECT r.NAME, c.RULE FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE c ON c.MOTHER_UUID = r.UUID ORDER BY 1, 2"));
+
+                // Again, overwriting, where SITE_BLOG is now a Windows server's name: that node is
+                // left as it is, and the other site is updated.
+                site.Query("shared.db", "UPDATE VALNEVO_CMDBX_ENTITY SET DISCRIMINATOR = @p0 WHERE NAME = @p1", "WindowServerTable", "SITE_BLOG");
+                Assert.Equal(0, site.Import("SENTINEL", "SENTINEL_SITE.BKU", "/overwrite"));
+                Assert.Equal("0/1/1/0/1", site.Summary()["CMDB-X"]);
             }
         }
 
