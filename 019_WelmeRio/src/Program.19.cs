@@ -34,9 +34,10 @@ namespace WelmeRio
                 log.InfoFormat("Reading Holidays...");
                 using (var ctx = CAL_DAL.CAL_COPIA.GetDbContext(null))
                 {
+                    List<Guid> sampleUuids = null;
                     if (GlobalVariables.g_option.exclude_samples)
                     {
-                        var sampleUuids = RSCache.ReadXml(Path.Combine(GlobalVariables.g_ATSampleFolder + @"\AAC", csvFile.Substring("VALNEVO_".Length)), null).Select(m => m.uuid).ToList();
+                        sampleUuids = RSCache.ReadXml(Path.Combine(GlobalVariables.g_ATSampleFolder + @"\AAC", csvFile.Substring("VALNEVO_".Length)), null).Select(m => m.uuid).ToList();
                     }
                     
                     foreach (var one in RSCache.ReadXml(Path.Combine((GlobalVariables.g_WorkFolder), csvFile), GlobalVariables.g_option.suffix, "NAME", GlobalVariables.g_dictOld2NewName))
@@ -52,10 +53,18 @@ namespace WelmeRio
                         name = one.dictCol2Val["NAME"];
 
                         bool bIsOverWriteObject;
-                        if (TestExplicitObjects(name, out bIsOverWriteObject) == false)
+                        var bIsExplicitObject = TestExplicitObjects(name, out bIsOverWriteObject);
+                        if (bIsExplicitObject == false)
                         {
                             summary.excluded++;
                             log.InfoFormat("IGNORED - {0}", name);
+                            continue;
+                        }
+
+                        if ((bIsExplicitObject != true) && (sampleUuids?.IndexOf(uid) >= 0))
+                        {
+                            summary.excluded++;
+                            log.InfoFormat("EXCLUDED - {0}", name);
                             continue;
                         }
 
