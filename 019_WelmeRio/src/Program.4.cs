@@ -234,9 +234,9 @@ namespace WelmeRio
                     if (GlobalVariables.g_option.exclude_samples)
                     {
                         // The sample file name is built the same way, as "AAC_PSACTION.xml" under
-                        // the AAC sample folder. Ids found in g_UsedCalendars are removed before
+                        // the AAC sample folder. Ids found in g_UsedAlertOrMacros are removed before
                         // exclusion.
-                        excludeIds = RSCache.ReadXml(Path.Combine(GlobalVariables.g_ATSampleFolder + "\\AAC", xmlFile.Substring("VALNEVO_".Length))).Select(m => m.uuid).Except(GlobalVariables.g_UsedCalendars).ToList();
+                        excludeIds = RSCache.ReadXml(Path.Combine(GlobalVariables.g_ATSampleFolder + "\\AAC", xmlFile.Substring("VALNEVO_".Length))).Select(m => m.uuid).Except(GlobalVariables.g_UsedAlertOrMacros).ToList();
                     }
                     List<string> successIds = new List<string>();
                     foreach (RSCache alertPSObj in RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, xmlFile), GlobalVariables.g_option.suffix, "ALERT", dictOld2NewName: GlobalVariables.g_dictOld2NewName))
@@ -380,8 +380,8 @@ namespace WelmeRio
                     if (GlobalVariables.g_option.exclude_samples)
                     {
                         // The sample file is "AAC_OPSGENIEALERT.xml" under the AAC sample folder.
-                        // Ids found in g_UsedCalendars are removed before exclusion.
-                        excludeIds = RSCache.ReadXml(Path.Combine(GlobalVariables.g_ATSampleFolder + "\\AAC", xmlFile.Substring("VALNEVO_".Length))).Select(m => m.uuid).Except(GlobalVariables.g_UsedCalendars).ToList();
+                        // Ids found in g_UsedAlertOrMacros are removed before exclusion.
+                        excludeIds = RSCache.ReadXml(Path.Combine(GlobalVariables.g_ATSampleFolder + "\\AAC", xmlFile.Substring("VALNEVO_".Length))).Select(m => m.uuid).Except(GlobalVariables.g_UsedAlertOrMacros).ToList();
                     }
                     List<string> successIds = new List<string>();
                     foreach (RSCache alertObj in RSCache.ReadXml(Path.Combine(GlobalVariables.g_WorkFolder, xmlFile), GlobalVariables.g_option.suffix, "ALERT", dictOld2NewName: GlobalVariables.g_dictOld2NewName))
