@@ -34,7 +34,7 @@ namespace WelmeRio
                     // work file's name without its "VALNEVO_" prefix.
                     if (GlobalVariables.g_option.exclude_samples)
                         usedIds = PelvatraOmegaCommon.RSCache.ReadXml(System.IO.Path.Combine(GlobalVariables.g_ATSampleFolder + @"\" + "AAC", aalFile.Substring("VALNEVO_".Length)))
-                            .Select(m => m.uuid).Except(GlobalVariables.g_UsedCalendars).ToList();
+                            .Select(m => m.uuid).Except(GlobalVariables.g_UsedAlertOrMacros).ToList();
 
                     var importedAlertEmails = new List<string>();
                     foreach (var row in PelvatraOmegaCommon.RSCache.ReadXml(System.IO.Path.Combine(GlobalVariables.g_WorkFolder, aalFile),
