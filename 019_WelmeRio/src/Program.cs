@@ -143,11 +143,11 @@ namespace WelmeRio
                             {
                                 // SqlLogon must be set before the password is re-encrypted,
                                 // because it is passed as the first argument when encrypting.
-                                oAlert.SqlLogon = connstr["UID"].ToString();
+                                oAlert.SqlLogon = connstr.ContainsKey("UID") ? connstr["UID"].ToString() : string.Empty;
                                 string epwd = string.Empty;
                                 // The exported password is decoded first, then stored re-encrypted
                                 // for this logon.
-                                PelvatraOmegaCore.CoreHelper.DecodePassword(connstr["Pwd"].ToString(), ref epwd, false);
+                                if (connstr.ContainsKey("Pwd")) { PelvatraOmegaCore.CoreHelper.DecodePassword(connstr["Pwd"].ToString(), ref epwd, false); }
                                 oAlert.SqlPassword = PelvatraCommon.Utilities.EncryptOrDecryptPassword(oAlert.SqlLogon, epwd, true);
                             }
                             else
