@@ -149,7 +149,7 @@ namespace WelmeRio {
                             break;
                         case "LESS THAN OR EQUAL":
                             r.exclude = true;
-                            r.exitcode = $"{c - 1}-9999";
+                            r.exitcode = $"{c + 1}-9999";
                             break;
                         // Each comparison becomes an exit code or range plus an exclude flag.
                         // "Greater Than 3" is stored as include "4-9999", and "Not Equal 3" as
@@ -164,7 +164,7 @@ namespace WelmeRio {
                             break;
                         case "GREATER THAN OR EQUAL":
                             r.exclude = false;
-                            r.exitcode = $"{c - 1}-9999";
+                            r.exitcode = $"{c}-9999";
                             break;
                         case "NOT EQUAL":
                             r.exclude = true;

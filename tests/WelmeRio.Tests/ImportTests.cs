@@ -70,6 +70,8 @@ namespace WelmeRio.Tests
                 Assert.Equal(new[] { "HOL_ANY_01_01", "HOL_ANY_12_25" }, site.Query("shared.db", "SELECT NAME FROM VALNEVO_HOLIDAY ORDER BY NAME"));
                 const string children = "SELECT COUNT(*) FROM VALNEVO_OMEGA_RELATOR r JOIN {0} c ON c.MOTHER_UUID = r.UUID WHERE r.NAME = @p0";
                 Assert.Equal(new[] { "5" }, site.Query("omega.db", string.Format(children, "VALNEVO_OMEGA_RELATOR_RULE"), "REL_WEB"));
+                // CMD_CHECK passes on exit codes up to 1: codes from 2 up are excluded.
+                Assert.Equal(new[] { "2-9999|True" }, site.Query("omega.db", "SELECT EXITCODE, EXCLUDE FROM VALNEVO_OMEGA_BASELINE_RULE WHERE NAME = @p0", "CMD_CHECK"));
                 Assert.Equal(new[] { "2" }, site.Query("omega.db", string.Format(children, "VALNEVO_OMEGA_RELATOR_SCHEDULE"), "REL_DB"));
 
                 // Existing relators and rules are kept; the other kinds are updated (only the
