@@ -150,7 +150,7 @@ namespace GardeRex
 
                         if (guidsSupported.Any(m => m == ruleType))
                         {
-                            if (guidAzureADRuleTemplates == ruleType)
+                            if (guidWindowsWMI == ruleType)
                                 bku.wmi.Add(rname);
                             else if (guidWindowsSDK != ruleType)
                             {
@@ -686,6 +686,10 @@ namespace GardeRex
                                         recOut.archive_event_source = string.Empty;
                                         recOut.archive_event_user = string.Empty;
                                         recOut.archive_event_message = string.Empty;
+                                        recOut.archive_event_category_if_condition = (int?)null;
+                                        recOut.archive_event_source_if_condition = (int?)null;
+                                        recOut.archive_event_user_if_condition = (int?)null;
+                                        recOut.archive_event_message_if_condition = (int?)null;
                                         if (string.IsNullOrEmpty(ru4) == false)
                                         {
                               
@@ -761,10 +765,6 @@ namespace GardeRex
 
                                                     ParseOtherTextOptions(lexer, out bool ignoreCase, out bool useWord, out bool notCase);
 
-                                                    recOut.archive_event_category_if_condition = (int?)null;
-                                                    recOut.archive_event_source_if_condition = (int?)null;
-                                                    recOut.archive_event_user_if_condition = (int?)null;
-                                                    recOut.archive_event_message_if_condition = (int?)null;
                                                     foreach (var input in eventTestSegment)
                                                     {
                                                         switch (input)

@@ -20,8 +20,9 @@ namespace Plugin.Tests
 
                 ImportBKUSummary bku = site.Host.bku;
                 Assert.Equal(6, bku.added);
-                Assert.Equal(1, bku.skipped);
+                Assert.Equal(0, bku.skipped);
                 Assert.Equal(0, bku.failed);
+                Assert.Equal(new[] { "WMI_DISK" }, bku.wmi);
                 Assert.Equal("EVT_LOGON_APPLICATION,EVT_LOGON_SECURITY", bku.definedRules["EVT_LOGON"]);
                 Assert.Equal("Server=SQL01;Database=ARC\tlogs", bku.repository["ARC_SQL01_ARC_LOGS"]);
                 Assert.Equal(6, bku.gso.Count);
@@ -36,7 +37,7 @@ namespace Plugin.Tests
                     Assert.Equal(new object[] { "Security", "Audit Failure,Error,Critical", "4625", "logon failure", 2, true, "09:00:00", "18:00:00", 2, 1, 5, "Security" },
                         new object[] { evt.log_name, evt.severity, evt.event_id, evt.event_message, evt.event_message_if_condition, evt.event_message_match_case, evt.StartTime, evt.EndTime, evt.ignore_past, evt.past_unit, evt.alert_if_more_than, evt.folderPath });
                     var wcp = db.omegasdkrules.OfType<OmegaSDKRuleWindowsComplianceTable>().Single();
-                    Assert.Equal(new object[] { "logon", 2, "logon", 2, null, true, "ARC_SQL01_ARC_LOGS", 3, "//Data" },
+                    Assert.Equal(new object[] { "logon", 2, "logon", 2, 0, true, "ARC_SQL01_ARC_LOGS", 3, "//Data" },
                         new object[] { wcp.archive_event_message, wcp.archive_event_message_if_condition, wcp.archive_event_source, wcp.archive_event_source_if_condition, wcp.archive_event_user_if_condition, wcp.archive_audit_failure, wcp.repository, wcp.method, wcp.use_data_xpath });
                     var sys = db.omegasdkrules.OfType<OmegaSDKRuleSYSLOGTable>().Single();
                     Assert.Equal(new object[] { "Security/Authorization,Cron", "Error,Warning", "denied", 2 }, new object[] { sys.message_facility, sys.message_priority, sys.alert_contain_value, sys.alert_if_condition });
@@ -47,7 +48,7 @@ namespace Plugin.Tests
 
                 Assert.True(site.Api.ImportATRules(xml, false, false, null, null, null, null, null));
                 Assert.Equal(0, site.Host.bku.added);
-                Assert.Equal(7, site.Host.bku.skipped);
+                Assert.Equal(6, site.Host.bku.skipped);
             }
         }
 

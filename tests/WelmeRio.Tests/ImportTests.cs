@@ -190,10 +190,10 @@ namespace WelmeRio.Tests
             }
             using (var site = new ImportSite())
             {
-                // The rules that a plug-in hands back (AAD_*) too.
+                // The rules that a plug-in hands back (WMI_*) too.
                 Assert.Equal(0, site.Import("COMPLIANCE", "COMPLIANCE_SITE.BKU", "/suffix=x"));
                 Assert.Equal("4/0/0/0/0", site.Summary()["RULE"]);
-                Assert.Equal(new[] { "REL_AAD_x|AAD_GROUPS_x", "REL_AAD_x|WCP_AUDIT_x", "REL_AUDIT_x|AAD_USERS_x", "REL_AUDIT_x|WCP_LOGON_x" },
+                Assert.Equal(new[] { "REL_AUDIT_x|WCP_LOGON_x", "REL_AUDIT_x|WMI_USERS_x", "REL_WMI_x|WCP_AUDIT_x", "REL_WMI_x|WMI_GROUPS_x" },
                     site.Query("omega.db", "SELECT r.NAME, c.RULE FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE c ON c.MOTHER_UUID = r.UUID ORDER BY 1, 2"));
             }
         }
@@ -239,8 +239,8 @@ namespace WelmeRio.Tests
                 Assert.Equal("2/0/0/0/0", summary["Archive Repository"]);
                 Assert.Equal("2/0/0/0/0", summary["Relator"]);
                 Assert.Equal(new[] { "WCP_AUDIT", "WCP_LOGON" }, site.Query("omega.db", "SELECT NAME FROM VALNEVO_OMEGA_COMPLIANCE_RULE ORDER BY NAME"));
-                Assert.Equal(new[] { "AAD_GROUPS", "AAD_USERS" }, site.Query("omega.db", "SELECT NAME FROM VALNEVO_OMEGA_BASELINE_RULE ORDER BY NAME"));
-                string[] relatorRules = { "REL_AAD|AAD_GROUPS", "REL_AAD|WCP_AUDIT", "REL_AUDIT|AAD_USERS", "REL_AUDIT|WCP_LOGON" };
+                Assert.Equal(new[] { "WMI_GROUPS", "WMI_USERS" }, site.Query("omega.db", "SELECT NAME FROM VALNEVO_OMEGA_BASELINE_RULE ORDER BY NAME"));
+                string[] relatorRules = { "REL_AUDIT|WCP_LOGON", "REL_AUDIT|WMI_USERS", "REL_WMI|WCP_AUDIT", "REL_WMI|WMI_GROUPS" };
                 const string rules = "SELECT r.NAME, c.RULE FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE c ON c.MOTHER_UUID = r.UUID ORDER BY 1, 2";
                 Assert.Equal(relatorRules, site.Query("omega.db", rules));
                 Assert.Equal(new[] { "ARC_SQL01_ARC_LOGS|SQL01|ARC||logs", "ARC_SQL02_AUDIT_AUDIT_LOG_ARCHIVE|SQL02|AUDIT|arc|audit" },

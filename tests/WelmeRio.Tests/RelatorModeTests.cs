@@ -145,13 +145,13 @@ namespace WelmeRio.Tests
                 Assert.Equal(new[]
                 {
                     "REL_AUDIT,REL_AUDIT,Relator,Pelvatra Omega Relator is in Test Mode",
-                    "REL_AAD,REL_AAD,Relator,ADDED",
-                    "AAD_GROUPS,AAD_GROUPS,Rule,Added",
+                    "REL_WMI,REL_WMI,Relator,ADDED",
+                    "WMI_GROUPS,WMI_GROUPS,Rule,Added",
                     "CMP_AUDIT,CMP_AUDIT,Rule,Added",
                 }, ReadCsv(csv));
                 Assert.Equal(new[] { "WCP_AUDIT", "WCP_LOGON" }, site.Query("omega.db", "SELECT NAME FROM VALNEVO_OMEGA_COMPLIANCE_RULE ORDER BY NAME"));
-                Assert.Equal(new[] { "REL_AAD|True|AAD_GROUPS|PelvatraComplianceAutomator", "REL_AAD|True|CMP_AUDIT|PelvatraComplianceAutomator" }, site.Query("omega.db", "SELECT r.NAME, r.TESTMODE, x.RULE, " +
-                    "x.ASSEMBLY_PREFIX FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE x ON x.MOTHER_UUID = r.UUID WHERE r.NAME = @p0 ORDER BY x.RULE", "REL_AAD"));
+                Assert.Equal(new[] { "REL_WMI|True|CMP_AUDIT|PelvatraComplianceAutomator", "REL_WMI|True|WMI_GROUPS|PelvatraComplianceAutomator" }, site.Query("omega.db", "SELECT r.NAME, r.TESTMODE, x.RULE, " +
+                    "x.ASSEMBLY_PREFIX FROM VALNEVO_OMEGA_RELATOR r JOIN VALNEVO_OMEGA_RELATOR_RULE x ON x.MOTHER_UUID = r.UUID WHERE r.NAME = @p0 ORDER BY x.RULE", "REL_WMI"));
             }
         }
 
