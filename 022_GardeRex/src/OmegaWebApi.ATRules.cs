@@ -686,10 +686,10 @@ namespace GardeRex
                                         recOut.archive_event_source = string.Empty;
                                         recOut.archive_event_user = string.Empty;
                                         recOut.archive_event_message = string.Empty;
-                                        recOut.archive_event_category_if_condition = (int?)null;
-                                        recOut.archive_event_source_if_condition = (int?)null;
-                                        recOut.archive_event_user_if_condition = (int?)null;
-                                        recOut.archive_event_message_if_condition = (int?)null;
+                                        recOut.archive_event_category_if_condition = null;
+                                        recOut.archive_event_source_if_condition = null;
+                                        recOut.archive_event_user_if_condition = null;
+                                        recOut.archive_event_message_if_condition = null;
                                         if (string.IsNullOrEmpty(ru4) == false)
                                         {
                               
