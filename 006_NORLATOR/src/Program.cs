@@ -1807,10 +1807,12 @@ namespace NORLATOR
 
                 try
                 {
-                    // The Global\ prefix makes the event visible across sessions. Any failure to
-                    // create it ends initialization, and the log reports it as another running
-                    // instance.
-                    GlobalVariables.g_eventStop = new EventWaitHandle(false, EventResetMode.ManualReset, @"Global\" + "AAMMailSharp@" + GlobalVariables.EngineName);
+                    // The Global\ prefix makes the event visible across sessions. Finding it
+                    // already made, or any failure to create it, ends initialization, and the log
+                    // reports it as another running instance.
+                    GlobalVariables.g_eventStop = new EventWaitHandle(false, EventResetMode.ManualReset, @"Global\" + "AAMMailSharp@" + GlobalVariables.EngineName, out bool createdNew);
+                    if (!createdNew)
+                        throw new InvalidOperationException();
                 }
                 catch
                 {

@@ -594,7 +594,7 @@ namespace WelmeRio
 								subfolder = effective_AT_object_folderPath.Substring(AT_top_folderPath.Length + 1);
 							using (var ctx = PelvatraGSO_COPIA.GetDbContext())
 							{
-								var lstFolderGSO = PelvatraGSO_COPIA.Query<OmegaSecurityTable>(m => m.object_guid == Omega_folder_uuid).ToList();
+								var lstFolderGSO = ctx.omegasecuritys.Where(m => m.object_guid == Omega_folder_uuid).ToList();
 								OmegaSecurityTable subrow;
 								if (string.IsNullOrEmpty(subfolder))
 								{

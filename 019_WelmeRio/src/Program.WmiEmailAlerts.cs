@@ -319,7 +319,7 @@ namespace WelmeRio
                             item.EmailType = PelvatraDataCommon.EmailTypeEnum.Other;
                         item.To = row.dictCol2Val.GetStringValue("EMAIL_TO");
                         // Lists longer than 256 characters are replaced by a recipient macro
-                        // holding the individual addresses.
+                        // holding the individual addresses; the Cc list's macro ends in "_CC".
                         if (item.To?.Length > 256)
                         {                            
                             item.To = UseRM(context, name, item.To);
@@ -327,7 +327,7 @@ namespace WelmeRio
                         item.Cc = row.dictCol2Val.GetStringValue("EMAIL_CC");
                         if (item.Cc?.Length > 256)
                         {
-                            item.Cc = UseRM(context, name, item.Cc);
+                            item.Cc = UseRM(context, name + "_CC", item.Cc);
                         }
                         item.Subject  = row.dictCol2Val.GetStringValue("SUBJECT");
                         item.MessageText = row.dictCol2Val.GetStringValue("MESSAGE");

@@ -23,8 +23,9 @@ namespace WelmeRio
             using (var context = CAL_COPIA.GetDbContext())
             {
                 // Reuses the first daily calendar with the same interval. A new one stores at
-                // least 1 as its interval, so an iEvery of 0 or less is saved as every day.
-                CalendarTable calendar_table = context.calendars.Where(m => m.Option == 1).ToList().Where(m => m.DayInterval == iEvery).FirstOrDefault();
+                // least 1 as its interval, so an iEvery of 0 or less is looked up and saved as
+                // every day.
+                CalendarTable calendar_table = context.calendars.Where(m => m.Option == 1).ToList().Where(m => m.DayInterval == ((iEvery>0) ? iEvery : 1)).FirstOrDefault();
                 if (calendar_table == null) {
                     calendar_table = new CalendarTable() {
                         uuid = Guid.NewGuid(),

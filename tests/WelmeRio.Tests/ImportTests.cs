@@ -21,14 +21,14 @@ namespace WelmeRio.Tests
             "VALNEVO_OMEGA_BASELINE_RULE_PS_PARAM 2", "VALNEVO_OMEGA_COMMON_SETTING 1", "VALNEVO_OMEGA_COMPLIANCE_RULE 1",
             "VALNEVO_OMEGA_CONTACT 2", "VALNEVO_OMEGA_GSO 3", "VALNEVO_OMEGA_LOCATION 2", "VALNEVO_OMEGA_RELATOR 2",
             "VALNEVO_OMEGA_RELATOR_ALERT 2", "VALNEVO_OMEGA_RELATOR_ESCALATION 3", "VALNEVO_OMEGA_RELATOR_MGROUP 3",
-            "VALNEVO_OMEGA_RELATOR_RESOLUTE_NOTIFICATION 1", "VALNEVO_OMEGA_RELATOR_RULE 8", "VALNEVO_OMEGA_RELATOR_SCHEDULE 5",
+            "VALNEVO_OMEGA_RELATOR_RESOLUTE_NOTIFICATION 1", "VALNEVO_OMEGA_RELATOR_RULE 8", "VALNEVO_OMEGA_RELATOR_SCHEDULE 6",
             "VALNEVO_OMEGA_RELATOR_SCHEDULE_EXCLUDE 1", "VALNEVO_OMEGA_SECURITY 3",
         };
 
         private static readonly string[] SharedRows =
         {
-            "VALNEVO_AAM_ALERT 38", "VALNEVO_AAM_MACRO_ALERT 2", "VALNEVO_AAM_MACRO_ALERT_ITEM 3", "VALNEVO_AAM_MACRO_EMAIL 3",
-            "VALNEVO_AAM_MACRO_EMAIL_ITEM 17", "VALNEVO_AAM_MACRO_EVENT_ID 2", "VALNEVO_AAM_MACRO_PROGRAM 2", "VALNEVO_AAM_MACRO_PROGRAM_ITEM 3",
+            "VALNEVO_AAM_ALERT 38", "VALNEVO_AAM_MACRO_ALERT 2", "VALNEVO_AAM_MACRO_ALERT_ITEM 3", "VALNEVO_AAM_MACRO_EMAIL 4",
+            "VALNEVO_AAM_MACRO_EMAIL_ITEM 29", "VALNEVO_AAM_MACRO_EVENT_ID 2", "VALNEVO_AAM_MACRO_PROGRAM 2", "VALNEVO_AAM_MACRO_PROGRAM_ITEM 3",
             "VALNEVO_AAM_MACRO_SERVICE 2", "VALNEVO_AAM_MACRO_SERVICE_ITEM 3", "VALNEVO_AAM_MACRO_SMS 2", "VALNEVO_AAM_MACRO_SMS_ITEM 3",
             "VALNEVO_AAM_MACRO_USER 2", "VALNEVO_CALENDAR 5", "VALNEVO_CMDBX_ENTITY 4", "VALNEVO_CMDBX_ENTITY_APPLICATION 2",
             "VALNEVO_CMDBX_ENTITY_LICENSED_PRODUCT 4", "VALNEVO_CMDBX_ENTITY_ROLE 2", "VALNEVO_CREDENTIAL 2", "VALNEVO_HOLIDAY 2",
@@ -73,6 +73,8 @@ namespace WelmeRio.Tests
                 // CMD_CHECK passes on exit codes up to 1: codes from 2 up are excluded.
                 Assert.Equal(new[] { "2-9999|True" }, site.Query("omega.db", "SELECT EXITCODE, EXCLUDE FROM VALNEVO_OMEGA_BASELINE_RULE WHERE NAME = @p0", "CMD_CHECK"));
                 Assert.Equal(new[] { "2" }, site.Query("omega.db", string.Format(children, "VALNEVO_OMEGA_RELATOR_SCHEDULE"), "REL_DB"));
+                // EMAIL_ALL's overlong To and Cc lists go to two recipient macros.
+                Assert.Equal(new[] { "&RM_ALL|&RM_ALL_CC" }, site.Query("shared.db", "SELECT EMAIL_TO, EMAIL_CC FROM VALNEVO_AAM_ALERT WHERE NAME = @p0", "EMAIL_ALL"));
 
                 // Existing relators and rules are kept; the other kinds are updated (only the
                 // objects that named relators imply are kept without /overwrite).
@@ -85,7 +87,12 @@ namespace WelmeRio.Tests
                 Assert.Equal("0/2/0/0/0", summary["Email Alert"]);
                 Assert.Equal(new[] { "0" }, site.Query("omega.db", relatorRules));
 
+                // A folder's group changed since is set back; REL_WEB's daily schedule of every
+                // 0 days reuses CAL_DAILY_EVERY_DAY.
+                site.Query("omega.db", "UPDATE VALNEVO_OMEGA_SECURITY SET GSO = @p0 WHERE FOLDER_PATH = @p1", "GSO_OPS", "Production");
                 Assert.Equal(0, site.Import("SITE", Site, "/overwrite"));
+                Assert.Equal(new[] { "GSO_DBA" }, site.Query("omega.db", "SELECT GSO FROM VALNEVO_OMEGA_SECURITY WHERE FOLDER_PATH = @p0", "Production"));
+                Assert.DoesNotContain(site.Important, l => l.Contains("CAL_DAILY_EVERY_DAY"));
                 summary = site.Summary();
                 Assert.Equal("0/2/0/0/1", summary["Relator"]);
                 Assert.Equal("0/18/1/0/0", summary["RULE"]);
